@@ -1,0 +1,204 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
+
+using DG.Tweening;
+
+public class BM_cIngameTalk : MonoBehaviour
+{
+
+	private bool bSkipText;
+	private bool bSkipTalk;
+	private bool bNextTalk;
+	private bool bEndTalk;
+	
+	private Vector2 v2LeftImgDefault;
+	private Vector2 v2RightImgDefault;
+	[System.NonSerialized]
+	public int iTalkDepth = 2, iWaitDepth;
+
+	public GameObject goModal;
+	public UITexture cLeftImg;
+	public UITexture cRightImg;
+	public GameObject goFingerNextText;
+	public UILabel lbName;
+	public UILabel lbText;
+	public float fUpPos = 30.0f;
+    
+    public List<_sScnarioTalk>[] lTalkList;
+    private List<int>[] lTalkData;
+    private List<_sScnarioTalk> lTalkWorldList;
+
+    private void SetTalkCharImage( int iPos, int iTeam, int iCharIndex, int iTalkIndex = 0, int iBossStageNum = -1, int iBossMapNum = 0 )
+    {
+        if( iPos == 0 )
+		{
+			cLeftImg.depth = iTalkDepth;
+
+			switch( iTeam )
+			{
+                case 0:
+					cLeftImg.mainTexture = MonoSingleton<BM_cAppController>.Instance.sprCharImage[iCharIndex].texture;
+					break;
+
+				case 1:
+					cLeftImg.mainTexture = MonoSingleton<BM_cAppController>.Instance.sprCharBoss.texture;
+					break;
+			}
+			
+            cLeftImg.transform.localPosition = new Vector3(v2LeftImgDefault.x, v2LeftImgDefault.y + fUpPos, 0.0f);
+
+            cRightImg.depth = iWaitDepth;
+			cRightImg.transform.localPosition = v2RightImgDefault;
+		}
+		else
+		{
+			cLeftImg.depth = iWaitDepth;
+			cLeftImg.transform.localPosition = v2LeftImgDefault;
+
+			cRightImg.depth = iTalkDepth;
+
+			switch( iTeam )
+			{
+                case 0:
+					cRightImg.mainTexture = MonoSingleton<BM_cAppController>.Instance.sprCharImage[iCharIndex].texture;
+					break;
+
+				case 1:
+                    cRightImg.mainTexture = MonoSingleton<BM_cAppController>.Instance.sprCharBoss.texture;
+					break;
+			}
+
+            cRightImg.transform.localPosition = new Vector3(v2RightImgDefault.x, v2RightImgDefault.y + fUpPos, 0.0f);
+        }
+    }
+
+	public void BTN_SKIP()
+	{
+		bSkipTalk = true;
+		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf( 66, 0.0f );
+	}
+
+	public void BTN_SKIPTEXT()
+	{
+        if (bEndTalk)
+        {
+            bNextTalk = true;
+        }
+        else
+        {
+            bSkipText = true;
+        }
+	}
+
+    private IEnumerator TalkTween(string strTalk)
+	{
+		char[] arCharTalk = strTalk.ToCharArray();
+		int iStringIdx = 0;
+		StringBuilder strText = new StringBuilder();
+
+		while( iStringIdx < arCharTalk.Length )
+		{
+            if (bSkipTalk)
+            {
+                yield break;
+            }
+
+			if( bSkipText == true )
+			{
+				for( int i = iStringIdx; i < arCharTalk.Length; ++i )
+				{
+					strText.Append( arCharTalk[ i ] );
+				}
+
+				break;
+			}
+
+			if( arCharTalk[ iStringIdx ] == '[' )
+			{
+				if( arCharTalk[ iStringIdx + 1 ] == '-' )
+				{
+					for( int i = iStringIdx; i < iStringIdx + 3; ++i )
+					{
+						strText.Append( arCharTalk[ i ] );
+					}
+
+					iStringIdx += 3;
+				}
+				else
+				{
+					for( int i = iStringIdx; i < iStringIdx + 8; ++i )
+					{
+						strText.Append( arCharTalk[ i ] );
+					}
+
+					iStringIdx += 8;
+				}
+			}
+			else
+			{
+				strText.Append( arCharTalk[ iStringIdx ] );
+				lbText.text = strText.ToString();
+
+				iStringIdx++;
+			}
+
+			yield return new WaitForSeconds( 0.02f );
+		}
+
+		if( bSkipText == true )
+		{
+			lbText.text = strText.ToString();
+		}
+	}
+	
+	private IEnumerator FingerAnimation()
+	{
+		int iAnimIndex = 0;
+		float fWatiSec = 0.0f;
+
+		while( goFingerNextText.activeInHierarchy )
+		{
+            if( bNextTalk || bSkipTalk )
+            {
+                yield break;
+            }
+
+			goFingerNextText.GetComponent<UISprite>().spriteName = MonoSingleton<BM_cAppController>.Instance.StrbString( new object[] { "UI_Ingame_Finger_", iAnimIndex } );
+			
+			if( iAnimIndex == 0 )
+			{
+				fWatiSec = 0.2f;
+			}
+			else
+			{
+				fWatiSec = 0.4f;
+			}
+
+			yield return new WaitForSeconds( fWatiSec );
+
+			iAnimIndex++;
+
+			if( iAnimIndex > 1 )
+			{
+				iAnimIndex = 0;
+			}
+		}
+	}
+
+	void OnEnable()
+	{
+        goFingerNextText.SetActive(false);
+        goModal.GetComponent<TweenAlpha>().PlayForward();
+    }
+
+	void OnDisable()
+	{
+        bEndTalk = false;
+        bSkipText = false;
+        bSkipTalk = false;
+        bNextTalk = false;
+	}
+
+}

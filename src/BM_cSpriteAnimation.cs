@@ -1,0 +1,100 @@
+using System.Collections;
+using UnityEngine;
+
+public class BM_cSpriteAnimation : MonoBehaviour {
+    public Sprite[] sprIdleSprites;
+    public Sprite[] sprTouchSprite;
+
+    public float fDelayTime;
+    public bool bLoop = true;
+
+    public bool bIsHaveTouchAnim;
+    bool bIsPlayTouchAnim;
+
+    public float fStartWaitTime;
+    public float fMidWaitTime;
+
+    public GameObject goEffectPrefab;
+    public Transform trEffectParent;
+    public Vector3 v3TouchEffectPosition;
+    public Vector3 v3TouchEffectRotation;
+
+    void OnEnable() {
+        if (sprTouchSprite.Length > 0) {
+            bIsHaveTouchAnim = true;
+        }
+
+        if (sprIdleSprites.Length > 0) {
+            StartCoroutine(PlayIdleAnim());
+        }
+    }
+
+    void OnMouseDown() {
+        bIsPlayTouchAnim = true;
+
+    }
+
+    void OnClick() {
+        StartCoroutine(PlayTouchAnim());
+    }
+
+    IEnumerator PlayIdleAnim() {
+        int count = 0;
+
+        while (true) {
+            if(count < 1) {
+                yield return new WaitForSeconds(fStartWaitTime);
+            }
+
+            GetComponent<SpriteRenderer>().sprite = sprIdleSprites[count];
+
+            if (count < sprIdleSprites.Length - 1) {
+                count++;
+            } else {
+
+                if (!bLoop) {
+                    yield break;
+                }
+                count = 0;
+            }
+            yield return new WaitForSeconds(fDelayTime);
+
+            if(count == sprIdleSprites.Length / 2) {
+                yield return new WaitForSeconds(fMidWaitTime);
+            }
+
+            if (bIsPlayTouchAnim) {
+                StartCoroutine(PlayTouchAnim());
+                yield break;
+            }
+        }
+
+    }
+
+    IEnumerator PlayTouchAnim() {
+        int count = 0;
+        GameObject goTemp = null;
+
+        if(goEffectPrefab != null) {
+            goTemp = (GameObject)Instantiate(goEffectPrefab);
+            goTemp.transform.parent = trEffectParent;
+            goTemp.transform.localScale = new Vector3(1f, 1f, 1f);
+            goTemp.transform.localPosition = new Vector3(v3TouchEffectPosition.x, v3TouchEffectPosition.y, v3TouchEffectPosition.z);
+            goTemp.transform.localRotation = Quaternion.Euler(v3TouchEffectRotation);
+        }
+
+
+        while (count < sprTouchSprite.Length) {
+            GetComponent<SpriteRenderer>().sprite = sprTouchSprite[count];
+            yield return new WaitForSeconds(fDelayTime);
+            count++;
+        }
+
+        bIsPlayTouchAnim = false;
+        Destroy(goTemp);
+        if(sprIdleSprites.Length > 0) {
+            StartCoroutine(PlayIdleAnim());
+        }
+
+    }
+}
