@@ -2,6 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 
+public delegate void ClickPopupItem();
+
 [AddComponentMenu("Image PopupList")]
 public class BM_ImagePopup : MonoBehaviour {
 

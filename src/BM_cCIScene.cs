@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 public class BM_cCIScene : MonoBehaviour {
 
     public TweenAlpha cTa;
-    bool bLoadScene;
+    bool bLoadScene = true;
 
     IEnumerator Start ()
     {

@@ -709,7 +709,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		}
 	}
 
-	private void BM_CheckVolcanoChocoAshActive(int iMvIdx2, int iMvIdx1, int iCheckType)
+	private void BM_CheckVolcanoChocoAshActive(int iMvIdx2, int iMvIdx1, int iCheckType = 0)
 	{
 		if (!this.m_bVolcanoChoco)
 			return;

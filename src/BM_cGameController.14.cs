@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using DG.Tweening;
-using LowD;
-using CameraShake;
 
 
 public partial class BM_cGameController : MonoSingleton<BM_cGameController> {

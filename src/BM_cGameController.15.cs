@@ -5,7 +5,7 @@ using DG.Tweening;
 
 public partial class BM_cGameController : MonoSingleton<BM_cGameController> 
 {
-	public void DieCookie(int iType, BM_cCookie cSelCookie, int iEftype, int iDieHow)
+	public void DieCookie(int iType, BM_cCookie cSelCookie, int iEftype = 1, int iDieHow = 0)
 	{
         if (cSelCookie == null)
         {

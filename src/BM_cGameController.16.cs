@@ -90,7 +90,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
         return 0;
     }
-    public IEnumerator BM_CoFlyUIObject(GameObject goFly, int iType, int iValue, int iFlyStyle, int iSize, float fMinScale, float fTarX, float fTarY, float fWaitTime)
+    public IEnumerator BM_CoFlyUIObject(GameObject goFly, int iType, int iValue, int iFlyStyle, int iSize, float fMinScale, float fTarX, float fTarY, float fWaitTime = 0f)
     {
         var iBezierMaxPoint = 100; // 100 포인트 수 => 30 * (x/100) = 총 걸리는거리
         var iFlySpeed = 0;         // 1.0f 기준 계산 값

@@ -1,19 +1,8 @@
 using System;
 using System.CodeDom;
 using DG.Tweening;
-using Next.BubbleShooter.Services.AudioManager;
-using Next.BubbleShooter.Services.DailyChallengeManager;
-using Next.BubbleShooter.Services.MapOutlineManager;
-using Next.BubbleShooter.Services.MapOutlineNeviLoader;
-using Next.BubbleShooter.Services.MapOutlineOptionPlayer;
-using Next.BubbleShooter.Services.SimpleInjector;
-using Next.BubbleShooter.Services.SplashBackGround;
-using Next.BubbleShooter.StaticClasses;
-using Next.BubbleShooter.UIManager;
 using UnityEngine;
 using UnityEngine.UI;
-using Next;
-using Next.BubbleShooter;
 using Random = UnityEngine.Random;
 
 public partial class BM_cGameController : MonoSingleton<BM_cGameController>

@@ -562,7 +562,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 		}
 	}
 
-	void BM_StartMirrorShow(int iKind, int iSelIdx2, int iSelIdx1, int iTarIdx2, int iTarIdx1, Sprite sprImg, float fDurTime) {
+	void BM_StartMirrorShow(int iKind, int iSelIdx2, int iSelIdx1, int iTarIdx2, int iTarIdx1, Sprite sprImg, float fDurTime = 0.5f) {
 		GameObject goTemp = m_opIngameObj.OPool_NewItem();
 		goTemp.transform.parent = trCookieRoot;
 

@@ -138,6 +138,7 @@ public class BM_cLogo : MonoBehaviour
         }
 
         m_bLogoShowProgressBar = true;
+        BM_LogoLoadingBarActive(true, 1, BM_cAppController.LOAD_DATA_CNT);
 
         MonoSingleton<BM_cAppController>.Instance.SetSysPopup(false, string.Empty);
 

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public delegate void AnimationCallback();
+
 public class BM_cTweenScale {
     AnimationCallback pCallback;
 
@@ -20,7 +22,7 @@ public class BM_cTweenScale {
 
     }
 
-    public void BM_AddScalePingpong(TweenScale tween, GameObject goTarget, float fStartX, float fStartY, float fTargetX, float fTargetY, float fDuration, bool bLoop) {
+    public void BM_AddScalePingpong(TweenScale tween, GameObject goTarget, float fStartX, float fStartY, float fTargetX, float fTargetY, float fDuration, bool bLoop = false) {
 
         tween.mFactor = 0f;
 

@@ -371,7 +371,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 	public void EndTalkEvent()
 	{
 		StartCoroutine(TweenMissionInfoReady());
-		MonoSingleton<BM_cGameController>.Instance.Setting_StageKind(1);
+		MonoSingleton<BM_cGameController>.Instance.Setting_StageKind(1, MonoSingleton<BM_cGameController>.Instance.m_iMissionKind);
 	}
 
 	private void OnEnable()
@@ -1749,6 +1749,13 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 
 		fScaleX = 1024 / goBGStage.GetComponent<SpriteRenderer>().sprite.texture.width;
 		goBGStage.transform.localScale = new Vector3(fScaleX, fScaleX, 1f);
+	}
+
+	public static class _UI_ModeState
+	{
+		public const int Ingame_Idle = 0;
+		public const int ItemInfo_Unshowng = 1;
+		public const int PVP_VS = 2;
 	}
 
 	private enum UIType

@@ -1,0 +1,166 @@
+// What a player does, one command a line (`#` starts a comment):
+//   wait S | click NAME | call Type.Method [args] | drag R1 C1 R2 C2 | touch R C | peer JSON
+//   show | show Type field... | quit
+// The tests run the same commands.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public static class Commands
+{
+    public static void Start()
+    {
+        Scenes.Register();
+        Host.LoadScene("0_CI");
+    }
+
+    // The output of one command; null for `quit`.
+    public static string Run(string line)
+    {
+        int hash = line.IndexOf('#');
+        if (hash >= 0) line = line.Substring(0, hash);
+        string[] w = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0) return string.Empty;
+        switch (w[0])
+        {
+            case "wait": Host.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); return string.Empty;
+            case "click": return Click(w[1]);
+            case "call": return Call(w[1], w.Skip(2).ToArray());
+            case "show": return w.Length == 1 ? Show() : Show(w[1], w.Skip(2).ToArray());
+            case "quit": return null;
+            default: return "unknown command: " + w[0];
+        }
+    }
+
+    static GameObject Find(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        if (go != null) return go;
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+            if (t.name == name) return t.gameObject;
+        return null;
+    }
+
+    // A tap as NGUI hands it on: OnPress(true), OnPress(false), OnClick.
+    static string Click(string name)
+    {
+        GameObject go = Find(name);
+        if (go == null) return "no active object " + name;
+        go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnClick", go, SendMessageOptions.DontRequireReceiver);
+        Host.Frame();
+        return string.Empty;
+    }
+
+    static Type GameType(string name)
+    {
+        foreach (Assembly a in new[] { typeof(BM_cAppController).Assembly, typeof(Host).Assembly })
+        {
+            Type t = a.GetType(name);
+            if (t != null) return t;
+        }
+        return null;
+    }
+
+    static UnityEngine.Object Active(Type t)
+    {
+        MethodInfo find = typeof(UnityEngine.Object).GetMethod("FindObjectOfType", new[] { typeof(Type) });
+        return (UnityEngine.Object)find.Invoke(null, new object[] { t });
+    }
+
+    static string Call(string target, string[] args)
+    {
+        int dot = target.LastIndexOf('.');
+        Type t = GameType(target.Substring(0, dot));
+        UnityEngine.Object obj = t == null ? null : Active(t);
+        if (obj == null) return "no active " + target.Substring(0, dot);
+        MethodInfo m = t.GetMethods().FirstOrDefault(x => x.Name == target.Substring(dot + 1) && x.GetParameters().Length == args.Length);
+        if (m == null) return "no method " + target;
+        ParameterInfo[] ps = m.GetParameters();
+        object[] values = new object[ps.Length];
+        for (int i = 0; i < ps.Length; i++) values[i] = Parse(args[i], ps[i].ParameterType);
+        object r;
+        try { r = m.Invoke(obj, values); }
+        catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return "error: " + e.InnerException.Message; }
+        if (r is IEnumerator routine && obj is MonoBehaviour mb) mb.StartCoroutine(routine);
+        Host.Frame();
+        return string.Empty;
+    }
+
+    static object Parse(string s, Type t)
+    {
+        if (t == typeof(string)) return s;
+        if (t == typeof(GameObject)) return Find(s);
+        if (t.IsEnum) return Enum.Parse(t, s);
+        return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+    }
+
+    static string Path(Transform t)
+    {
+        string p = t.name;
+        for (Transform q = t.parent; q != null; q = q.parent) p = q.name + "/" + p;
+        return p;
+    }
+
+    static string Show()
+    {
+        StringBuilder sb = new StringBuilder("scene " + Host.ActiveScene);
+        foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>())
+            if (l.text.Length > 0) sb.Append("\n  " + Path(l.transform) + ": " + l.text);
+        return sb.ToString();
+    }
+
+    static string Show(string type, string[] fields)
+    {
+        Type t = GameType(type);
+        UnityEngine.Object obj = t == null ? null : Active(t);
+        if (obj == null) return "no active " + type;
+        StringBuilder sb = new StringBuilder(type);
+        foreach (string f in fields)
+        {
+            object v = Value(obj, f);
+            sb.Append("\n  " + f + " = " + Format(v));
+        }
+        return sb.ToString();
+    }
+
+    // a field or property, with `a.b` reaching into its members
+    static object Value(object obj, string path)
+    {
+        foreach (string part in path.Split('.'))
+        {
+            if (obj == null) return null;
+            Type t = obj.GetType();
+            FieldInfo f = t.GetField(part, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            PropertyInfo p = f == null ? t.GetProperty(part) : null;
+            if (f == null && p == null) return "(no " + part + ")";
+            obj = f != null ? f.GetValue(obj) : p.GetValue(obj);
+        }
+        return obj;
+    }
+
+    static string Format(object v)
+    {
+        if (v == null) return "null";
+        if (v is string s) return s;
+        if (v is Array a && a.Rank == 1)
+        {
+            List<string> items = new List<string>();
+            foreach (object o in a) items.Add(Format(o));
+            return "[" + string.Join(", ", items) + "]";
+        }
+        if (v.GetType().IsValueType && !v.GetType().IsPrimitive && !v.GetType().IsEnum && v.GetType().Namespace == null)
+        {
+            List<string> items = new List<string>();
+            foreach (FieldInfo f in v.GetType().GetFields()) items.Add(f.Name + ": " + Format(f.GetValue(v)));
+            return "{" + string.Join(", ", items) + "}";
+        }
+        return Convert.ToString(v, CultureInfo.InvariantCulture);
+    }
+}

@@ -1,0 +1,269 @@
+using UnityEngine;
+using System;
+using System.IO;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
+
+public struct BM_sStageInfo
+{
+    public int iGetStar;
+    public int iGetScore;
+}
+
+public struct BM_sConfiguration
+{
+    public BM_eLocalizeType eLanguage;
+    public bool bIsPlayMusic;
+    public bool bIsPlaySound;
+    public bool bAgreeTermCond;
+    public bool bAgreePersonalInfo;
+}
+
+public struct BM_sUserInfo
+{
+    public int iGem;
+    public int iSingleItem;
+    public int iCrossItem;
+    public bool bFreeAD;
+    public bool bGoogleLogin;
+    public int iWinCount;
+    public int iLoseCount;
+    public string LastSaveTime;
+    public BM_sStageInfo[] ArrsStageProgress;
+    public BM_sConfiguration sConfig;
+}
+
+public struct BM_sShopData
+{
+    public int iTotAmount;
+}
+
+public delegate void ButtonCallback();
+
+/// <summary>
+/// 앱 전체 데이터 (유저 정보, 언어, 사운드, 팝업)
+/// </summary>
+public class BM_cAppController : MonoSingleton<BM_cAppController>
+{
+    #region DECLARE
+    public const string USER_FILE = "UserInfo.json";
+    public const int LOAD_DATA_CNT = 1;
+
+    public BM_sUserInfo sUserInfo;
+
+    public string strSceneName;
+    public bool bClearNewStage;
+    public bool bLoadingScene;
+    public bool bOpenMsgBox;
+    public bool bOpenNextStageView;
+    public bool bOpenHeartBuyBox;
+    public bool bWaitTouch;
+    public bool is_clear_nowstage;
+    public bool _PVPPlay;
+    public bool _TestMode;
+
+    public int iProgressStageNum = -1;
+    public int iSelStageNum;
+    public int iSaveBeforePlayStar;
+    public int iSaveBeforeScore;
+    public int m_iUiBuyIdx;
+    public int m_LoadProcess;
+
+    public float _ScreenAlginRatio = 1f;
+
+    public List<GameObject> lMsgBox = new List<GameObject>();
+    public Stack<BM_cUIBase> stkBase = new Stack<BM_cUIBase>();
+    public BM_cItemBuyBox cItemBuyBox;
+
+    public _sGameManager[] m_asGameManager;
+    public _sGameManager[] m_asPVPGameManager;
+    public BM_sShopData[] m_asShopData;
+    public BM_sBossStage[] sBossStage;
+    public BM_sBossStatus[] sBossStatus;
+
+    public Sprite sprCharBoss;
+    public Sprite[] sprCharImage;
+    public Sprite[] sprScoreFont;
+    public UIAtlas textAtlas;
+    public UIFont fontAtlas;
+
+    public string m_strMngMailAddr;
+
+    public bool m_bTestLvBlc;
+    public int[] m_aiTestLvBlcMapMvCnt;
+    public int[] m_aiTestLvBlcMapScore;
+    public int m_iTestLvBlcClearMvCnt;
+    public int m_iTestLvBlcClearScore;
+
+    // 시스템 팝업 (대기 표시)
+    public bool bSysPopup, bSubSysPopup, bSubSysPopup2;
+    public string strSysPopup, strSubSysPopup, strSubSysPopup2;
+
+    // 사운드 상태 (재생 중인 배경음, 마지막 효과음)
+    public int iPlayingMusic = -1;
+    public int iLastSoundEf = -1;
+
+    string[,] m_astrLanguage;
+    readonly StringBuilder m_strbBuff = new StringBuilder(64);
+    #endregion
+
+    #region LOAD / SAVE
+    void Awake()
+    {
+        BM_LoadUserFile();
+    }
+
+    public IEnumerator BM_coAppController_LoadData(int iKind)
+    {
+        m_LoadProcess = 0;
+
+        BM_cFileManager.BM_CSVFileReader(out m_astrLanguage, "data/Language");
+        m_LoadProcess++;
+        yield return null;
+    }
+
+    void BM_LoadUserFile()
+    {
+        sUserInfo = BM_NewUserInfo();
+    }
+
+    BM_sUserInfo BM_NewUserInfo()
+    {
+        BM_sUserInfo sInfo = new BM_sUserInfo();
+        sInfo.ArrsStageProgress = new BM_sStageInfo[BM_cGameController.eC_MaxStage];
+        sInfo.LastSaveTime = string.Empty;
+        sInfo.sConfig.eLanguage = BM_eLocalizeType.Eng;
+        sInfo.sConfig.bIsPlayMusic = true;
+        sInfo.sConfig.bIsPlaySound = true;
+        return sInfo;
+    }
+
+    public void SaveFile()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void SaveFile(ButtonCallback callback)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void BM_SetUserGem(int iGem)
+    {
+        throw new System.NotImplementedException();
+    }
+    #endregion
+
+    #region LANGUAGE
+    public string GetLangString(int iIndex)
+    {
+        if (m_astrLanguage == null)
+            return string.Empty;
+
+        int iCol = 1 + (int)sUserInfo.sConfig.eLanguage;
+        for (int iRow = 1; iRow <= m_astrLanguage.GetUpperBound(0); iRow++)
+        {
+            if (m_astrLanguage[iRow, 0] == iIndex.ToString())
+                return m_astrLanguage[iRow, iCol].Replace("\\n", "\n");
+        }
+        return string.Empty;
+    }
+
+    public string StrbString(params object[] aobjParam)
+    {
+        m_strbBuff.Length = 0;
+        for (int i = 0; i < aobjParam.Length; i++)
+            m_strbBuff.Append(aobjParam[i]);
+        return m_strbBuff.ToString();
+    }
+
+    public void BM_SetLanguage(BM_eLocalizeType eLanguage)
+    {
+        throw new System.NotImplementedException();
+    }
+    #endregion
+
+    #region SOUND
+    public void BM_PlaySound(int iIndex)
+    {
+        iPlayingMusic = sUserInfo.sConfig.bIsPlayMusic ? iIndex : -1;
+    }
+
+    public void BM_StopSound(bool bMusic)
+    {
+        if (bMusic)
+            iPlayingMusic = -1;
+    }
+
+    public void BM_PlaySoundEf(int iIndex, float fDelay = 0f, bool bOverlap = true)
+    {
+        if (sUserInfo.sConfig.bIsPlaySound)
+            iLastSoundEf = iIndex;
+    }
+    #endregion
+
+    #region POPUP
+    public void SetSysPopup(bool bShow, string strMsg)
+    {
+        bSysPopup = bShow;
+        strSysPopup = strMsg;
+    }
+
+    public void SetSubSysPopup(bool bShow, string strMsg, float fPosX = 0f, float fPosY = 0f)
+    {
+        bSubSysPopup = bShow;
+        strSubSysPopup = strMsg;
+    }
+
+    public void SetSubSysPopup2(bool bShow, string strMsg, float fPosX = 0f, float fPosY = 0f)
+    {
+        bSubSysPopup2 = bShow;
+        strSubSysPopup2 = strMsg;
+    }
+
+    public void OpenMsgBox(string strTitle, string strMsg, BM_eMsgboxType eMsgType, ButtonCallback param1 = null, ButtonCallback param2 = null)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void OpenShop(GameObject goCaller)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void CloseShop()
+    {
+        throw new System.NotImplementedException();
+    }
+    #endregion
+
+    #region UI
+    public IEnumerator BM_CreateUIParticle(int iKind, Transform trParent, float fX, float fY, float fZ, int iSortingOrder, float fLifeTime = 1f, int iDepth = 0)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void BM_SetUIResolution()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public static void SetLayerRecursive(GameObject go, int iLayer)
+    {
+        throw new System.NotImplementedException();
+    }
+    #endregion
+
+    #region MAP DATA
+    public void BM_Init_TileData(ref _sTileInfo sTile)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void BM_LoadMapData(ref _sTileInfo[,] asTile, int iStageNum)
+    {
+        throw new System.NotImplementedException();
+    }
+    #endregion
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ISingleton<T> : MonoSingleton<T> where T : MonoBehaviour
+{
+    public static T Instant
+    {
+        get { return Instance; }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for NGUI's TweenPosition: tweens its object's local position.
+using UnityEngine;
+
+public class TweenPosition : UITweener
+{
+	public Vector3 from;
+	public Vector3 to;
+
+	public void SetStartToCurrentValue() { from = transform.localPosition; }
+
+	protected override void OnUpdate(float factor, bool isFinished)
+	{
+		transform.localPosition = from * (1f - factor) + to * factor;
+	}
+}

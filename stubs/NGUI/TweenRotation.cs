@@ -1,0 +1,14 @@
+// Stand-in for NGUI's TweenRotation: tweens its object's local rotation between two sets of
+// Euler angles (so 0 to 360 is a whole turn).
+using UnityEngine;
+
+public class TweenRotation : UITweener
+{
+	public Vector3 from;
+	public Vector3 to;
+
+	protected override void OnUpdate(float factor, bool isFinished)
+	{
+		transform.localRotation = Quaternion.Euler(from * (1f - factor) + to * factor);
+	}
+}
