@@ -1,6 +1,5 @@
 // What a player does, one command a line (`#` starts a comment):
-//   wait S | click NAME | call Type.Method [args] | drag R1 C1 R2 C2 | touch R C | peer JSON
-//   show | show Type field... | quit
+//   wait S | click NAME | call Type.Method [args] | back | show | show Type field... | quit
 // The tests run the same commands.
 using System;
 using System.Collections;
@@ -30,6 +29,7 @@ public static class Commands
         {
             case "wait": Host.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); return string.Empty;
             case "click": return Click(w[1]);
+            case "back": Host.PressKey(KeyCode.Escape); Host.Frame(); return string.Empty;
             case "call": return Call(w[1], w.Skip(2).ToArray());
             case "show": return w.Length == 1 ? Show() : Show(w[1], w.Skip(2).ToArray());
             case "quit": return null;

@@ -25,6 +25,12 @@ public static class Scenes
         BM_cLogo logo = root.AddComponent<BM_cLogo>();
         logo.goKakaoObject = Inactive("Kakao", root.transform);
         logo.goKakao_Agreement = Host.SceneObject("Kakao_Agreement", logo.goKakaoObject.transform);
+        foreach (string term in new[] { "Kakao_Yakgwan", "Kakao_PersonalInfo" })
+        {
+            Transform t = Host.SceneObject(term, logo.goKakao_Agreement.transform).transform;
+            Host.SceneObject("Agree", t);
+            Host.SceneObject("DisAgree", t);
+        }
         logo.goKakaoTermPage = Inactive("Kakao_TermPage", logo.goKakaoObject.transform);
         logo.m_goLogoLoadingBar = Inactive("LoadingBar", root.transform);
     }
@@ -35,6 +41,11 @@ public static class Scenes
         BM_cUIController ui = root.AddComponent<BM_cUIController>();
         ui.cShopUI = Inactive("Shop", root.transform).AddComponent<BM_cShopUI>();
         ui.cSettingUI = Inactive("Setting", root.transform).AddComponent<BM_cSettingUI>();
+        ui.cSettingUI.m_SelectLanguagePopup = Inactive("SelectLanguage", ui.cSettingUI.transform);
+        ui.cSettingUI.m_SelectLanguagePopup.AddComponent<UI_SelectLanguage>();
+        ui.cSettingUI.m_HelpScreen = Inactive("HelpScreen", ui.cSettingUI.transform);
+        ui.cSettingUI.m_HelpScreen.AddComponent<UI_HelpScreen>().m_SettingPopup = ui.cSettingUI;
+        Host.SceneObject("Button_Option", root.transform).AddComponent<BM_cOptionButton>().cConnectedUI = ui.cSettingUI;
         ui._PVPPopup = Inactive("PVPPopup", root.transform);
         ui.goDailyGift = Inactive("DailyGift", root.transform);
         ui.SaveScreen = Inactive("SaveScreen", root.transform);

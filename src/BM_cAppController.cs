@@ -4,6 +4,7 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.Json;
 
 public struct BM_sStageInfo
 {
@@ -106,12 +107,14 @@ public class BM_cAppController : MonoSingleton<BM_cAppController>
 
     string[,] m_astrLanguage;
     readonly StringBuilder m_strbBuff = new StringBuilder(64);
+    static readonly JsonSerializerOptions s_JsonOpt = new JsonSerializerOptions { IncludeFields = true };
     #endregion
 
     #region LOAD / SAVE
     void Awake()
     {
         BM_LoadUserFile();
+        BM_SetLangResource();
     }
 
     public IEnumerator BM_coAppController_LoadData(int iKind)
@@ -123,9 +126,35 @@ public class BM_cAppController : MonoSingleton<BM_cAppController>
         yield return null;
     }
 
+    string UserFilePath
+    {
+        get { return Path.Combine(Application.persistentDataPath, USER_FILE); }
+    }
+
+    // 저장 파일이 없거나 읽을 수 없으면 새 유저로 시작
     void BM_LoadUserFile()
     {
         sUserInfo = BM_NewUserInfo();
+        if (File.Exists(UserFilePath))
+        {
+            try
+            {
+                BM_sUserInfo sLoad = JsonSerializer.Deserialize<BM_sUserInfo>(File.ReadAllText(UserFilePath), s_JsonOpt);
+                if (sLoad.ArrsStageProgress != null)
+                    sUserInfo = sLoad;
+            }
+            catch (Exception e)
+            {
+                Debug.Log("[save] " + e.Message);
+            }
+        }
+
+        iProgressStageNum = -1;
+        for (int i = 0; i < sUserInfo.ArrsStageProgress.Length; i++)
+        {
+            if (sUserInfo.ArrsStageProgress[i].iGetStar > 0)
+                iProgressStageNum = i;
+        }
     }
 
     BM_sUserInfo BM_NewUserInfo()
@@ -141,17 +170,23 @@ public class BM_cAppController : MonoSingleton<BM_cAppController>
 
     public void SaveFile()
     {
-        throw new System.NotImplementedException();
+        SaveFile(null);
     }
 
     public void SaveFile(ButtonCallback callback)
     {
-        throw new System.NotImplementedException();
+        sUserInfo.LastSaveTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+        Directory.CreateDirectory(Application.persistentDataPath);
+        File.WriteAllText(UserFilePath, JsonSerializer.Serialize(sUserInfo, s_JsonOpt));
+
+        if (callback != null)
+            callback();
     }
 
     public void BM_SetUserGem(int iGem)
     {
-        throw new System.NotImplementedException();
+        sUserInfo.iGem = iGem;
+        SaveFile();
     }
     #endregion
 
@@ -161,7 +196,10 @@ public class BM_cAppController : MonoSingleton<BM_cAppController>
         if (m_astrLanguage == null)
             return string.Empty;
 
+        // 표에 없는 언어는 영어로
         int iCol = 1 + (int)sUserInfo.sConfig.eLanguage;
+        if (iCol > m_astrLanguage.GetUpperBound(1))
+            iCol = 1 + (int)BM_eLocalizeType.Eng;
         for (int iRow = 1; iRow <= m_astrLanguage.GetUpperBound(0); iRow++)
         {
             if (m_astrLanguage[iRow, 0] == iIndex.ToString())
@@ -180,7 +218,24 @@ public class BM_cAppController : MonoSingleton<BM_cAppController>
 
     public void BM_SetLanguage(BM_eLocalizeType eLanguage)
     {
-        throw new System.NotImplementedException();
+        sUserInfo.sConfig.eLanguage = eLanguage;
+        SaveFile();
+        BM_SetLangResource();
+
+        for (int i = 0; i < BM_cAtlasSelector.lAtlasSelect.Count; i++)
+        {
+            if (BM_cAtlasSelector.lAtlasSelect[i].isActiveAndEnabled)
+                BM_cAtlasSelector.lAtlasSelect[i].SetSpriteByLang();
+        }
+        for (int i = 0; i < BM_cFontSelector.lFontSelect.Count; i++)
+            BM_cFontSelector.lFontSelect[i].SetFontByLang();
+    }
+
+    // 언어별 글자 아틀라스와 폰트
+    void BM_SetLangResource()
+    {
+        textAtlas = Resources.Load<GameObject>(StrbString("Atlas/TextAtlas_", sUserInfo.sConfig.eLanguage)).GetComponent<UIAtlas>();
+        fontAtlas = Resources.Load<GameObject>(StrbString("Font/Font_", sUserInfo.sConfig.eLanguage)).GetComponent<UIFont>();
     }
     #endregion
 
@@ -224,7 +279,8 @@ public class BM_cAppController : MonoSingleton<BM_cAppController>
 
     public void OpenMsgBox(string strTitle, string strMsg, BM_eMsgboxType eMsgType, ButtonCallback param1 = null, ButtonCallback param2 = null)
     {
-        throw new System.NotImplementedException();
+        GameObject goMsgBox = (GameObject)Instantiate(Resources.Load<GameObject>("Prefab/Popup_MessageBox"), MonoSingleton<BM_cUIController>.Instance.transform);
+        goMsgBox.GetComponent<BM_cMessageBox>().BM_OpenMsgBox(strTitle, strMsg, eMsgType, param1, param2);
     }
 
     public void OpenShop(GameObject goCaller)

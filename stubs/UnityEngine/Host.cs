@@ -28,8 +28,8 @@ namespace UnityEngine
 
         public static void Seed(int seed) { Random.s_Rng = new System.Random(seed); }
 
-        // The player's finger went down at a screen point this frame.
-        public static void Press(Vector3 screenPoint) { Input.mousePosition = screenPoint; Input.s_DownFrame = Engine.s_Frame + 1; }
+        // A key of the device (the back key is Escape) goes down in the next frame.
+        public static void PressKey(KeyCode key) { Input.s_Key = key; Input.s_KeyFrame = Engine.s_Frame + 1; }
 
         // Back to nothing, for a fresh start in the same process (tests).
         public static void Reset()

@@ -12,6 +12,7 @@ namespace UnityEngine
         public static float deltaTime { get { return s_DeltaTime; } }
         public static float unscaledDeltaTime { get { return Host.FrameTime; } }
         public static float realtimeSinceStartup { get { return s_Unscaled; } }
+        public static int frameCount { get { return Engine.s_Frame; } }
         public static float timeScale = 1f;
     }
 
@@ -31,12 +32,16 @@ namespace UnityEngine
         public static void OpenURL(string url) { Debug.Log("[OpenURL] " + url); }
     }
 
-    // The finger of the player, as the host hands it on.
+    public enum KeyCode { Escape = 27 }
+
+    // The finger of the player and the device's keys, as the host hands them on.
     public static class Input
     {
         public static Vector3 mousePosition;
-        internal static int s_DownFrame = -1;
+        internal static int s_DownFrame = -1, s_KeyFrame = -1;
+        internal static KeyCode s_Key;
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_DownFrame == Engine.s_Frame; }
+        public static bool GetKeyDown(KeyCode key) { return key == s_Key && s_KeyFrame == Engine.s_Frame; }
     }
 
     public static class Debug

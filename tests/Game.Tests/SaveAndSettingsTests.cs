@@ -1,0 +1,111 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class SaveAndSettingsTests
+{
+    static BM_cAppController App { get { return MonoSingleton<BM_cAppController>.Instance; } }
+
+    [Fact]
+    public void TheSaveKeepsTheUserAcrossRuns()
+    {
+        using (Game game = new Game())
+        {
+            game.Run("wait 10");
+            App.sUserInfo.iSingleItem = 2;
+            App.sUserInfo.ArrsStageProgress[0].iGetStar = 3;
+            App.BM_SetUserGem(1234);
+
+            game.Restart();
+            game.Run("wait 10");
+            Assert.Equal(1234, App.sUserInfo.iGem);
+            Assert.Equal(2, App.sUserInfo.iSingleItem);
+            Assert.Equal(0, App.iProgressStageNum);
+            Assert.NotEqual(string.Empty, App.sUserInfo.LastSaveTime);
+        }
+    }
+
+    [Fact]
+    public void AnEmptySaveStartsANewUser()
+    {
+        using (Game game = new Game())
+        {
+            File.WriteAllText(Path.Combine(game.Data, BM_cAppController.USER_FILE), string.Empty);
+            game.Restart();
+            game.Run("wait 10");
+            Assert.Equal("0_Lobby", Host.ActiveScene);
+            Assert.Equal(BM_cGameController.eC_MaxStage, App.sUserInfo.ArrsStageProgress.Length);
+            Assert.True(App.sUserInfo.sConfig.bIsPlaySound);
+        }
+    }
+
+    [Fact]
+    public void TheSoundToggleIsSavedAndHonoured()
+    {
+        using (Game game = new Game())
+        {
+            game.Run("wait 10\nclick Button_Option\nwait 2\ncall BM_cSettingUI.BTN_SOUND_ON_OFF\ncall BM_cSettingUI.BTN_MUSIC_ON_OFF");
+            Assert.False(App.sUserInfo.sConfig.bIsPlaySound);
+            Assert.Equal(-1, App.iPlayingMusic);
+            App.iLastSoundEf = -1;
+            App.BM_PlaySoundEf(66);
+            Assert.Equal(-1, App.iLastSoundEf);
+
+            game.Run("back\nwait 2");
+            Assert.False(App.sUserInfo.sConfig.bIsPlaySound);
+            Assert.Equal(BM_eWindowMode.eNOTOPENED, MonoSingleton<BM_cUIController>.Instance.eCurrentMode);
+
+            game.Restart();
+            game.Run("wait 10");
+            Assert.False(App.sUserInfo.sConfig.bIsPlaySound);
+            Assert.False(App.sUserInfo.sConfig.bIsPlayMusic);
+        }
+    }
+
+    [Fact]
+    public void ALanguageSwitchReloadsTheLobbyInThatLanguage()
+    {
+        using (Game game = new Game())
+        {
+            string before = game.Run("wait 10\nshow");
+            Assert.Contains("lbBattleTitle: Battle", before);
+            string after = game.Run("click Button_Option\nwait 2\ncall BM_cSettingUI.BTN_LANGUAGE\nwait 1\nclick 0\nwait 3\nshow");
+            Assert.Contains("lbBattleTitle: 배틀", after);
+            Assert.Equal(BM_eLocalizeType.Kor, App.sUserInfo.sConfig.eLanguage);
+        }
+    }
+
+    [Fact]
+    public void AKoreanSaveWaitsOnTheTermsUntilBothAreAgreed()
+    {
+        using (Game game = new Game())
+        {
+            game.Run("wait 10");
+            App.sUserInfo.sConfig.eLanguage = BM_eLocalizeType.Kor;
+            App.SaveFile();
+
+            game.Restart();
+            game.Run("wait 10\ncall BM_cLogo.AgreeTermAndCondition Kakao_Yakgwan Kakao_Yakgwan/DisAgree\nwait 5");
+            Assert.Equal("0_Intro", Host.ActiveScene);
+            game.Run("call BM_cLogo.AgreeTermAndCondition Kakao_PersonalInfo Kakao_PersonalInfo/DisAgree\nwait 10");
+            Assert.Equal("0_Lobby", Host.ActiveScene);
+        }
+    }
+
+    [Fact]
+    public void AMessageBoxCallsItsAnswerAndCloses()
+    {
+        using (Game game = new Game())
+        {
+            game.Run("wait 10");
+            int yes = 0, no = 0;
+            App.OpenMsgBox(string.Empty, "?", BM_eMsgboxType.eMSG_YESNO, () => yes++, () => no++);
+            Assert.True(App.bOpenMsgBox);
+            game.Run("call BM_cMessageBox.ClickYes\nwait 2");
+            Assert.Equal(1, yes);
+            Assert.Equal(0, no);
+            Assert.False(App.bOpenMsgBox);
+            Assert.Null(Object.FindObjectOfType<BM_cMessageBox>());
+        }
+    }
+}
