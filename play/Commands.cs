@@ -1,5 +1,5 @@
 // What a player does, one command a line (`#` starts a comment):
-//   wait S | click NAME | call Type.Method [args] | back | show | show Type field... | quit
+//   wait S | click NAME [N] | call Type.Method [args] | back | show | show Type field... | quit
 // The tests run the same commands.
 using System;
 using System.Collections;
@@ -28,7 +28,7 @@ public static class Commands
         switch (w[0])
         {
             case "wait": Host.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); return string.Empty;
-            case "click": return Click(w[1]);
+            case "click": return Click(w[1], w.Length > 2 ? int.Parse(w[2]) : 1);
             case "back": Host.PressKey(KeyCode.Escape); Host.Frame(); return string.Empty;
             case "call": return Call(w[1], w.Skip(2).ToArray());
             case "show": return w.Length == 1 ? Show() : Show(w[1], w.Skip(2).ToArray());
@@ -37,19 +37,18 @@ public static class Commands
         }
     }
 
-    static GameObject Find(string name)
+    // The n-th active object of that name (or path).
+    static GameObject Find(string name, int n = 1)
     {
-        GameObject go = GameObject.Find(name);
-        if (go != null) return go;
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
-            if (t.name == name) return t.gameObject;
+            if ((t.name == name || Path(t).EndsWith("/" + name)) && --n == 0) return t.gameObject;
         return null;
     }
 
     // A tap as NGUI hands it on: OnPress(true), OnPress(false), OnClick.
-    static string Click(string name)
+    static string Click(string name, int n)
     {
-        GameObject go = Find(name);
+        GameObject go = Find(name, n);
         if (go == null) return "no active object " + name;
         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
         go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
@@ -74,13 +73,18 @@ public static class Commands
         return (UnityEngine.Object)find.Invoke(null, new object[] { t });
     }
 
+    static Array AllActive(Type t)
+    {
+        return (Array)typeof(UnityEngine.Object).GetMethod("FindObjectsOfType").MakeGenericMethod(t).Invoke(null, null);
+    }
+
     static string Call(string target, string[] args)
     {
         int dot = target.LastIndexOf('.');
         Type t = GameType(target.Substring(0, dot));
         UnityEngine.Object obj = t == null ? null : Active(t);
         if (obj == null) return "no active " + target.Substring(0, dot);
-        MethodInfo m = t.GetMethods().FirstOrDefault(x => x.Name == target.Substring(dot + 1) && x.GetParameters().Length == args.Length);
+        MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x.Name == target.Substring(dot + 1) && x.GetParameters().Length == args.Length);
         if (m == null) return "no method " + target;
         ParameterInfo[] ps = m.GetParameters();
         object[] values = new object[ps.Length];
@@ -116,26 +120,31 @@ public static class Commands
         return sb.ToString();
     }
 
+    // each active component of Type: a line of its fields
     static string Show(string type, string[] fields)
     {
         Type t = GameType(type);
-        UnityEngine.Object obj = t == null ? null : Active(t);
-        if (obj == null) return "no active " + type;
+        Array all = t == null ? Array.Empty<object>() : AllActive(t);
+        if (all.Length == 0) return "no active " + type;
         StringBuilder sb = new StringBuilder(type);
-        foreach (string f in fields)
-        {
-            object v = Value(obj, f);
-            sb.Append("\n  " + f + " = " + Format(v));
-        }
+        foreach (object obj in all)
+            sb.Append("\n  " + string.Join(", ", fields.Select(f => f + " = " + Format(Value(obj, f)))));
         return sb.ToString();
     }
 
-    // a field or property, with `a.b` reaching into its members
+    // a field or property, with `a.b` reaching into its members (into each element of an array)
     static object Value(object obj, string path)
     {
-        foreach (string part in path.Split('.'))
+        string[] parts = path.Split('.');
+        for (int i = 0; i < parts.Length; i++)
         {
+            string part = parts[i];
             if (obj == null) return null;
+            if (obj is Array a && a.Rank == 1)
+            {
+                string rest = string.Join(".", parts.Skip(i));
+                return a.Cast<object>().Select(e => Value(e, rest)).ToArray();
+            }
             Type t = obj.GetType();
             FieldInfo f = t.GetField(part, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             PropertyInfo p = f == null ? t.GetProperty(part) : null;

@@ -1,6 +1,7 @@
 // The scenes the code names, as the root objects and components each one holds. What the scene's
 // art and layout would have held is left to the stand-in's blanks (stubs/UnityEngine/Engine.cs);
 // what a scene holds inactive until the code opens it is made here, inactive.
+using DG.Tweening;
 using UnityEngine;
 
 public static class Scenes
@@ -10,6 +11,22 @@ public static class Scenes
         Host.RegisterScene("0_CI", () => Host.SceneObject("CI").AddComponent<BM_cCIScene>());
         Host.RegisterScene("0_Intro", BuildIntro);
         Host.RegisterScene("0_Lobby", BuildLobby);
+        Host.RegisterScene("0_InGame", () => { });
+        Host.RegisterPrefab("Prefab/StageButton", BuildStageButton);
+    }
+
+    static GameObject[] Children(string name, int count, Transform parent)
+    {
+        GameObject[] gos = new GameObject[count];
+        for (int i = 0; i < count; i++) gos[i] = Host.SceneObject(name + i, parent);
+        return gos;
+    }
+
+    static void BuildStageButton(GameObject go)
+    {
+        UI_StageButton button = go.AddComponent<UI_StageButton>();
+        button._StarImg = Children("Star", 3, go.transform);
+        button.m_TweenAni = go.AddComponent<DOTweenAnimation>();
     }
 
     static GameObject Inactive(string name, Transform parent)
@@ -42,12 +59,34 @@ public static class Scenes
         ui.cShopUI = Inactive("Shop", root.transform).AddComponent<BM_cShopUI>();
         ui.cSettingUI = Inactive("Setting", root.transform).AddComponent<BM_cSettingUI>();
         ui.cSettingUI.m_SelectLanguagePopup = Inactive("SelectLanguage", ui.cSettingUI.transform);
-        ui.cSettingUI.m_SelectLanguagePopup.AddComponent<UI_SelectLanguage>();
+        UI_SelectLanguage language = ui.cSettingUI.m_SelectLanguagePopup.AddComponent<UI_SelectLanguage>();
+        language.gameObject.AddComponent<DOTweenAnimation>().onRewind.AddListener(language.OnTweenComplete);
         ui.cSettingUI.m_HelpScreen = Inactive("HelpScreen", ui.cSettingUI.transform);
         ui.cSettingUI.m_HelpScreen.AddComponent<UI_HelpScreen>().m_SettingPopup = ui.cSettingUI;
         Host.SceneObject("Button_Option", root.transform).AddComponent<BM_cOptionButton>().cConnectedUI = ui.cSettingUI;
+        Host.SceneObject("Button_Shop", root.transform).AddComponent<BM_cShopWndOpenButton>();
+
+        BM_cSwitchMode switchMode = Host.SceneObject("Button_Switch", root.transform).AddComponent<BM_cSwitchMode>();
+        switchMode.goMoveLobby = Inactive("Button_Home", switchMode.transform);
+        switchMode.goMovePVP = Inactive("Button_ToPVP", switchMode.transform);
+
+        GameObject panel = Host.SceneObject("PopupPanel", root.transform);
+        panel.AddComponent<UIPanel>();
+        BM_ImagePopup popup = Host.SceneObject("PopupList", panel.transform).AddComponent<BM_ImagePopup>();
+        popup.cBgTweener = Host.SceneObject("BG", popup.transform).AddComponent<TweenHeight>();
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject item = Inactive("PopupItem" + i, popup.transform);
+            item.AddComponent<BM_cPopupListButton>();
+            popup.lGoItems.Add(item);
+        }
         ui._PVPPopup = Inactive("PVPPopup", root.transform);
         ui.goDailyGift = Inactive("DailyGift", root.transform);
+        UI_DayReward reward = ui.goDailyGift.AddComponent<UI_DayReward>();
+        reward.gameObject.AddComponent<DOTweenAnimation>().id = "Open";
+        DOTweenAnimation close = reward.gameObject.AddComponent<DOTweenAnimation>();
+        close.id = "Close";
+        close.onComplete.AddListener(reward.OnTweenComplete);
         ui.SaveScreen = Inactive("SaveScreen", root.transform);
     }
 }

@@ -31,6 +31,7 @@ public struct BM_sUserInfo
     public int iWinCount;
     public int iLoseCount;
     public string LastSaveTime;
+    public string LastDailyGiftDay;
     public BM_sStageInfo[] ArrsStageProgress;
     public BM_sConfiguration sConfig;
 }
@@ -49,7 +50,7 @@ public class BM_cAppController : MonoSingleton<BM_cAppController>
 {
     #region DECLARE
     public const string USER_FILE = "UserInfo.json";
-    public const int LOAD_DATA_CNT = 1;
+    public const int LOAD_DATA_CNT = 2;
 
     public BM_sUserInfo sUserInfo;
 
@@ -124,6 +125,51 @@ public class BM_cAppController : MonoSingleton<BM_cAppController>
         BM_cFileManager.BM_CSVFileReader(out m_astrLanguage, "data/Language");
         m_LoadProcess++;
         yield return null;
+
+        m_asGameManager = BM_LoadStageData("data/StageData");
+        m_LoadProcess++;
+        yield return null;
+    }
+
+    // 스테이지 설정: 한 줄에 한 스테이지 (첫 줄은 제목, 첫 칸은 스테이지 번호)
+    _sGameManager[] BM_LoadStageData(string strPath)
+    {
+        string[,] astrData;
+        BM_cFileManager.BM_CSVFileReader(out astrData, strPath);
+
+        _sGameManager[] asGameManager = new _sGameManager[astrData.GetUpperBound(0)];
+        for (int i = 0; i < asGameManager.Length; i++)
+        {
+            int[] ai = new int[astrData.GetUpperBound(1)];
+            for (int j = 0; j < ai.Length; j++)
+                ai[j] = int.Parse(astrData[i + 1, j + 1]);
+
+            asGameManager[i].iMapSizeW = ai[0];
+            asGameManager[i].iMapSizeH = ai[1];
+            asGameManager[i].iMoves = ai[2];
+            asGameManager[i].iMissionKind = ai[3];
+            asGameManager[i].iMissionSubKind = ai[4];
+            asGameManager[i].aiCamPos = new int[5, 2];
+            for (int j = 0; j < 10; j++)
+                asGameManager[i].aiCamPos[j / 2, j % 2] = ai[5 + j];
+            asGameManager[i].iNum4 = ai[15];
+            asGameManager[i].iNum5 = ai[16];
+            asGameManager[i].iType1 = ai[17];
+            asGameManager[i].iType2 = ai[18];
+            asGameManager[i].iType3 = ai[19];
+            asGameManager[i].iType4 = ai[20];
+            asGameManager[i].iType5 = ai[21];
+            asGameManager[i].iRand1 = ai[22];
+            asGameManager[i].iRand2 = ai[23];
+            asGameManager[i].iRank1 = ai[24];
+            asGameManager[i].iRank2 = ai[25];
+            asGameManager[i].iRank3 = ai[26];
+            asGameManager[i].iMaxScore = ai[27];
+            asGameManager[i].iTime1 = ai[28];
+            asGameManager[i].iBackImgNum = ai[29];
+            asGameManager[i].iCookieSpawn = ai[30];
+        }
+        return asGameManager;
     }
 
     string UserFilePath
@@ -295,9 +341,18 @@ public class BM_cAppController : MonoSingleton<BM_cAppController>
     #endregion
 
     #region UI
-    public IEnumerator BM_CreateUIParticle(int iKind, Transform trParent, float fX, float fY, float fZ, int iSortingOrder, float fLifeTime = 1f, int iDepth = 0)
+    // UI 파티클: 부모 아래 (fX, fY, fZ)에 fLifeTime 동안
+    public IEnumerator BM_CreateUIParticle(int iKind, Transform trParent, float fX, float fY, float fZ, int iSortingOrder, float fLifeTime = 1f, int iLayer = (int)BM_eLayer.UI)
     {
-        throw new System.NotImplementedException();
+        GameObject goParticle = Instantiate(Resources.Load<GameObject>(StrbString("Eff_Prepebs/UI/Eff_UI_", iKind.ToString("D2"))), trParent);
+        goParticle.transform.localPosition = new Vector3(fX, fY, fZ);
+        goParticle.transform.localScale = Vector3.one;
+        SetLayerRecursive(goParticle, iLayer);
+        goParticle.GetComponent<Renderer>().sortingOrder = iSortingOrder;
+
+        yield return new WaitForSeconds(fLifeTime);
+
+        Destroy(goParticle);
     }
 
     public void BM_SetUIResolution()
@@ -307,7 +362,9 @@ public class BM_cAppController : MonoSingleton<BM_cAppController>
 
     public static void SetLayerRecursive(GameObject go, int iLayer)
     {
-        throw new System.NotImplementedException();
+        go.layer = iLayer;
+        foreach (Transform trChild in go.transform)
+            SetLayerRecursive(trChild.gameObject, iLayer);
     }
     #endregion
 

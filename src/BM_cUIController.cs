@@ -52,6 +52,19 @@ public class BM_cUIController : MonoSingleton<BM_cUIController> {
 
         OnBannerShow(MonoSingleton<AdMobManager>.Instance._bannerLoaded);
         MonoSingleton<AdMobManager>.Instance._OnBannerShowListener = OnBannerShow;
+
+        // 스테이지 데이터의 스테이지마다 버튼
+        for (int i = 0; i < MonoSingleton<BM_cAppController>.Instance.m_asGameManager.Length; i++)
+            Instantiate(Resources.Load<GameObject>("Prefab/StageButton"), transform).GetComponent<UI_StageButton>().Open(i);
+
+        // 하루 한 번 선물
+        string strToday = System.DateTime.Now.ToString("yyyy-MM-dd");
+        bRecieveDailyGift = MonoSingleton<BM_cAppController>.Instance.sUserInfo.LastDailyGiftDay != strToday;
+        if (bRecieveDailyGift)
+        {
+            MonoSingleton<BM_cAppController>.Instance.sUserInfo.LastDailyGiftDay = strToday;
+            goDailyGift.SetActive(true);
+        }
     }
 
     void OnBannerShow(bool _show)

@@ -11,6 +11,9 @@ namespace DG.Tweening
 	{
 		public string id = "";
 		public float duration = 1f;
+		// What the scene wires to the tween's end: forward to its end, or backwards to its start.
+		public UnityEngine.Events.UnityEvent onComplete = new UnityEngine.Events.UnityEvent();
+		public UnityEngine.Events.UnityEvent onRewind = new UnityEngine.Events.UnityEvent();
 
 		// The tween's state (internal: no game code reads it; tests and the host may).
 		internal float mElapsed;
@@ -21,8 +24,8 @@ namespace DG.Tweening
 		{
 			if (!mPlaying) return;
 			mElapsed += mBackwards ? -Time.deltaTime : Time.deltaTime;
-			if (mElapsed >= duration) { mElapsed = duration; if (!mBackwards) mPlaying = false; }
-			if (mElapsed <= 0f) { mElapsed = 0f; if (mBackwards) mPlaying = false; }
+			if (mElapsed >= duration && !mBackwards) { mElapsed = duration; mPlaying = false; onComplete.Invoke(); }
+			if (mElapsed <= 0f && mBackwards) { mElapsed = 0f; mPlaying = false; onRewind.Invoke(); }
 		}
 
 		// Resumes in the current direction, unless already at that end.

@@ -122,7 +122,7 @@ namespace UnityEngine
                 }
                 if (o == null) return null;
             }
-            else o = Engine.BlankAsset(type, Path.GetFileName(path));
+            else o = type == typeof(GameObject) ? Engine.LoadPrefab(path) : Engine.BlankAsset(type, Path.GetFileName(path));
             return s_Cache[key] = o;
         }
 

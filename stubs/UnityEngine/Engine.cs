@@ -16,6 +16,7 @@ namespace UnityEngine
         static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         static readonly List<KeyValuePair<Object, float>> s_Destroy = new List<KeyValuePair<Object, float>>();
         internal static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
+        internal static readonly Dictionary<string, Action<GameObject>> s_Prefabs = new Dictionary<string, Action<GameObject>>();
         internal static string s_PendingScene, s_ActiveScene = string.Empty;
         internal static int s_Frame;
         // While a scene is being built (or a clone made), lifecycle calls wait until it is complete.
@@ -206,7 +207,9 @@ namespace UnityEngine
         }
 
         // A serialized field of a scene's (or a blank prefab's) component that is still null gets what the
-        // scene would have held: a blank object of its type. Only the game's own components are filled.
+        // scene would have held: a blank object of its type. Only the game's own components are filled,
+        // and a reference to one of the game's own components is left to the host: a blank of it would
+        // run the game's code where the scene may have held nothing.
         internal static void FillBlanks(Component c, int depth)
         {
             if (depth > 6 || c.GetType().Assembly == typeof(Engine).Assembly) return;
@@ -233,6 +236,7 @@ namespace UnityEngine
             }
             if (typeof(Component).IsAssignableFrom(ft))
             {
+                if (ft.Assembly != typeof(Engine).Assembly) return null;
                 Transform t = Blank(name, owner.transform);
                 Component c = AddComponent(t.gameObject, ft, false);
                 if (c != null) FillBlanks(c, depth + 1);
@@ -504,6 +508,17 @@ namespace UnityEngine
                 if (b.m_OnEnabled && !b.m_Destroyed && b.m_Started) Call(b, method);
         }
 
+        // A prefab the host describes (its components and the arrays a blank can't know); else a blank.
+        internal static GameObject LoadPrefab(string path)
+        {
+            GameObject go = (GameObject)BlankAsset(typeof(GameObject), System.IO.Path.GetFileName(path));
+            if (!s_Prefabs.TryGetValue(path, out Action<GameObject> build)) return go;
+            Suspend();
+            try { build(go); }
+            finally { Resume(true); }
+            return go;
+        }
+
         internal static void LoadScene(string name)
         {
             if (!s_Scenes.TryGetValue(name, out Action build)) throw new ArgumentException("Scene '" + name + "' is not registered by the host");
@@ -520,7 +535,7 @@ namespace UnityEngine
             foreach (GameObject go in new List<GameObject>(s_Objects))
                 if (!go.m_Destroyed && go.transform.parent == null) DestroyNow(go);
             s_Objects.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroy.Clear(); s_Built.Clear();
-            s_Scenes.Clear(); s_PendingScene = null; s_ActiveScene = string.Empty; s_Suspend = 0; s_Frame = 0;
+            s_Scenes.Clear(); s_Prefabs.Clear(); s_PendingScene = null; s_ActiveScene = string.Empty; s_Suspend = 0; s_Frame = 0;
             Time.s_Time = 0f; Time.s_Unscaled = 0f; Time.s_DeltaTime = 0f; Time.timeScale = 1f;
         }
 

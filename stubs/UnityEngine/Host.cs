@@ -11,6 +11,7 @@ namespace UnityEngine
         public static readonly List<string> Errors = new List<string>();
 
         public static void RegisterScene(string name, Action build) { Engine.s_Scenes[name] = build; }
+        public static void RegisterPrefab(string path, Action<GameObject> build) { Engine.s_Prefabs[path] = build; }
         public static string ActiveScene { get { return Engine.s_ActiveScene; } }
 
         // A root object of the scene being built: the scene's objects are blanks whose missing

@@ -33,9 +33,12 @@ public sealed class Game : IDisposable
         Commands.Start();
     }
 
+    // No script may have thrown along the way.
     public void Dispose()
     {
+        string[] errors = Host.Errors.ToArray();
         Host.Reset();
         Directory.Delete(Data, true);
+        Assert.Empty(errors);
     }
 }
