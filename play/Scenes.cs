@@ -11,7 +11,7 @@ public static class Scenes
         Host.RegisterScene("0_CI", () => Host.SceneObject("CI").AddComponent<BM_cCIScene>());
         Host.RegisterScene("0_Intro", BuildIntro);
         Host.RegisterScene("0_Lobby", BuildLobby);
-        Host.RegisterScene("0_InGame", () => { });
+        Host.RegisterScene("0_InGame", BuildInGame);
         Host.RegisterPrefab("Prefab/StageButton", BuildStageButton);
     }
 
@@ -50,6 +50,14 @@ public static class Scenes
         }
         logo.goKakaoTermPage = Inactive("Kakao_TermPage", logo.goKakaoObject.transform);
         logo.m_goLogoLoadingBar = Inactive("LoadingBar", root.transform);
+    }
+
+    static void BuildInGame()
+    {
+        Host.SceneObject("GameController").AddComponent<BM_cGameController>();
+        GameObject root = Host.SceneObject("UI Root");
+        root.AddComponent<BM_cUIController>();
+        root.AddComponent<BM_cUI_Ingame>();
     }
 
     static void BuildLobby()

@@ -46,7 +46,7 @@ public delegate void ButtonCallback();
 /// <summary>
 /// 앱 전체 데이터 (유저 정보, 언어, 사운드, 팝업)
 /// </summary>
-public class BM_cAppController : MonoSingleton<BM_cAppController>
+public partial class BM_cAppController : MonoSingleton<BM_cAppController>
 {
     #region DECLARE
     public const string USER_FILE = "UserInfo.json";
@@ -365,18 +365,6 @@ public class BM_cAppController : MonoSingleton<BM_cAppController>
         go.layer = iLayer;
         foreach (Transform trChild in go.transform)
             SetLayerRecursive(trChild.gameObject, iLayer);
-    }
-    #endregion
-
-    #region MAP DATA
-    public void BM_Init_TileData(ref _sTileInfo sTile)
-    {
-        throw new System.NotImplementedException();
-    }
-
-    public void BM_LoadMapData(ref _sTileInfo[,] asTile, int iStageNum)
-    {
-        throw new System.NotImplementedException();
     }
     #endregion
 }

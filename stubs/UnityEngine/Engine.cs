@@ -227,7 +227,8 @@ namespace UnityEngine
         static object BlankValue(Type ft, string name, Component owner, int depth)
         {
             if (ft == typeof(string)) return string.Empty;
-            if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
+            // Unity serializes one-dimensional arrays only
+            if (ft.IsArray) return ft.GetArrayRank() == 1 && !ft.GetElementType().IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : null;
             if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
             if (ft == typeof(GameObject) || ft == typeof(Transform))
             {
