@@ -13,6 +13,7 @@ public static class Scenes
         Host.RegisterScene("0_Lobby", BuildLobby);
         Host.RegisterScene("0_InGame", BuildInGame);
         Host.RegisterPrefab("Prefab/StageButton", BuildStageButton);
+        Host.RegisterPrefab("Prefab/CookieObject", BuildCookie);
     }
 
     static GameObject[] Children(string name, int count, Transform parent)
@@ -26,7 +27,16 @@ public static class Scenes
     {
         UI_StageButton button = go.AddComponent<UI_StageButton>();
         button._StarImg = Children("Star", 3, go.transform);
+        button._LockImg = Host.SceneObject("Lock", go.transform);
+        button._Label = Host.SceneObject("Label", go.transform).AddComponent<UILabel>();
         button.m_TweenAni = go.AddComponent<DOTweenAnimation>();
+    }
+
+    static void BuildCookie(GameObject go)
+    {
+        Host.SceneObject("Sprite", go.transform).AddComponent<SpriteRenderer>();
+        BM_cCookie cookie = go.AddComponent<BM_cCookie>();
+        cookie.cScale = go.AddComponent<TweenScale>();
     }
 
     static GameObject Inactive(string name, Transform parent)
@@ -57,7 +67,18 @@ public static class Scenes
         Host.SceneObject("GameController").AddComponent<BM_cGameController>();
         GameObject root = Host.SceneObject("UI Root");
         root.AddComponent<BM_cUIController>();
-        root.AddComponent<BM_cUI_Ingame>();
+        BM_cUI_Ingame ui = root.AddComponent<BM_cUI_Ingame>();
+        ui.lbCurMove = Host.SceneObject("lbCurMove", root.transform).AddComponent<BM_cUILabel>();
+        ui.lbScore = Host.SceneObject("lbScore", root.transform).AddComponent<BM_cUILabel>();
+        ui.lbItemOne = Host.SceneObject("lbItemOne", root.transform).AddComponent<BM_cUILabel>();
+        ui.lbItemCross = Host.SceneObject("lbItemCross", root.transform).AddComponent<BM_cUILabel>();
+        ui.lbItemStageShuffle = Host.SceneObject("lbItemStageShuffle", root.transform).AddComponent<BM_cUILabel>();
+        ui.lbStageNum = Host.SceneObject("lbStageNum", root.transform).AddComponent<BM_cUILabel>();
+        ui._PVPProgress0 = Inactive("PVPProgress0", root.transform).AddComponent<UI_PVPProgress>();
+        ui._PVPProgress1 = Inactive("PVPProgress1", root.transform).AddComponent<UI_PVPProgress>();
+        ui.goShopUI = Inactive("Shop", root.transform).AddComponent<BM_cShopUI>();
+        ui.arGoScoreStar = Children("ScoreStar", 3, root.transform);
+        ui.arbOnStar = new bool[3];
     }
 
     static void BuildLobby()

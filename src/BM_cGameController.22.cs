@@ -27,9 +27,13 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	//-------------------------------------------
 	// 캐릭터 / 보스
 	//-------------------------------------------
+	// 인게임 캐릭터 기준점 (눈, 중심, 스킬 1, 스킬 2): 캐릭터 이미지 안의 위치
 	public void BM_InitIngameCharInfo()
 	{
-		throw new System.NotImplementedException();
+		m_asIngameCharPosInfo.v2CharPosEye = new Vector2(0f, 40f);
+		m_asIngameCharPosInfo.v2CharPosCenter = Vector2.zero;
+		m_asIngameCharPosInfo.v2CharPosSkill1 = new Vector2(-40f, 20f);
+		m_asIngameCharPosInfo.v2CharPosSkill2 = new Vector2(40f, 20f);
 	}
 
 	public void BM_SetBossLanding()
@@ -40,16 +44,43 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	//-------------------------------------------
 	// 코루틴
 	//-------------------------------------------
+	// 인게임 이펙트 (m_agoIngameEffect[iKind]): fDelayTime 뒤에 쿠키 자리 (쿠키가 없으면 iPosX, iPosY) 에 띄우고
+	// fWaitTime (없으면 EF_SHOW_TIME) 뒤에 지운다
 	public IEnumerator BM_CoStartInGameEf(int iKind, BM_cCookie cCookie, int iRow = -1, int iCol = -1, int iPosX = 0, int iPosY = 0,
 		float fDelayTime = 0f, float fWaitTime = 0f, int iValue = 0, float fValue = 0f)
 	{
-		throw new System.NotImplementedException();
+		if (fDelayTime > 0f)
+			yield return new WaitForSeconds(fDelayTime);
+
+		if (m_agoIngameEffect[iKind] == null)
+			yield break;
+
+		m_v3SetValue.Set(iPosX, iPosY, 0f);
+		if (cCookie != null)
+			m_v3SetValue = cCookie.transform.localPosition;
+		BM_ShowEffect(m_agoIngameEffect[iKind], trEtc, m_v3SetValue, fWaitTime);
 	}
 
+	// 캐릭터 이펙트 (m_agoCharEffect[iKind]): 캐릭터 카메라의 (fPosX, fPosY) 에
 	public IEnumerator BM_CoStartCharEf(int iKind, int iCharIdx, int iDir, int iTileRow, int iTileCol, float fPosX, float fPosY,
 		float fTarX = 0f, float fTarY = 0f, float fDelayTime = 0f, float fWaitTime = 0f, float fValue = 0f, GameObject goTarget = null)
 	{
-		throw new System.NotImplementedException();
+		if (fDelayTime > 0f)
+			yield return new WaitForSeconds(fDelayTime);
+
+		if (m_agoCharEffect[iKind] == null)
+			yield break;
+
+		BM_ShowEffect(m_agoCharEffect[iKind], trCharCam, new Vector3(fPosX, fPosY, 0f), fWaitTime);
+	}
+
+	public const float EF_SHOW_TIME = 1f;
+
+	void BM_ShowEffect(GameObject goEffect, Transform trParent, Vector3 v3Pos, float fShowTime)
+	{
+		GameObject goEf = Instantiate(goEffect, trParent);
+		goEf.transform.localPosition = v3Pos;
+		Destroy(goEf, fShowTime > 0f ? fShowTime : EF_SHOW_TIME);
 	}
 
 	public IEnumerator BM_CoFlyCookie(GameObject goFly, BM_cCookie cCookie, int iValue, int iFlyStyle, int iSize, int iScoreGap, float fTarX, float fTarY)

@@ -509,14 +509,15 @@ namespace UnityEngine
                 if (b.m_OnEnabled && !b.m_Destroyed && b.m_Started) Call(b, method);
         }
 
-        // A prefab the host describes (its components and the arrays a blank can't know); else a blank.
+        // A prefab the host describes, as the prefab holds it: its references are what the host sets
+        // (a prefab can't reference outside itself); else a blank.
         internal static GameObject LoadPrefab(string path)
         {
             GameObject go = (GameObject)BlankAsset(typeof(GameObject), System.IO.Path.GetFileName(path));
             if (!s_Prefabs.TryGetValue(path, out Action<GameObject> build)) return go;
             Suspend();
             try { build(go); }
-            finally { Resume(true); }
+            finally { Resume(false); }
             return go;
         }
 
