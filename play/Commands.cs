@@ -1,5 +1,6 @@
 // What a player does, one command a line (`#` starts a comment):
-//   wait S | click NAME [N] | call Type.Method [args] | back | show | show Type field... | quit
+//   wait S | click NAME [N] | call Type.Method [args] | drag R1 C1 R2 C2 | touch R C | back
+//   show | show Type field... | quit
 // The tests run the same commands.
 using System;
 using System.Collections;
@@ -30,6 +31,8 @@ public static class Commands
             case "wait": Host.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); return string.Empty;
             case "click": return Click(w[1], w.Length > 2 ? int.Parse(w[2]) : 1);
             case "back": Host.PressKey(KeyCode.Escape); Host.Frame(); return string.Empty;
+            case "drag": return Drag(Cookie(w[1], w[2]), Cookie(w[3], w[4]));
+            case "touch": return Drag(Cookie(w[1], w[2]), null);
             case "call": return Call(w[1], w.Skip(2).ToArray());
             case "show": return w.Length == 1 ? Show() : Show(w[1], w.Skip(2).ToArray());
             case "quit": return null;
@@ -53,6 +56,30 @@ public static class Commands
         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
         go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         go.SendMessage("OnClick", go, SendMessageOptions.DontRequireReceiver);
+        Host.Frame();
+        return string.Empty;
+    }
+
+    static GameObject Cookie(string row, string col)
+    {
+        BM_cCookie cookie = MonoSingleton<BM_cGameController>.Instance.m_acCookie[int.Parse(row), int.Parse(col)];
+        return cookie == null ? null : cookie.gameObject;
+    }
+
+    // The finger on a cookie, as Unity hands it to the collider under it: down on the first, across
+    // onto the second (if any), up on the first.
+    static string Drag(GameObject from, GameObject to)
+    {
+        if (from == null) return "no cookie there";
+        from.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+        Host.Frame();
+        if (to != null)
+        {
+            from.SendMessage("OnMouseDrag", SendMessageOptions.DontRequireReceiver);
+            to.SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver);
+            Host.Frame();
+        }
+        from.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
         Host.Frame();
         return string.Empty;
     }

@@ -37,6 +37,8 @@ public static class Scenes
         Host.SceneObject("Sprite", go.transform).AddComponent<SpriteRenderer>();
         BM_cCookie cookie = go.AddComponent<BM_cCookie>();
         cookie.cScale = go.AddComponent<TweenScale>();
+        go.AddComponent<BM_cTouch>();
+        go.AddComponent<BoxCollider>().size = new Vector3(BM_cGameController.TILE_SIZE, BM_cGameController.TILE_SIZE, 1f);
     }
 
     static GameObject Inactive(string name, Transform parent)

@@ -61,14 +61,28 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		m_acCookie[iRow, iCol] = cCookie;
 	}
 
+	// 쿠키를 eChangeCookie 로 바꾼다. 쇼타임 목록 번호(iShowListIdx > 0)를 받으면 그 목록의 쿠키로 남긴다
 	public void ChangeCookie(BM_cCookie cSelCookie, int iShowListIdx)
 	{
-		throw new System.NotImplementedException();
+		if (cSelCookie == null || cSelCookie.eChangeCookie == BM_eCookieKind.eCOOKIE_NONE)
+			return;
+
+		cSelCookie.eMyKind = cSelCookie.eChangeCookie;
+		cSelCookie.eMyShuffleKind = cSelCookie.eChangeCookie;
+		cSelCookie.eChangeCookie = BM_eCookieKind.eCOOKIE_NONE;
+		cSelCookie.SetSpriteRendererValue();
+		cSelCookie.sprrdrCookie.sprite = m_asprCookies[(int)cSelCookie.eMyKind - 1];
+		if (iShowListIdx > 0)
+			cSelCookie.m_iShowListIdx = iShowListIdx;
 	}
 
+	// 쿠키 색을 iListType 색으로 바꾼다 (특수 단계는 그대로)
 	public void ChangeColorCookie(int iRow, int iCol, int iListType)
 	{
-		throw new System.NotImplementedException();
+		BM_cCookie cSelCookie = m_acCookie[iRow, iCol];
+		int iLevel = ((int)cSelCookie.eMyKind - 1) / m_iCookieColorCnt;
+		cSelCookie.eChangeCookie = (BM_eCookieKind)(iListType + 1 + iLevel * m_iCookieColorCnt);
+		ChangeCookie(cSelCookie, -1);
 	}
 
 	// (iRow, iCol) 쿠키를 가운데로 5 x 5 안에서 같은 색 가로줄, 세로줄을 찾는다.
@@ -151,14 +165,25 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		return iCount;
 	}
 
+	// 특수 쿠키면 true. bExplode 이면 터질 목록(쇼타임)에 올린다 (이미 올라가 있으면 그대로)
 	public bool CheckDieCookieSpecialMatching(BM_cCookie cSelCookie, bool bExplode)
 	{
-		throw new System.NotImplementedException();
+		int iSCookieType = GetCookieSpecialType(cSelCookie.eMyKind);
+		if (iSCookieType == eSCOOKIE_NONE)
+			return false;
+
+		if (bExplode && cSelCookie.m_iShowListIdx == 0)
+			BM_AddShowList(cSelCookie, -1, -1, iSCookieType);
+		return true;
 	}
 
+	// 판의 모든 쿠키를 매칭 검사 대기로 (Process_GameController 가 검사)
 	public void SetMatchingAllCookie()
 	{
-		throw new System.NotImplementedException();
+		for (int i = 0; i < m_iMapSizeH; i++)
+			for (int j = 0; j < m_iMapSizeW; j++)
+				if (m_acCookie[i, j] != null)
+					m_acCookie[i, j].iMatching = 2;
 	}
 
 	public bool BM_CheckPipeMoveCookie(BM_cCookie cMoveCookie, int iSelRow, int iSelCol, int iTarRow, int iTarCol)
@@ -166,9 +191,72 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		throw new System.NotImplementedException();
 	}
 
+	// 손가락으로 쿠키 둘을 바꾼다: 이웃한 두 쿠키가 움직일 수 있을 때만 (받아들였으면 true).
+	// 특수 쿠키끼리, 무지개 쿠키와 바꾸면 조합을 터뜨리고, 아니면 바꾼 뒤 매칭 검사 (없으면 되돌림: Process_GameController)
 	public bool BM_Process_MoveCookie(int iSelRow, int iSelCol, int iTarRow, int iTarCol)
 	{
-		throw new System.NotImplementedException();
+		if (Mathf.Abs(iSelRow - iTarRow) + Mathf.Abs(iSelCol - iTarCol) != 1)
+			return false;
+		if (iTarRow < 0 || iTarCol < 0 || iTarRow >= m_iMapSizeH || iTarCol >= m_iMapSizeW)
+			return false;
+		if (bUserTouchingMovingCookie || m_iMoveCnt <= 0)
+			return false;
+
+		BM_cCookie cSelCookie = m_acCookie[iSelRow, iSelCol];
+		BM_cCookie cTarCookie = m_acCookie[iTarRow, iTarCol];
+		if (cSelCookie == null || cTarCookie == null)
+			return false;
+		if (!BM_IsMovingCookieTile(iSelRow, iSelCol) || !BM_IsMovingCookieTile(iTarRow, iTarCol))
+			return false;
+		if (!AbleCookieExplode(cSelCookie) || !AbleCookieExplode(cTarCookie))
+			return false;
+
+		Init_CookieHint();
+
+		int iSCookieType = BM_GetSwapSpecialType(GetCookieSpecialType(cSelCookie.eMyKind), GetCookieSpecialType(cTarCookie.eMyKind));
+		if (iSCookieType != eSCOOKIE_NONE)
+		{
+			BM_SetMoveCnt(1, false, true);
+			if (GetCookieSpecialType(cSelCookie.eMyKind) == eSCOOKIE_RAINBOW || GetCookieSpecialType(cTarCookie.eMyKind) != eSCOOKIE_RAINBOW)
+				BM_AddShowList(cSelCookie, iTarRow, iTarCol, iSCookieType);
+			else
+				BM_AddShowList(cTarCookie, iSelRow, iSelCol, iSCookieType);
+			cTarCookie.m_iShowListIdx = cSelCookie.m_iShowListIdx;
+			return true;
+		}
+
+		iMvSelIdx2 = iSelRow;
+		iMvSelIdx1 = iSelCol;
+		iMvTarIdx2 = iTarRow;
+		iMvTarIdx1 = iTarCol;
+		bUserTouchingMovingCookie = true;
+
+		StartCoroutine(cSelCookie.BM_TouchMoveCookie(iSelRow, iSelCol, iTarRow, iTarCol, true, true));
+		StartCoroutine(cTarCookie.BM_TouchMoveCookie(iTarRow, iTarCol, iSelRow, iSelCol, false, true));
+		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(0, 0, false);
+		return true;
+	}
+
+	// 바꾼 두 쿠키의 조합 (eSCOOKIE_*): 무지개와 보통 쿠키는 그 색 모두, 특수 쿠키끼리는 조합, 그 밖은 없음
+	int BM_GetSwapSpecialType(int iSelType, int iTarType)
+	{
+		int iLow = Mathf.Min(iSelType, iTarType);
+		int iHigh = Mathf.Max(iSelType, iTarType);
+		if (iHigh == eSCOOKIE_RAINBOW)
+		{
+			switch (iLow)
+			{
+				case eSCOOKIE_NONE: return eSCOOKIE_RAINBOW;
+				case eSCOOKIE_3X3: return eSCOOKIE_3X3_RAINBOW;
+				case eSCOOKIE_RAINBOW: return eSCOOKIE_RAINBOW_RAINBOW;
+				default: return eSCOOKIE_ROWCOL_RAINBOW;
+			}
+		}
+		if (iLow == eSCOOKIE_NONE)
+			return eSCOOKIE_NONE;
+		if (iHigh == eSCOOKIE_3X3)
+			return iLow == eSCOOKIE_3X3 ? eSCOOKIE_3X3_3X3 : eSCOOKIE_ROWCOL_3X3;
+		return eSCOOKIE_ROW_COL;
 	}
 
 	public bool BM_Process_AutoMove(int iRow, int iCol)
@@ -181,23 +269,51 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		throw new System.NotImplementedException();
 	}
 
+	int m_iShowtimeIndexCnt;
+
+	// 특수 쿠키 터뜨리기 목록에 올린다 (iTarRow, iTarCol : 같이 바꾼 쿠키, 없으면 -1)
 	public void BM_AddShowList(BM_cCookie cSelCookie, int iTarRow, int iTarCol, int iSCookieType)
 	{
-		throw new System.NotImplementedException();
+		_sShowtimeExplode sShowtime = new _sShowtimeExplode();
+		sShowtime.iShowtimeIndex = ++m_iShowtimeIndexCnt;
+		sShowtime.iSCookieType = iSCookieType;
+		sShowtime.iIdxY = cSelCookie.iRow;
+		sShowtime.iIdxX = cSelCookie.iCol;
+		sShowtime.iTarIdxY = iTarRow;
+		sShowtime.iTarIdxX = iTarCol;
+		cSelCookie.m_iShowListIdx = sShowtime.iShowtimeIndex;
+		lShowtimeExplode.Add(sShowtime);
 	}
 
 	public void BM_DeleteShowList(int iShowtimeIndex)
 	{
-		throw new System.NotImplementedException();
+		lShowtimeExplode.RemoveAll(s => s.iShowtimeIndex == iShowtimeIndex);
 	}
 
 	public void BM_SetMoveCnt(int iCount, bool bAdd, bool bShow)
 	{
-		throw new System.NotImplementedException();
+		m_iMoveCnt += bAdd ? iCount : -iCount;
+		if (m_iMoveCnt < 0)
+			m_iMoveCnt = 0;
+		if (bShow)
+			MonoSingleton<BM_cUI_Ingame>.Instance.BM_SetLbMoveCount(m_iMoveCnt);
 	}
 
+	// 판이 멈췄을 때: 미션을 다 했으면 성공 연출 (Invoke_WaitGameEnd1), 이동 횟수를 다 썼으면 실패 팝업
 	public void BM_CheckGameEnd()
 	{
-		throw new System.NotImplementedException();
+		if (m_bCheckGameEnd || iGameEnd != 0)
+			return;
+
+		if (m_iMissionKind != (int)KindAIData.AIData_EnumConceptKind.BossFight && m_iMaxMissionCnt <= 0)
+		{
+			m_bCheckGameEnd = true;
+			Invoke("Invoke_WaitGameEnd1", 0.5f);
+		}
+		else if (m_iMoveCnt <= 0)
+		{
+			bPlayGame = false;
+			StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.TweenMissionInfoSurrenderGame());
+		}
 	}
 }

@@ -93,9 +93,24 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		throw new System.NotImplementedException();
 	}
 
+	// 무지개 조합으로 특수 쿠키가 된 쿠키들(같은 쇼타임 번호)을 fDelayTime 뒤에 터뜨린다
 	public IEnumerator BM_CoRainbowChangeCookie(int iIdx, float fDelayTime)
 	{
-		throw new System.NotImplementedException();
+		int iShowtimeIndex = lShowtimeExplode[iIdx].iShowtimeIndex;
+
+		yield return new WaitForSeconds(fDelayTime);
+
+		for (int i = 0; i < m_iMapSizeH; i++)
+		{
+			for (int j = 0; j < m_iMapSizeW; j++)
+			{
+				BM_cCookie cCookie = m_acCookie[i, j];
+				if (cCookie == null || cCookie.bDying || cCookie.m_iShowListIdx != iShowtimeIndex)
+					continue;
+				cCookie.m_iShowListIdx = 0;
+				CheckDieCookieSpecialMatching(cCookie, true);
+			}
+		}
 	}
 
 	public IEnumerator BM_coSetMixMilkFnCombine(int iRow, int iCol)
@@ -113,9 +128,21 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		throw new System.NotImplementedException();
 	}
 
+	// 터질 목록(lShowtimeExplode)에서 아직 시작하지 않은 것을 하나씩 터뜨린다
 	public IEnumerator BM_CoProcess_ExplodeSpecialCookie()
 	{
-		throw new System.NotImplementedException();
+		while (true)
+		{
+			for (int i = 0; i < lShowtimeExplode.Count; i++)
+			{
+				if (!lShowtimeExplode[i].bExplodeStart)
+				{
+					BM_CalExplodeSpecialCookie(i);
+					break;
+				}
+			}
+			yield return null;
+		}
 	}
 
 	public IEnumerator BM_CoProcess_Milk()
