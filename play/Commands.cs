@@ -50,6 +50,7 @@ public static class Commands
     {
         GameObject go = Find(name, n);
         if (go == null) return "no active object " + name;
+        if (go.GetComponents<Collider>().Any(c => !c.enabled)) return name + " is untouchable (its collider is off)";
         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
         go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         go.SendMessage("OnClick", go, SendMessageOptions.DontRequireReceiver);

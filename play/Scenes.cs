@@ -92,6 +92,16 @@ public static class Scenes
         language.gameObject.AddComponent<DOTweenAnimation>().onRewind.AddListener(language.OnTweenComplete);
         ui.cSettingUI.m_HelpScreen = Inactive("HelpScreen", ui.cSettingUI.transform);
         ui.cSettingUI.m_HelpScreen.AddComponent<UI_HelpScreen>().m_SettingPopup = ui.cSettingUI;
+        // the Google Play buttons: each a sprite with its collider and its button script
+        string[] googleButtons = { "Button_Achievement", "Button_Leaderboard", "Button_Save", "Button_Load", "Button_Share" };
+        System.Type[] googleTypes = { typeof(BM_cAchievement), typeof(BM_cLeaderboard), typeof(BM_cSaveButton), typeof(BM_cLoadButton), typeof(BM_cGooglePlusShare) };
+        for (int i = 0; i < googleButtons.Length; i++)
+        {
+            GameObject button = Host.SceneObject(googleButtons[i], ui.cSettingUI.transform);
+            button.AddComponent<BoxCollider>();
+            button.AddComponent<UISprite>();
+            ((BM_cButtonBase)button.AddComponent(googleTypes[i])).cConnectedUI = ui.cSettingUI;
+        }
         Host.SceneObject("Button_Option", root.transform).AddComponent<BM_cOptionButton>().cConnectedUI = ui.cSettingUI;
         Host.SceneObject("Button_Shop", root.transform).AddComponent<BM_cShopWndOpenButton>();
 

@@ -19,7 +19,7 @@ public class BM_cAchievement : BM_cButtonBase
 
     IEnumerator CheckLogin()
     {
-        if (!MonoSingleton<google>.Instance.bLogin)
+        while (!MonoSingleton<google>.Instance.bLogin)
             yield return null;
 
         GetComponent<BoxCollider>().enabled = true;

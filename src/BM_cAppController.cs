@@ -178,7 +178,7 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
     }
 
     // 저장 파일이 없거나 읽을 수 없으면 새 유저로 시작
-    void BM_LoadUserFile()
+    public void BM_LoadUserFile()
     {
         sUserInfo = BM_NewUserInfo();
         if (File.Exists(UserFilePath))
