@@ -81,11 +81,30 @@ public static class Scenes
         ui.arbOnStar = new bool[3];
     }
 
+    // The shop window, inactive: a button per cash pack (iBuyIdx 0..4) with its price, the ad-free and the rewarded-ad buttons.
+    static BM_cShopUI BuildShop(Transform parent)
+    {
+        BM_cShopUI shop = Inactive("Shop", parent).AddComponent<BM_cShopUI>();
+        shop.m_lbPrice = new UILabel[5];
+        shop.m_CountryPrefix = new UISprite[5];
+        for (int i = 0; i < 5; i++)
+        {
+            BM_cBtnShopItem item = Host.SceneObject("ShopItem" + i, shop.transform).AddComponent<BM_cBtnShopItem>();
+            item.cShopUI = shop;
+            item.iBuyIdx = i;
+            shop.m_lbPrice[i] = Host.SceneObject("Price", item.transform).AddComponent<UILabel>();
+            shop.m_CountryPrefix[i] = Host.SceneObject("Prefix", item.transform).AddComponent<UISprite>();
+        }
+        Host.SceneObject("Button_AdFree", shop.transform).AddComponent<BM_cAdFree>();
+        Host.SceneObject("Button_Reward", shop.transform).AddComponent<BM_cRewardButton>();
+        return shop;
+    }
+
     static void BuildLobby()
     {
         GameObject root = Host.SceneObject("UI Root");
         BM_cUIController ui = root.AddComponent<BM_cUIController>();
-        ui.cShopUI = Inactive("Shop", root.transform).AddComponent<BM_cShopUI>();
+        ui.cShopUI = BuildShop(root.transform);
         ui.cSettingUI = Inactive("Setting", root.transform).AddComponent<BM_cSettingUI>();
         ui.cSettingUI.m_SelectLanguagePopup = Inactive("SelectLanguage", ui.cSettingUI.transform);
         UI_SelectLanguage language = ui.cSettingUI.m_SelectLanguagePopup.AddComponent<UI_SelectLanguage>();

@@ -65,6 +65,7 @@ public class AdMobManager : MonoSingleton<AdMobManager> {
         rewardBasedVideo.OnAdLeavingApplication += HandleRewardBasedVideoLeftApplication;
 
         this.RequestInterstitialAd();
+        this.RequestReward();
     }
 
     public void OnTokenReceived(object sender, TokenReceivedEventArgs token) {

@@ -329,14 +329,22 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
         goMsgBox.GetComponent<BM_cMessageBox>().BM_OpenMsgBox(strTitle, strMsg, eMsgType, param1, param2);
     }
 
+    // 씬의 상점 창을 연다 (로비: BM_cUIController.cShopUI, 인게임: BM_cUI_Ingame.goShopUI). 연 버튼/창은 그대로 두고, 상점이 닫히면 그 화면으로 돌아간다
     public void OpenShop(GameObject goCaller)
     {
-        throw new System.NotImplementedException();
+        if (strSceneName == "0_InGame")
+        {
+            MonoSingleton<BM_cUI_Ingame>.Instance.goShopUI.gameObject.SetActive(true);
+            return;
+        }
+        MonoSingleton<BM_cUIController>.Instance.eCurrentMode = BM_eWindowMode.eSHOP;
+        MonoSingleton<BM_cUIController>.Instance.cShopUI.gameObject.SetActive(true);
     }
 
+    // 상점 창이 꺼질 때 (BM_cShopUI.OnDisable): 구매 대기 표시 (BM_BTN_BUY) 를 내린다
     public void CloseShop()
     {
-        throw new System.NotImplementedException();
+        SetSysPopup(false, string.Empty);
     }
     #endregion
 

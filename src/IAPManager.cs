@@ -16,8 +16,9 @@ public class IAPManager : MonoSingleton<IAPManager>
         ADFree
     }
 
+    // 상품 아이디: com.norvono.csf.cash0..4, com.norvono.csf.adfree. 스토어가 callback(결제 여부, 상품 아이디) 으로 답한다
     public void Buy(EItemType eItem, Action<bool, string> callback)
     {
-        throw new System.NotImplementedException();
+        Store.StoreService.Purchase("com.norvono.csf." + eItem.ToString().ToLower(), callback);
     }
 }

@@ -534,8 +534,10 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            foreach (GameObject go in new List<GameObject>(s_Objects))
-                if (!go.m_Destroyed && go.transform.parent == null) DestroyNow(go);
+            // again for what the ending made (an OnDisable asking for a singleton already gone makes a new one)
+            for (int pass = 0; pass < 4 && s_Objects.Count > 0; pass++)
+                foreach (GameObject go in new List<GameObject>(s_Objects))
+                    if (!go.m_Destroyed && go.transform.parent == null) DestroyNow(go);
             s_Objects.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroy.Clear(); s_Built.Clear();
             s_Scenes.Clear(); s_Prefabs.Clear(); s_PendingScene = null; s_ActiveScene = string.Empty; s_Suspend = 0; s_Frame = 0;
             Time.s_Time = 0f; Time.s_Unscaled = 0f; Time.s_DeltaTime = 0f; Time.timeScale = 1f;

@@ -1,0 +1,97 @@
+using UnityEngine;
+using Xunit;
+
+public class ShopAndAdsTests
+{
+    static BM_cAppController App { get { return MonoSingleton<BM_cAppController>.Instance; } }
+    static BM_cShopUI Shop { get { return MonoSingleton<BM_cUIController>.Instance.cShopUI; } }
+
+    [Fact]
+    public void TheShopOpensFromTheGemCounterAndTheStoreAnswersUnpaid()
+    {
+        using (Game game = new Game())
+        {
+            game.Run("wait 10");
+            App.BM_SetUserGem(500);
+            game.Run("click Button_Shop\nwait 2");
+            Assert.True(Shop.gameObject.activeSelf);
+            Assert.Equal(BM_eWindowMode.eSHOP, MonoSingleton<BM_cUIController>.Instance.eCurrentMode);
+
+            game.Run("click ShopItem2\nclick Button_AdFree\nwait 1");
+            Assert.Equal(500, App.sUserInfo.iGem);
+            Assert.False(App.sUserInfo.bFreeAD);
+            Assert.NotNull(GameObject.Find("Button_AdFree"));
+
+            game.Run("call BM_cShopUI.Close\nwait 2");
+            Assert.False(Shop.gameObject.activeSelf);
+            Assert.Equal(BM_eWindowMode.eNOTOPENED, MonoSingleton<BM_cUIController>.Instance.eCurrentMode);
+            Assert.Contains("Button_Shop/_CashLabel: 500", game.Run("show"));
+        }
+    }
+
+    [Fact]
+    public void APaidAnswerAddsThePacksGemsAndTheAdFreeIsSaved()
+    {
+        using (Game game = new Game())
+        {
+            game.Run("wait 10\nclick Button_Shop\nwait 2");
+            Store.StoreService.AnswerPaid = true;
+            try { game.Run("click ShopItem2\nclick ShopItem0\nclick Button_AdFree\nwait 1"); }
+            finally { Store.StoreService.AnswerPaid = false; }
+            Assert.Equal(12000 + 1000, App.sUserInfo.iGem);
+            Assert.True(App.sUserInfo.bFreeAD);
+            Assert.Null(GameObject.Find("Button_AdFree"));
+
+            game.Restart();
+            game.Run("wait 10");
+            Assert.Equal(13000, App.sUserInfo.iGem);
+            Assert.True(App.sUserInfo.bFreeAD);
+        }
+    }
+
+    [Fact]
+    public void AWatchedRewardedVideoAdds200GemsAndOnlyALoadedOneCanBeWatched()
+    {
+        using (Game game = new Game())
+        {
+            game.Run("wait 10\nclick Button_Shop\nwait 2");
+            BM_cRewardButton button = Object.FindObjectOfType<BM_cRewardButton>();
+            Assert.Equal(Color.white, button._Background.color);
+
+            // the second tap comes before the next video has loaded
+            game.Run("click Button_Reward\nclick Button_Reward\nwait 3");
+            Assert.Equal(200, App.sUserInfo.iGem);
+            Assert.Contains("No video is ready.", game.Run("show"));
+            Assert.Equal(Color.white, button._Background.color);
+
+            game.Restart();
+            game.Run("wait 10");
+            Assert.Equal(200, App.sUserInfo.iGem);
+        }
+    }
+
+    // The board of 0_InGame is unfinished (it throws): it is switched off before it starts; the UI around it runs.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AfterAStageTheInterstitialShowsUnlessAdFreeAndTheBannerLowersTheTop(bool bFreeAD)
+    {
+        using (Game game = new Game())
+        {
+            game.Run("wait 10");
+            App.sUserInfo.bFreeAD = bFreeAD;
+            game.Run("click StageButton(Clone) 1");
+            while (Host.ActiveScene != "0_InGame") Host.Frame();
+            Object.FindObjectOfType<BM_cGameController>().enabled = false;
+            game.Run("wait 1");
+            BM_cUI_Ingame ui = Object.FindObjectOfType<BM_cUI_Ingame>();
+            Assert.Equal(1280f / 2 - 100f, ui.TopAnchor.transform.localPosition.y); // a 50dp banner at 320 dpi on 720x1280
+
+            App.iSelStageNum = 21; // the ads start after the 21st stage
+            game.Run("call BM_cUI_Ingame.BM_IngameGoWorld");
+            Assert.Equal(!bFreeAD, ui._StayScene); // the lobby waits until the ad is closed
+            game.Run("wait 2");
+            Assert.Equal("0_Lobby", Host.ActiveScene);
+        }
+    }
+}
