@@ -66,7 +66,9 @@ public static class Scenes
 
     static void BuildInGame()
     {
-        Host.SceneObject("GameController").AddComponent<BM_cGameController>();
+        BM_cGameController gc = Host.SceneObject("GameController").AddComponent<BM_cGameController>();
+        gc._3DCamera = Host.SceneObject("3DCamera").AddComponent<Camera>();
+        gc._3DCamera.tag = "MainCamera";
         GameObject root = Host.SceneObject("UI Root");
         root.AddComponent<BM_cUIController>();
         BM_cUI_Ingame ui = root.AddComponent<BM_cUI_Ingame>();
@@ -81,6 +83,10 @@ public static class Scenes
         ui.goShopUI = Inactive("Shop", root.transform).AddComponent<BM_cShopUI>();
         ui.arGoScoreStar = Children("ScoreStar", 3, root.transform);
         ui.arbOnStar = new bool[3];
+        ui.goEventTexture = Host.SceneObject("EventTexture", root.transform).AddComponent<SpriteRenderer>();
+        ui.goStageSuccess = Inactive("StageSuccess", root.transform);
+        foreach (GameObject star in Children("Star", 3, ui.goStageSuccess.transform.Find("Popup_BG/StageInfo_Star")))
+            star.AddComponent<UISprite>();
     }
 
     // The shop window, inactive: a button per cash pack (iBuyIdx 0..4) with its price, the ad-free and the rewarded-ad buttons.

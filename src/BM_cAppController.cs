@@ -50,7 +50,7 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
 {
     #region DECLARE
     public const string USER_FILE = "UserInfo.json";
-    public const int LOAD_DATA_CNT = 2;
+    public const int LOAD_DATA_CNT = 3;
 
     public BM_sUserInfo sUserInfo;
 
@@ -127,6 +127,13 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
         yield return null;
 
         m_asGameManager = BM_LoadStageData("data/StageData");
+        m_LoadProcess++;
+        yield return null;
+
+        // 점수 숫자 (0..9, 쉼표), 캐릭터 얼굴
+        sprScoreFont = Resources.LoadAll<Sprite>("texture/ScoreFont");
+        sprCharImage = Resources.LoadAll<Sprite>("texture/Character/CharImage");
+        sprCharBoss = Resources.Load<Sprite>("texture/Character/CharBoss");
         m_LoadProcess++;
         yield return null;
     }

@@ -890,8 +890,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 					MonoSingleton<BM_cAppController>.Instance.m_iTestLvBlcClearMvCnt++;
 				}
 
-				m_acCookie[iMvSelIdx2, iMvSelIdx1].CheckWaterDrop();
-				m_acCookie[iMvTarIdx2, iMvTarIdx1].CheckWaterDrop();
+				m_acCookie[iMvSelIdx2, iMvSelIdx1]?.CheckWaterDrop();
+				m_acCookie[iMvTarIdx2, iMvTarIdx1]?.CheckWaterDrop();
 			}
 			if (t_bFlag && bUserTouchingMovingCookie)
 			{

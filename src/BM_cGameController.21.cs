@@ -39,6 +39,12 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 	public void BM_CreateCookie(int iRow, int iCol, BM_eCookieKind eKind)
 	{
+		m_acCookie[iRow, iCol] = BM_NewCookie(iRow, iCol, eKind);
+	}
+
+	// 풀에서 쿠키 하나를 꺼내 (iRow, iCol) 자리에 놓는다 (판 배열은 건드리지 않음)
+	BM_cCookie BM_NewCookie(int iRow, int iCol, BM_eCookieKind eKind)
+	{
 		GameObject goCookie = m_opCookie.OPool_NewItem();
 		BM_cCookie cCookie = goCookie.GetComponent<BM_cCookie>();
 
@@ -57,8 +63,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		cCookie.SetSpriteRendererValue();
 		cCookie.sprrdrCookie.sprite = m_asprCookies[(int)eKind - 1];
 		cCookie.sprrdrCookie.sortingOrder = -7499;
-
-		m_acCookie[iRow, iCol] = cCookie;
+		return cCookie;
 	}
 
 	// 쿠키를 eChangeCookie 로 바꾼다. 쇼타임 목록 번호(iShowListIdx > 0)를 받으면 그 목록의 쿠키로 남긴다
@@ -186,9 +191,27 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					m_acCookie[i, j].iMatching = 2;
 	}
 
+	// (iSel) 에서 (iTar) 로 가는 이동이 파이프를 지나면 쿠키를 파이프 출구로 옮겨 놓는다 (true)
 	public bool BM_CheckPipeMoveCookie(BM_cCookie cMoveCookie, int iSelRow, int iSelCol, int iTarRow, int iTarCol)
 	{
-		throw new System.NotImplementedException();
+		int iDir = BM_GetBlockDir(iSelRow, iSelCol);
+		int iPipeRow = iSelRow + BM_GetDirRow(iDir);
+		int iPipeCol = iSelCol + BM_GetDirCol(iDir);
+		if (!BM_IsInMap(iPipeRow, iPipeCol))
+			return false;
+
+		int iPipe = m_asTile[iPipeRow, iPipeCol].iD1_34;
+		if (iPipe <= 0 || iPipe >= m_asPipeInfo.Length)
+			return false;
+
+		int iOutRow, iOutCol;
+		BM_GetMoveTarget(iSelRow, iSelCol, iDir, out iOutRow, out iOutCol);
+		if (iOutRow != iTarRow || iOutCol != iTarCol)
+			return false;
+
+		m_v3SetValue.Set(m_asPipeInfo[iPipe].iPipeOutTileX * TILE_SIZE, -m_asPipeInfo[iPipe].iPipeOutTileY * TILE_SIZE, 0f);
+		cMoveCookie.trCookie.localPosition = m_v3SetValue;
+		return true;
 	}
 
 	// 손가락으로 쿠키 둘을 바꾼다: 이웃한 두 쿠키가 움직일 수 있을 때만 (받아들였으면 true).
@@ -259,14 +282,64 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		return eSCOOKIE_ROW_COL;
 	}
 
+	// 쿠키가 흐름 방향 (막히면 옆 아래 대각선) 의 빈 칸으로 떨어지기 시작한다 (BM_cCookie.IsMoveNextTileCookie 와 같은 차례)
 	public bool BM_Process_AutoMove(int iRow, int iCol)
 	{
-		throw new System.NotImplementedException();
+		int iDir = BM_GetBlockDir(iRow, iCol);
+		int iTarRow, iTarCol;
+		BM_GetMoveTarget(iRow, iCol, iDir, out iTarRow, out iTarCol);
+		if (!BM_IsEmptyCookieTile(iTarRow, iTarCol))
+		{
+			int iSide = 0;
+			for (; iSide < 2; iSide++)
+			{
+				int iSideDir = GetSideDirMoving(iDir, iSide);
+				iTarRow = iRow + BM_GetDirRow(iSideDir);
+				iTarCol = iCol + BM_GetDirCol(iSideDir);
+				if (BM_IsEmptyCookieTile(iTarRow, iTarCol) && (IsSpawnTileLine(iTarRow, iTarCol) <= 0 || CanMoveCookieTile(iRow, iCol, iTarRow, iTarCol)))
+					break;
+			}
+			if (iSide == 2)
+				return false;
+		}
+
+		BM_cCookie cCookie = m_acCookie[iRow, iCol];
+		m_acCookie[iRow, iCol] = null;
+		cCookie.BM_AutoMoveCookie(iRow, iCol, iTarRow, iTarCol);
+		lMovingCookie.Add(cCookie);
+		return true;
 	}
 
+	// 비어 있는 스폰 칸이면 흐름 위 (판 밖) 에 새 쿠키를 만들어 들여보낸다. bSpawn 이 아니면 들여보낼 수 있는지만 본다
 	public bool Process_SpawnBlock(int iRow, int iCol, bool bSpawn)
 	{
-		throw new System.NotImplementedException();
+		if (!BM_IsSpawnFromTile(iRow, iCol) || !BM_IsEmptyCookieTile(iRow, iCol) || abSpawnStop[iCol])
+			return false;
+		if (!bSpawn)
+			return true;
+
+		int iSpawnIndex = m_asTile[iRow, iCol].i1W_34 - 1;
+		int iDir = BM_GetBlockDir(iRow, iCol);
+		int iFromRow = iRow - BM_GetDirRow(iDir);
+		int iFromCol = iCol - BM_GetDirCol(iDir);
+
+		// 스폰 비율 (aiRatio 는 색마다 %)
+		int iRand = UnityEngine.Random.Range(0, 100);
+		int iKind = 1;
+		for (int k = 0; k < m_iCookieColorCnt + 1; k++)
+		{
+			iRand -= m_sSpawnRatio.aiRatio[iSpawnIndex, k];
+			if (m_sSpawnRatio.aiRatio[iSpawnIndex, k] > 0)
+				iKind = k + 1;
+			if (iRand < 0)
+				break;
+		}
+
+		BM_cCookie cCookie = BM_NewCookie(iFromRow, iFromCol, (BM_eCookieKind)iKind);
+		cCookie.iSpawnIndex = iSpawnIndex;
+		cCookie.BM_AutoMoveCookie(iFromRow, iFromCol, iRow, iCol);
+		lMovingCookie.Add(cCookie);
+		return true;
 	}
 
 	int m_iShowtimeIndexCnt;

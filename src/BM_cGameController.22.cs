@@ -88,9 +88,15 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		throw new System.NotImplementedException();
 	}
 
+	// 특수 쿠키가 터지는 동안 그 줄 (열) 의 스폰을 멈춘다
 	public IEnumerator BM_CoiSpawnStop(int iRow, int iCol, float fTime)
 	{
-		throw new System.NotImplementedException();
+		if (iCol < 0 || iCol >= abSpawnStop.Length)
+			yield break;
+
+		abSpawnStop[iCol] = true;
+		yield return new WaitForSeconds(fTime);
+		abSpawnStop[iCol] = false;
 	}
 
 	// 무지개 조합으로 특수 쿠키가 된 쿠키들(같은 쇼타임 번호)을 fDelayTime 뒤에 터뜨린다
@@ -162,7 +168,33 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 	public IEnumerator BM_CoProcess_CollectCookie()
 	{
-		throw new System.NotImplementedException();
+		while (true)
+		{
+			BM_CheckMissionEnd();
+			yield return null;
+		}
+	}
+
+	// 모으기 미션: 판에서 깨진 보통 쿠키를 미션 칸으로 날려 센다 (OPool_RemoveCookieItem 이 알려준다)
+	public void BM_CollectDieCookie(BM_cCookie cCookie)
+	{
+		if (m_iMissionKind != (int)KindAIData.AIData_EnumConceptKind.CollectCookie || !cCookie.bDying || iGameEnd != 0)
+			return;
+		if (GetCookieSpecialType(cCookie.eMyKind) != eSCOOKIE_NONE || (int)cCookie.eMyKind >= (int)BM_eCookieKind.eRAINBOW || m_aiCurMissionCnt[m_iIngameMapNum] <= 0)
+			return;
+
+		Vector3 v3FlyToTarget;
+		GameObject goUIMission = MonoSingleton<BM_cUI_Ingame>.Instance.TransformMissionObject(out v3FlyToTarget, (int)cCookie.eMyKind - 1, m_iIngameMapNum, true, false);
+		goUIMission.layer = LAYER_UI;
+		goUIMission.transform.localPosition = new Vector3(BM_PosCookie2Char(0, cCookie.iCol, 0f), BM_PosCookie2Char(1, cCookie.iRow, 0f), 0f);
+		StartCoroutine(BM_CoFlyUIObject(goUIMission, (int)BM_eIngameScoreEf.NEW_CURRENT_SCORE, m_iIngameMapNum, 1, 1, 1f / 3f, v3FlyToTarget.x, v3FlyToTarget.y));
+	}
+
+	// 미션 스테이지: 판이 멈추면 끝났는지 본다 (보스전의 BM_Process_Boss 와 같은 조건)
+	void BM_CheckMissionEnd()
+	{
+		if (bPlayGame && Check_DontMoveCookie(9) && m_bNoMoveNoShow && m_lUsingCharOrder.Count == 0 && m_iAutoMatchingCnt == 0 && !m_bCheckGameEnd && !m_bShowMission)
+			BM_CheckGameEnd();
 	}
 
 	public IEnumerator BM_CoProcess_WaterDrop()
@@ -178,9 +210,10 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		throw new System.NotImplementedException();
 	}
 
+	// 이 맵이 시간 제한 (컨셉 시간) 맵인지
 	void InvDelayBM_CheckMapTimeAttack()
 	{
-		throw new System.NotImplementedException();
+		m_bTimeAttack = m_fMaxConceptTime > 0f;
 	}
 
 	void MovingMapDelay()

@@ -1263,7 +1263,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		m_bWinPopEnd = false;
 		var _sUserInfo = MonoSingleton<BM_cAppController>.Instance.sUserInfo;
 		int iStageNum = MonoSingleton<BM_cGameController>.Instance.m_iIngameStageNum;
-		UISprite[] arcTempStar = goStageSuccess.transform.Find("Popup_BG/StageInfo_Star").GetComponentsInChildren<UISprite>();
+		UISprite[] arcTempStar = goStageSuccess.transform.Find("Popup_BG/StageInfo_Star").GetComponentsInChildren<UISprite>(true);
 		GameObject goParticle = Resources.Load<GameObject>("Prefab/StarOn");
 		GameObject[] agoStarOn = new GameObject[3];
 		for (int i = 0; i < 3; i++)

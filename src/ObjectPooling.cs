@@ -44,6 +44,7 @@ public class ObjectPooling
     // 쿠키는 판(m_acCookie)과 쇼타임 목록에서도 뺀다
     public void OPool_RemoveCookieItem(GameObject goItem)
     {
+        MonoSingleton<BM_cGameController>.Instance.BM_CollectDieCookie(goItem.GetComponent<BM_cCookie>());
         MonoSingleton<BM_cGameController>.Instance.BM_CheckShowtimeIdxCookie(goItem);
         MonoSingleton<BM_cGameController>.Instance.BM_CheckDieArrayCookie(goItem);
         OPool_RemoveItem(goItem);
