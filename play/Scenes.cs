@@ -1,6 +1,7 @@
 // The scenes the code names, as the root objects and components each one holds. What the scene's
 // art and layout would have held is left to the stand-in's blanks (stubs/UnityEngine/Engine.cs);
 // what a scene holds inactive until the code opens it is made here, inactive.
+using System.Reflection;
 using DG.Tweening;
 using UnityEngine;
 
@@ -14,6 +15,22 @@ public static class Scenes
         Host.RegisterScene("0_InGame", BuildInGame);
         Host.RegisterPrefab("Prefab/StageButton", BuildStageButton);
         Host.RegisterPrefab("Prefab/CookieObject", BuildCookie);
+        Host.RegisterPrefab("CharAnim/AnimChar/C000_1", go => BuildBoss(go, typeof(BM_cAnimCharacter_C000_1)));
+        Host.RegisterPrefab("CharAnim/AnimChar/C003", go => BuildBoss(go, typeof(BM_cAnimCharacter)));
+    }
+
+    // A boss character as its art holds it: "AnimObject" with its texture, its animation (the appear clip calls
+    // BM_BossAppear as it ends) and its script, serialized as an in-game boss (the C000_1 art is the grade 1 boss).
+    static void BuildBoss(GameObject go, System.Type script)
+    {
+        GameObject anim = Host.SceneObject("AnimObject", go.transform);
+        anim.AddComponent<UITexture>();
+        AnimationClip appear = new AnimationClip { name = "appear_01", length = 1f };
+        appear.AddEvent(new AnimationEvent { functionName = "BM_BossAppear", time = 1f });
+        anim.AddComponent<Animation>().AddClip(appear, appear.name);
+        BM_cAnimCharacter character = (BM_cAnimCharacter)anim.AddComponent(script);
+        typeof(BM_cAnimCharacter).GetField("_eCharType", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(character, BM_eCharacterType.eBOSSINGAME);
+        if (character is BM_cAnimCharacter_C000_1 boss) boss._BossGrade = 1;
     }
 
     static GameObject[] Children(string name, int count, Transform parent)

@@ -127,6 +127,8 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
         yield return null;
 
         m_asGameManager = BM_LoadStageData("data/StageData");
+        sBossStage = BM_LoadBossStage("data/BossStage");
+        sBossStatus = BM_LoadBossStatus("data/BossStatus");
         m_LoadProcess++;
         yield return null;
 
@@ -147,9 +149,7 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
         _sGameManager[] asGameManager = new _sGameManager[astrData.GetUpperBound(0)];
         for (int i = 0; i < asGameManager.Length; i++)
         {
-            int[] ai = new int[astrData.GetUpperBound(1)];
-            for (int j = 0; j < ai.Length; j++)
-                ai[j] = int.Parse(astrData[i + 1, j + 1]);
+            int[] ai = BM_CSVIntRow(astrData, i + 1);
 
             asGameManager[i].iMapSizeW = ai[0];
             asGameManager[i].iMapSizeH = ai[1];
@@ -177,6 +177,56 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
             asGameManager[i].iCookieSpawn = ai[30];
         }
         return asGameManager;
+    }
+
+    // 표의 한 줄 (iRow) 의 값들: 첫 칸 (번호) 다음부터
+    static int[] BM_CSVIntRow(string[,] astrData, int iRow)
+    {
+        int[] ai = new int[astrData.GetUpperBound(1)];
+        for (int j = 0; j < ai.Length; j++)
+            ai[j] = int.Parse(astrData[iRow, j + 1]);
+        return ai;
+    }
+
+    // 보스 스테이지: 한 줄에 한 스테이지 (STAGE, RUSHNUM 보스 수, BOSS1..3 sBossStatus 번호 -1 없음), BM_eMax.BOSS_STAGE 칸
+    BM_sBossStage[] BM_LoadBossStage(string strPath)
+    {
+        string[,] astrData;
+        BM_cFileManager.BM_CSVFileReader(out astrData, strPath);
+
+        BM_sBossStage[] asBossStage = new BM_sBossStage[(int)BM_eMax.BOSS_STAGE];
+        for (int i = 0; i < astrData.GetUpperBound(0); i++)
+        {
+            int[] ai = BM_CSVIntRow(astrData, i + 1);
+            asBossStage[i].iStageNum = int.Parse(astrData[i + 1, 0]);
+            asBossStage[i].iRushNum = ai[0];
+            asBossStage[i].iBossIndex1 = ai[1];
+            asBossStage[i].iBossIndex2 = ai[2];
+            asBossStage[i].iBossIndex3 = ai[3];
+        }
+        return asBossStage;
+    }
+
+    // 보스 능력치: 한 줄에 보스 하나 (INDEX, RESINDEX, LIFE, HEIGHT, 페이즈별 체력 % HP0..HP9, 페이즈별 스킬 SNUM0..SNUM9:
+    // 스킬 사이 이동 수 * 100 + 스킬 횟수)
+    BM_sBossStatus[] BM_LoadBossStatus(string strPath)
+    {
+        string[,] astrData;
+        BM_cFileManager.BM_CSVFileReader(out astrData, strPath);
+
+        BM_sBossStatus[] asBossStatus = new BM_sBossStatus[astrData.GetUpperBound(0)];
+        for (int i = 0; i < asBossStatus.Length; i++)
+        {
+            int[] ai = BM_CSVIntRow(astrData, i + 1);
+            asBossStatus[i].iResIndex = ai[0];
+            asBossStatus[i].iLife = ai[1];
+            asBossStatus[i].iBossCharHeight = ai[2];
+            asBossStatus[i].arriPageHealth = new int[10];
+            asBossStatus[i].arriSNum = new int[10];
+            System.Array.Copy(ai, 3, asBossStatus[i].arriPageHealth, 0, 10);
+            System.Array.Copy(ai, 13, asBossStatus[i].arriSNum, 0, 10);
+        }
+        return asBossStatus;
     }
 
     string UserFilePath

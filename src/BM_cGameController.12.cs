@@ -706,7 +706,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			// 일반스테이지가 아니면
 			return;
 		}
-		if((int)cSelCookie.eMyKind >= 64)
+		if((int)cSelCookie.eMyKind >= 64 || GetCookieSpecialType(cSelCookie.eMyKind) != eSCOOKIE_NONE)
 		{
 			// 특수쿠키는 보스HP에 영향을 주지 않는다.
 			return;

@@ -639,13 +639,43 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		}
 	}
 
-	public void BM_CreateMilkObject(int iRow, int iCol, int iMilkIdx)
+	//-------------------------------------------
+	// 밀크
+	//-------------------------------------------
+	// 퍼지기를 마친 칸 (BM_CoSpreadMilk) 에 그 칸의 밀크 (i3K_1) 를 굳혀 남기고 (m_lSpreadMilk), 그 칸의 오리를 찾는다.
+	// iTempIdx : 0 이 밀크, 1 이 목표 밀크 (m_aiCheckSpreadMilk 의 첫 번호)
+	public void BM_CreateMilkObject(int iRow, int iCol, int iTempIdx)
 	{
-		throw new System.NotImplementedException();
+		int iMilkIdx = m_asTile[iRow, iCol].i3K_1;
+		GameObject goMilk = Instantiate(m_goBaseObj);
+		goMilk.transform.parent = trCellRoot;
+		goMilk.transform.localScale = Vector3.one;
+		goMilk.transform.localPosition = new Vector3(iCol * TILE_SIZE, -iRow * TILE_SIZE, 0f);
+		goMilk.GetComponent<SpriteRenderer>().sortingOrder = MILK_SORTINGORDER_S + iTempIdx;
+		goMilk.GetComponent<SpriteRenderer>().sprite = m_asprCookies[64 + iMilkIdx - 1];
+
+		m_sSpreadMilkValue.ix = iCol;
+		m_sSpreadMilkValue.iy = iRow;
+		m_sSpreadMilkValue.iMilkIndex = iMilkIdx;
+		m_sSpreadMilkValue.goMilkObj = goMilk;
+		m_lSpreadMilk.Add(m_sSpreadMilkValue);
+		m_aiCheckSpreadMilk[iTempIdx, iRow, iCol] = 3;
+
+		BM_CheckMixDuck(iRow, iCol);
 	}
 
+	// 칸에 블럭이 놓이면 (BM_CreateTileBlock) 그 칸의 밀크가 없어진다
 	public void BM_RemoveMilk(int iRow, int iCol)
 	{
-		throw new System.NotImplementedException();
+		for (int i = m_lSpreadMilk.Count - 1; i >= 0; i--)
+		{
+			if (m_lSpreadMilk[i].iy != iRow || m_lSpreadMilk[i].ix != iCol)
+				continue;
+			Destroy(m_lSpreadMilk[i].goMilkObj);
+			m_lSpreadMilk.RemoveAt(i);
+		}
+		m_asTile[iRow, iCol].i3K_1 = 0;
+		m_aiCheckSpreadMilk[0, iRow, iCol] = 0;
+		m_aiCheckSpreadMilk[1, iRow, iCol] = 0;
 	}
 }

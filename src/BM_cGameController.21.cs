@@ -335,6 +335,14 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				break;
 		}
 
+		// 물방울 스테이지: 판이 멈췄을 때 물방울이 모자라면 (_InsertWaterDrop) 다음에 들어오는 것이 물방울
+		if (_InsertWaterDrop)
+		{
+			_InsertWaterDrop = false;
+			_WaterDropCount++;
+			iKind = (int)BM_eCookieKind.WATERDROP;
+		}
+
 		BM_cCookie cCookie = BM_NewCookie(iFromRow, iFromCol, (BM_eCookieKind)iKind);
 		cCookie.iSpawnIndex = iSpawnIndex;
 		cCookie.BM_AutoMoveCookie(iFromRow, iFromCol, iRow, iCol);

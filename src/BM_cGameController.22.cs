@@ -36,9 +36,12 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		m_asIngameCharPosInfo.v2CharPosSkill2 = new Vector2(40f, 20f);
 	}
 
+	// 보스가 등장 애니메이션을 마치고 내려앉았을 때 (등장 애니메이션의 이벤트 BM_cAnimCharacter.BM_BossAppear): 서서 체력 게이지를 보인다
 	public void BM_SetBossLanding()
 	{
-		throw new System.NotImplementedException();
+		BM_cAnimCharacter cBoss = sIngameBossChar.goCharacter.transform.Find("AnimObject").GetComponent<BM_cAnimCharacter>();
+		cBoss.eCharAnimState = BM_eCharAnimState.eIDLE;
+		cBoss.SetGaugeBar(sIngameBossChar.iBossGage, sIngameBossChar.iBossMaxGage);
 	}
 
 	//-------------------------------------------
@@ -83,9 +86,33 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		Destroy(goEf, fShowTime > 0f ? fShowTime : EF_SHOW_TIME);
 	}
 
+	// 보스전: 깨진 쿠키 (BM_BossCharGetDamage), 밀크가 터뜨린 폭탄 (BM_CheckBoom) 이 보스에게 날아가 닿으면 iScoreGap 만큼 체력을 깎는다.
+	// 체력이 다 깎이면 보스가 쓰러지고 (m_bBossDie), 판이 멈추면 BM_Process_Boss 가 승리로 끝낸다
 	public IEnumerator BM_CoFlyCookie(GameObject goFly, BM_cCookie cCookie, int iValue, int iFlyStyle, int iSize, int iScoreGap, float fTarX, float fTarY)
 	{
-		throw new System.NotImplementedException();
+		m_bShowMission = true;
+		yield return StartCoroutine(BM_CoFlyUIObject(goFly, (int)BM_eIngameScoreEf.IN_GAME_END_PLUS_MINUS_MISSION_SCORE, iValue, iFlyStyle, iSize, 1f, fTarX, fTarY));
+		m_bShowMission = false;
+		m_opCookie.OPool_RemoveItem(goFly);
+
+		if (m_bBossDie || iGameEnd != 0)
+			yield break;
+
+		sIngameBossChar.iBossGage = Mathf.Max(0, sIngameBossChar.iBossGage - iScoreGap);
+		BM_cAnimCharacter cBoss = sIngameBossChar.goCharacter.transform.Find("AnimObject").GetComponent<BM_cAnimCharacter>();
+		cBoss.SetGaugeBar(sIngameBossChar.iBossGage, sIngameBossChar.iBossMaxGage);
+		StartCoroutine(BM_CoStartCharEf(45, -1, 0, 0, 0, fTarX, fTarY));
+
+		if (sIngameBossChar.iBossGage > 0)
+		{
+			if (!sIngameBossChar.bUsingSkill)
+				cBoss.eCharAnimState = BM_eCharAnimState.eHIT;
+			yield break;
+		}
+
+		m_bBossDie = true;
+		StartCoroutine(BM_CoStartCharEf(47, -1, 0, 0, 0, fTarX, fTarY));
+		cBoss.eCharAnimState = BM_eCharAnimState.eDIE;
 	}
 
 	// 특수 쿠키가 터지는 동안 그 줄 (열) 의 스폰을 멈춘다
@@ -119,19 +146,58 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		}
 	}
 
+	// 퍼지던 밀크가 다른 밀크를 만난 칸 (BM_SpreadMilk, 파이프의 밀크): 섞여서 목표 밀크 (m_iCurSucMilkIndex) 로 굳는다.
+	// 섞이는 동안 (m_bCheckMixMilk) 밀크는 다른 밀크 위로 퍼지지 않는다
 	public IEnumerator BM_coSetMixMilkFnCombine(int iRow, int iCol)
 	{
-		throw new System.NotImplementedException();
+		m_bCheckMixMilk = true;
+		StartCoroutine(BM_CoStartInGameEf(112, null, iRow, iCol, iCol * TILE_SIZE, -iRow * TILE_SIZE));
+		yield return new WaitForSeconds(EF_SHOW_TIME);
+
+		if (m_iCurSucMilkIndex > 0)
+		{
+			BM_RemoveMilk(iRow, iCol);
+			m_asTile[iRow, iCol].i3K_1 = m_iCurSucMilkIndex;
+			BM_CreateMilkObject(iRow, iCol, 1);
+		}
+		m_bCheckMixMilk = false;
 	}
 
+	// 스킬의 한 단계가 fTime 뒤에 끝난다 (iCharIdx -1 : 보스, BM_CoStartBossCharSkill).
+	// iKind -1 : 기 모으기가 끝나 스킬 이미지가 다음 장으로, 0 : 스킬이 끝나 보스가 서고 판을 다시 만질 수 있다
 	public IEnumerator BM_CoProcessCharSkill(int iCharIdx, int iKind, float fTime)
 	{
-		throw new System.NotImplementedException();
+		yield return new WaitForSeconds(fTime);
+
+		BM_cAnimCharacter cBoss = sIngameBossChar.goCharacter.transform.GetChild(0).GetComponent<BM_cAnimCharacter>();
+		if (iKind == -1)
+		{
+			cBoss.iSkill_ImgIndex = 1;
+			yield break;
+		}
+
+		sIngameBossChar.bUsingSkill = false;
+		if (!m_bBossDie)
+			cBoss.eCharAnimState = BM_eCharAnimState.eIDLE;
 	}
 
+	// 보스전: 유저가 그 페이즈의 스킬 간격 (arriSNum 의 백의 자리 위, 0 이면 스킬 없음) 만큼 움직일 때마다 판이 멈추면 보스가 스킬을 쓴다
 	public IEnumerator BM_CoProcessCharBossSkill()
 	{
-		throw new System.NotImplementedException();
+		int iSkillMoveCnt = m_iMoveCnt;
+		while (true)
+		{
+			yield return null;
+
+			if (!bPlayGame || sIngameBossChar.goCharacter == null || m_bBossDie || sIngameBossChar.bUsingSkill || iGameEnd != 0 || m_bCheckGameEnd)
+				continue;
+			int iInterval = sIngameBossChar.sCharStat.arriSNum[sIngameBossChar.iPhase] / 100;
+			if (iInterval <= 0 || iSkillMoveCnt - m_iMoveCnt < iInterval || !m_bNoMoveNoShow || !Check_DontMoveCookie(10))
+				continue;
+
+			iSkillMoveCnt = m_iMoveCnt;
+			StartCoroutine(BM_CoStartBossCharSkill());
+		}
 	}
 
 	// 터질 목록(lShowtimeExplode)에서 아직 시작하지 않은 것을 하나씩 터뜨린다
@@ -151,19 +217,33 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		}
 	}
 
+	// 밀크 맵 (오리 찾기, 보스전): 시작 전에 밀크 맵임을 알리고 (BM_GameController_LoadData, StartSetting),
+	// 밀크를 막던 젤리가 깨지면 (m_bCheckStartSpreadMilk) 판이 멈춘 뒤 다시 퍼뜨린다
 	public IEnumerator BM_CoProcess_Milk()
 	{
-		throw new System.NotImplementedException();
+		m_bUsingMilk = true;
+		while (true)
+		{
+			if (m_bCheckStartSpreadMilk && !bSpreadMilk && m_bNoMoveNoShow)
+			{
+				m_bCheckStartSpreadMilk = false;
+				BM_StartSpreadMilk(m_iCurMilkIndex);
+				BM_StartSpreadMilk(m_iCurSucMilkIndex);
+			}
+			yield return null;
+		}
 	}
 
+	// 미션 스테이지마다 판이 멈추면 끝났는지 본다. 미션은 그 종류가 센다:
+	// 오리 구하기 BM_RemoveTileBlock, 오리 찾기 BM_CheckMixDuck (BM_CreateMilkObject), 모으기 BM_CollectDieCookie, 물방울 OnCheckedWaterDrop
 	public IEnumerator BM_CoProcess_SaveDuck()
 	{
-		throw new System.NotImplementedException();
+		return BM_CoProcess_CollectCookie();
 	}
 
 	public IEnumerator BM_CoProcess_MixDuck()
 	{
-		throw new System.NotImplementedException();
+		return BM_CoProcess_CollectCookie();
 	}
 
 	public IEnumerator BM_CoProcess_CollectCookie()
@@ -199,15 +279,16 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 	public IEnumerator BM_CoProcess_WaterDrop()
 	{
-		throw new System.NotImplementedException();
+		return BM_CoProcess_CollectCookie();
 	}
 
 	//-------------------------------------------
 	// Invoke("...") 대상
 	//-------------------------------------------
+	// 보스 스킬의 검은 배경 (BM_CoStartBossCharSkill 이 켬) 을 끈다
 	void BM_InvBossSkillBgBlack()
 	{
-		throw new System.NotImplementedException();
+		m_goBgBlack.SetActive(false);
 	}
 
 	// 이 맵이 시간 제한 (컨셉 시간) 맵인지

@@ -85,6 +85,16 @@ namespace UnityEngine
     {
         // a blank clip has no keys: it ends as soon as it starts
         public float length;
+        // what the art's clip calls on its object as it plays (Animation sends each when its time is passed)
+        readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
+        public AnimationEvent[] events { get { return m_Events.ToArray(); } }
+        public void AddEvent(AnimationEvent evt) { m_Events.Add(evt); }
+    }
+
+    public class AnimationEvent
+    {
+        public string functionName;
+        public float time;
     }
 
     public static class Resources

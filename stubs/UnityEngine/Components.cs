@@ -1,6 +1,7 @@
 // Stand-in for Unity's built-in components: no rendering, sound or physics engine; Animation,
 // Renderer, Camera, Collider and ParticleSystem keep the state the game sets and reads (clip names,
-// isPlaying for the clip's length, sortingOrder, screen <-> world as a plain orthographic projection),
+// isPlaying for the clip's length, the clip's events sent as it plays, sortingOrder, screen <-> world as a
+// plain orthographic projection),
 // and Physics.Raycast tests a ray against the box colliders' bounds.
 using System;
 using System.Collections.Generic;
@@ -68,8 +69,12 @@ namespace UnityEngine
         void Update()
         {
             if (m_Playing == null || m_StartFrame == Engine.s_Frame) return;
-            m_Playing.time += Time.deltaTime * m_Playing.speed;
-            if (m_Playing.time < m_Playing.length) return;
+            AnimationState playing = m_Playing;
+            float from = playing.time;
+            playing.time += Time.deltaTime * playing.speed;
+            foreach (AnimationEvent evt in playing.clip.events)
+                if (evt.time >= from && evt.time < Mathf.Max(playing.time, from + 1e-4f)) gameObject.SendMessage(evt.functionName, SendMessageOptions.DontRequireReceiver);
+            if (m_Playing != playing || playing.time < playing.length) return;
             m_Playing = null;
             if (m_Queue.Count > 0) { AnimationState next = m_Queue[0]; Play(next.name); }
         }
