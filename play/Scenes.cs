@@ -74,19 +74,68 @@ public static class Scenes
         BM_cUI_Ingame ui = root.AddComponent<BM_cUI_Ingame>();
         ui.lbCurMove = Host.SceneObject("lbCurMove", root.transform).AddComponent<BM_cUILabel>();
         ui.lbScore = Host.SceneObject("lbScore", root.transform).AddComponent<BM_cUILabel>();
-        ui.lbItemOne = Host.SceneObject("lbItemOne", root.transform).AddComponent<BM_cUILabel>();
-        ui.lbItemCross = Host.SceneObject("lbItemCross", root.transform).AddComponent<BM_cUILabel>();
+        // the item buttons, each with its count; the pause button
+        ui.DownUI = Host.SceneObject("DownUI", root.transform);
+        ui.lbItemOne = Host.SceneObject("lbItemOne", Button("One", ui.DownUI.transform, ui, "OpenItempPopup").transform).AddComponent<BM_cUILabel>();
+        ui.lbItemCross = Host.SceneObject("lbItemCross", Button("Cross", ui.DownUI.transform, ui, "OpenItempPopup").transform).AddComponent<BM_cUILabel>();
+        Host.SceneObject("Off", Button("Button_Setting", root.transform, ui, "BM_SettingButton").transform);
+        ui.GemUI = Host.SceneObject("GemUI", root.transform);
+        Host.SceneObject("lbGem", ui.GemUI.transform).AddComponent<UILabel>().gameObject.AddComponent<UI_InGame_GemCount>();
         ui.lbItemStageShuffle = Host.SceneObject("lbItemStageShuffle", root.transform).AddComponent<BM_cUILabel>();
         ui.lbStageNum = Host.SceneObject("lbStageNum", root.transform).AddComponent<BM_cUILabel>();
         ui._PVPProgress0 = Inactive("PVPProgress0", root.transform).AddComponent<UI_PVPProgress>();
         ui._PVPProgress1 = Inactive("PVPProgress1", root.transform).AddComponent<UI_PVPProgress>();
-        ui.goShopUI = Inactive("Shop", root.transform).AddComponent<BM_cShopUI>();
+        ui.goShopUI = BuildShop(root.transform);
         ui.arGoScoreStar = Children("ScoreStar", 3, root.transform);
         ui.arbOnStar = new bool[3];
         ui.goEventTexture = Host.SceneObject("EventTexture", root.transform).AddComponent<SpriteRenderer>();
         ui.goStageSuccess = Inactive("StageSuccess", root.transform);
         foreach (GameObject star in Children("Star", 3, ui.goStageSuccess.transform.Find("Popup_BG/StageInfo_Star")))
             star.AddComponent<UISprite>();
+        ui.goBgBlack = Inactive("BgBlack", root.transform);
+        ui.goBgBlack.AddComponent<UIPanel>();
+        Host.SceneObject("ModalStack", ui.goBgBlack.transform).AddComponent<TweenAlpha>();
+
+        // the item buy box: its labels and sprite are blanks, its fade is Modal's TweenAlpha
+        ui.goItemPopup = Inactive("Popup_ItemBuy", root.transform);
+        BM_cItemBuyBox buyBox = ui.goItemPopup.AddComponent<BM_cItemBuyBox>();
+        Host.SceneObject("Modal", buyBox.transform).AddComponent<TweenAlpha>();
+        Button("Button_Buy", buyBox.transform, buyBox, "BtnBuyItem");
+        Button("Button_Cancel", buyBox.transform, buyBox, "BtnClose");
+
+        // out of moves: continue for gems, retry, or back to the map
+        ui.goStageFail = Inactive("StageFail", root.transform);
+        ui.goStageFail.AddComponent<UIPanel>();
+        ui.goStageFail.AddComponent<UI_Popup_Stage_Fail>();
+        Button("Button_Continue", ui.goStageFail.transform, ui, "BTN_Continue_PlusFive");
+        Button("Button_Retry", ui.goStageFail.transform, ui, "UI_BTN_RESTART");
+        Button("Button_Close", ui.goStageFail.transform, ui, "BTN_GoWorldMap");
+
+        // the pause menu: its first child holds the stage number
+        ui.goSetting = Inactive("PauseMenu", root.transform);
+        ui.goSetting.AddComponent<UI_PauseMenu>();
+        Host.SceneObject("LB_Stage_Number", Host.SceneObject("Title", ui.goSetting.transform).transform).AddComponent<UILabel>();
+        foreach (string toggle in new[] { "Togle_Music", "Togle_Sound" })
+        {
+            GameObject go = Button(toggle, ui.goSetting.transform, ui, toggle == "Togle_Music" ? "BTN_SetMusic" : "BTN_SetSound");
+            Host.SceneObject("On", go.transform);
+            Host.SceneObject("Off", go.transform);
+        }
+        ui.lbContinueGame = Host.SceneObject("Label", Button("Button_Resume", ui.goSetting.transform, ui, "BTN_Resume").transform).AddComponent<UILabel>();
+        ui.lbStopGame = Host.SceneObject("Label", Button("Button_GiveUp", ui.goSetting.transform, ui, "BTN_DropGame").transform).AddComponent<UILabel>();
+        Button("Button_Replay", ui.goSetting.transform, ui, "BTN_ReplayGame");
+    }
+
+    // A button as NGUI wires it in a scene: a collider, and a trigger calling target's method on a tap
+    // (a method that takes a GameObject gets the button).
+    static GameObject Button(string name, Transform parent, MonoBehaviour target, string method)
+    {
+        GameObject go = Host.SceneObject(name, parent);
+        go.AddComponent<BoxCollider>();
+        EventDelegate call = new EventDelegate(target, method);
+        foreach (EventDelegate.Parameter p in call.parameters) p.obj = go;
+        go.AddComponent<UIEventTrigger>().onClick.Add(call);
+        return go;
     }
 
     // The shop window, inactive: a button per cash pack (iBuyIdx 0..4) with its price, the ad-free and the rewarded-ad buttons.

@@ -127,6 +127,7 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
         yield return null;
 
         m_asGameManager = BM_LoadStageData("data/StageData");
+        m_asShopData = BM_LoadShopData("data/ShopData");
         m_LoadProcess++;
         yield return null;
 
@@ -177,6 +178,21 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
             asGameManager[i].iCookieSpawn = ai[30];
         }
         return asGameManager;
+    }
+
+    // 상점 상품: 한 줄에 한 상품 (첫 줄은 제목), 상품 번호 (m_asShopData 의 번호), 한 번에 주는 개수. 적지 않은 번호는 0
+    BM_sShopData[] BM_LoadShopData(string strPath)
+    {
+        string[,] astrData;
+        BM_cFileManager.BM_CSVFileReader(out astrData, strPath);
+
+        int iMaxIdx = -1;
+        for (int i = 1; i <= astrData.GetUpperBound(0); i++)
+            iMaxIdx = Math.Max(iMaxIdx, int.Parse(astrData[i, 0]));
+        BM_sShopData[] asShopData = new BM_sShopData[iMaxIdx + 1];
+        for (int i = 1; i <= astrData.GetUpperBound(0); i++)
+            asShopData[int.Parse(astrData[i, 0])].iTotAmount = int.Parse(astrData[i, 1]);
+        return asShopData;
     }
 
     string UserFilePath

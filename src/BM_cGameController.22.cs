@@ -9,19 +9,85 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	//-------------------------------------------
 	// 터치 / 아이템
 	//-------------------------------------------
+	// 돌 퍼즐: 누른 칸이 속한 돌 (가운데 칸: BM_GetCenPosStonePuzObj) 을 골라 둔다 (BM_cBlockTouch 가 끌어 옮기고, 다시 떼면 놓는다)
 	public void BM_PressBlock(int iRow, int iCol)
 	{
-		throw new System.NotImplementedException();
+		int iStone = m_asTile[iRow, iCol].i4B_123;
+		if (iStone < 401 || iStone > 415)
+			return;
+
+		int iCenX = BM_GetCenPosStonePuzObj(iStone, iRow, iCol, 0);
+		int iCenY = BM_GetCenPosStonePuzObj(iStone, iRow, iCol, 1);
+		for (int i = 0; i < m_lStonePuzObjInfo.Count; i++)
+		{
+			if (m_lStonePuzObjInfo[i].ix == iCenX && m_lStonePuzObjInfo[i].iy == iCenY)
+			{
+				m_iStoneSelIdx = i;
+				m_iStoneSelObjIdx = m_lStonePuzObjInfo[i].iStoneObjIdx;
+				return;
+			}
+		}
 	}
 
+	// 아이템을 고른 뒤 누른 쿠키: 0 "One" (포크) 은 그 쿠키를, 1 "Cross" (벨) 는 그 가로줄과 세로줄을 (특수 쿠키 가로 + 세로 조합처럼) 터뜨린다.
+	// 아이템 하나를 쓰고 저장한다. 빈 자리는 매칭 뒤처럼 떨어지고 채워진다 (Process_GameController)
 	public void BM_PressItemBlock(int iRow, int iCol)
 	{
-		throw new System.NotImplementedException();
+		BM_cCookie cCookie = m_acCookie[iRow, iCol];
+		if (m_iItemState != 1 || !AbleCookieExplode(cCookie))
+			return;
+
+		BM_cAppController cApp = MonoSingleton<BM_cAppController>.Instance;
+		if (m_iItemIndex == (int)BM_eItemCode.eHORIZONTAL_OR_VERTICAL)
+		{
+			StartCoroutine(BM_CoStartInGameEf(92, cCookie));
+			BM_AddShowList(cCookie, -1, -1, eSCOOKIE_ROW_COL);
+			cApp.sUserInfo.iCrossItem--;
+			MonoSingleton<BM_cUI_Ingame>.Instance.SetItemCount(1, cApp.sUserInfo.iCrossItem);
+		}
+		else
+		{
+			StartCoroutine(BM_CoStartInGameEf(88, cCookie));
+			DieCookie(1, cCookie);
+			cApp.sUserInfo.iSingleItem--;
+			MonoSingleton<BM_cUI_Ingame>.Instance.SetItemCount(0, cApp.sUserInfo.iSingleItem);
+		}
+		cApp.SaveFile();
+		BM_ItemShowEfDestoryFnCombine();
 	}
 
+	// 아이템 버튼 (BM_cUI_Ingame.OpenItempPopup: 0 "One", 1 "Cross"): 남은 것이 있으면 쿠키를 고르게 하고 (m_iItemState), 같은 버튼을 다시 누르면 그만둔다.
+	// 남은 것이 없으면 구매 창
 	public void BM_BtnItem(int iItemIdx, Vector3 v3BtnPos)
 	{
-		throw new System.NotImplementedException();
+		if (BM_CheckDontTouch())
+			return;
+		if (m_iItemState == 1)
+		{
+			bool bSameItem = m_iItemIndex == iItemIdx;
+			BM_ItemShowEfDestoryFnCombine();
+			if (bSameItem)
+				return;
+		}
+
+		BM_cAppController cApp = MonoSingleton<BM_cAppController>.Instance;
+		int iCount = (iItemIdx == (int)BM_eItemCode.eHORIZONTAL_OR_VERTICAL) ? cApp.sUserInfo.iCrossItem : cApp.sUserInfo.iSingleItem;
+		if (iCount <= 0)
+		{
+			MonoSingleton<BM_cUI_Ingame>.Instance.OpenItemBuyPopup(iItemIdx);
+			return;
+		}
+
+		m_iItemState = 1;
+		m_iItemIndex = iItemIdx;
+		if (m_agoIngameEffect[93] != null)
+		{
+			m_goItemSelEf = Instantiate(m_agoIngameEffect[93]);
+			m_goItemSelEf.transform.position = v3BtnPos;
+		}
+		m_goBgBlack.SetActive(true);
+		m_goItemUseText.SetActive(true);
+		m_goItemUseText.GetComponent<UILabel>().text = cApp.GetLangString(iItemIdx == (int)BM_eItemCode.eHORIZONTAL_OR_VERTICAL ? 33 : 31);
 	}
 
 	//-------------------------------------------
