@@ -1,6 +1,6 @@
 // What a player does, one command a line (`#` starts a comment):
 //   wait S | click NAME [N] | call Type.Method [args] | drag R1 C1 R2 C2 | touch R C | back
-//   show | show Type field... | quit
+//   peer JSON | show | show Type field... | quit
 // The tests run the same commands.
 using System;
 using System.Collections;
@@ -34,6 +34,7 @@ public static class Commands
             case "drag": return Drag(Cookie(w[1], w[2]), Cookie(w[3], w[4]));
             case "touch": return Drag(Cookie(w[1], w[2]), null);
             case "call": return Call(w[1], w.Skip(2).ToArray());
+            case "peer": return Peer(line.Trim().Substring(4).Trim());
             case "show": return w.Length == 1 ? Show() : Show(w[1], w.Skip(2).ToArray());
             case "quit": return null;
             default: return "unknown command: " + w[0];
@@ -57,6 +58,14 @@ public static class Commands
         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
         go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         go.SendMessage("OnClick", go, SendMessageOptions.DontRequireReceiver);
+        Host.Frame();
+        return string.Empty;
+    }
+
+    // A packet from the PVP opponent, through the real-time stand-in, to the room's listener.
+    static string Peer(string json)
+    {
+        if (!GooglePlayGames.PlayGamesPlatform.Instance.RealTime.DeliverFromPeer(Encoding.UTF8.GetBytes(json))) return "no PVP room connected";
         Host.Frame();
         return string.Empty;
     }

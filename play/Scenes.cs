@@ -14,6 +14,8 @@ public static class Scenes
         Host.RegisterScene("0_InGame", BuildInGame);
         Host.RegisterPrefab("Prefab/StageButton", BuildStageButton);
         Host.RegisterPrefab("Prefab/CookieObject", BuildCookie);
+        Host.RegisterPrefab("Prefab/Popup_PVPMatch", BuildPVPMatch);
+        Host.RegisterPrefab("Prefab/FlyGem", BuildFlyGem);
     }
 
     static GameObject[] Children(string name, int count, Transform parent)
@@ -78,12 +80,17 @@ public static class Scenes
         ui.lbItemCross = Host.SceneObject("lbItemCross", root.transform).AddComponent<BM_cUILabel>();
         ui.lbItemStageShuffle = Host.SceneObject("lbItemStageShuffle", root.transform).AddComponent<BM_cUILabel>();
         ui.lbStageNum = Host.SceneObject("lbStageNum", root.transform).AddComponent<BM_cUILabel>();
-        ui._PVPProgress0 = Inactive("PVPProgress0", root.transform).AddComponent<UI_PVPProgress>();
-        ui._PVPProgress1 = Inactive("PVPProgress1", root.transform).AddComponent<UI_PVPProgress>();
+        // the PVP bar (shown by its animation in PVP): each side's progress, its walker's frames
+        ui.PVPUI = Host.SceneObject("PVPUI", root.transform);
+        ui._PVPProgress0 = Host.SceneObject("PVPProgress0", ui.PVPUI.transform).AddComponent<UI_PVPProgress>();
+        ui._PVPProgress1 = Host.SceneObject("PVPProgress1", ui.PVPUI.transform).AddComponent<UI_PVPProgress>();
+        ui._PVPProgress0._SpriteList.AddRange(new[] { "walk_0", "walk_1" });
+        ui._PVPProgress1._SpriteList.AddRange(new[] { "walk_0", "walk_1" });
         ui.goShopUI = Inactive("Shop", root.transform).AddComponent<BM_cShopUI>();
         ui.arGoScoreStar = Children("ScoreStar", 3, root.transform);
         ui.arbOnStar = new bool[3];
         ui.goEventTexture = Host.SceneObject("EventTexture", root.transform).AddComponent<SpriteRenderer>();
+        ui._PVPUIPrefab = Resources.Load<GameObject>("Prefab/Popup_PVPMatch");
         ui.goStageSuccess = Inactive("StageSuccess", root.transform);
         foreach (GameObject star in Children("Star", 3, ui.goStageSuccess.transform.Find("Popup_BG/StageInfo_Star")))
             star.AddComponent<UISprite>();
@@ -146,7 +153,7 @@ public static class Scenes
             item.AddComponent<BM_cPopupListButton>();
             popup.lGoItems.Add(item);
         }
-        ui._PVPPopup = Inactive("PVPPopup", root.transform);
+        ui._PVPPopup = BuildPVPPopup(root.transform);
         ui.goDailyGift = Inactive("DailyGift", root.transform);
         UI_DayReward reward = ui.goDailyGift.AddComponent<UI_DayReward>();
         reward.gameObject.AddComponent<DOTweenAnimation>().id = "Open";
@@ -154,5 +161,112 @@ public static class Scenes
         close.id = "Close";
         close.onComplete.AddListener(reward.OnTweenComplete);
         ui.SaveScreen = Inactive("SaveScreen", root.transform);
+    }
+
+    // The PVP popup, inactive: a panel whose fade ends in the window's OnCloseEnd, the window (UI_Lobby_PVPDrag)
+    // with its scroll panel, and three levels under it the battle button and the friend button (with its
+    // invitation badge).
+    static GameObject BuildPVPPopup(Transform parent)
+    {
+        GameObject popup = Inactive("PVPPopup", parent);
+        TweenAlpha fade = Host.SceneObject("Panel", popup.transform).AddComponent<TweenAlpha>();
+        UI_Lobby_PVPDrag drag = Host.SceneObject("PVPDrag", fade.transform).AddComponent<UI_Lobby_PVPDrag>();
+        fade.onFinished.Add(new EventDelegate(drag, "OnCloseEnd"));
+        drag._ScrollPannel = Host.SceneObject("ScrollPanel", drag.transform).AddComponent<UIPanel>();
+        Transform grid = Host.SceneObject("Grid", drag._ScrollPannel.transform).transform;
+        GameObject battle = Host.SceneObject("Button_Battle", grid);
+        battle.AddComponent<BoxCollider>();
+        battle.AddComponent<UI_Lobby_PVPButton>();
+        GameObject friend = Host.SceneObject("Button_Friend", grid);
+        friend.AddComponent<BoxCollider>();
+        friend.AddComponent<UI_Lobby_PVPFriend>()._InvitationLabel = Host.SceneObject("Label", Host.SceneObject("Invitation", friend.transform).transform).AddComponent<UILabel>();
+        return popup;
+    }
+
+    static UILabel Label(string name, Transform parent) { return Host.SceneObject(name, parent).AddComponent<UILabel>(); }
+
+    static UISprite[] Sprites(string name, int count, Transform parent)
+    {
+        UISprite[] sprites = new UISprite[count];
+        for (int i = 0; i < count; i++) sprites[i] = Host.SceneObject(name + i, parent).AddComponent<UISprite>();
+        return sprites;
+    }
+
+    // A player's side of the match window; the opponent's has the roulette that spins until they are found.
+    static UI_Lobby_PVPPlayer BuildPVPPlayer(string name, Transform parent, bool roulette)
+    {
+        GameObject go = Host.SceneObject(name, parent);
+        UI_Lobby_PVPPlayer player = go.AddComponent<UI_Lobby_PVPPlayer>();
+        go.AddComponent<DOTweenAnimation>().id = "open";
+        go.AddComponent<DOTweenAnimation>().id = "close";
+        player._Flag = Host.SceneObject("Flag", go.transform).AddComponent<UISprite>();
+        player._UserPic = Host.SceneObject("UserPic", go.transform).AddComponent<UITexture>();
+        player._Name = Label("Name", go.transform);
+        player._WinCount = Label("WinCount", go.transform);
+        player._LoseCount = Label("LoseCount", go.transform);
+        player._AccelerateCurve = new AnimationCurve();
+        player._GemObject = Host.SceneObject("Gem", go.transform);
+        player._GemLabel = Label("GemLabel", player._GemObject.transform);
+        player.RouletteSprite = new UISprite[0];
+        player.DummyFace = new UISprite[0];
+        if (!roulette) return player;
+        player.Roulette = Host.SceneObject("Roulette", go.transform);
+        player.RouletteSprite = Sprites("Face", 3, player.Roulette.transform);
+        player.RouletteResult = Host.SceneObject("RouletteResult", go.transform);
+        player.DummyFace = Sprites("DummyFace", 2, player.RouletteResult.transform);
+        player.RouletteResult.AddComponent<DOTweenAnimation>().onComplete.AddListener(player.OnStopRoulette);
+        return player;
+    }
+
+    // A rematch button: it opens and closes by its tweens, and hides at the end of the closing one.
+    static GameObject BuildRematchButton(string name, Transform parent)
+    {
+        GameObject go = Inactive(name, parent);
+        UI_PVPRematchButton button = go.AddComponent<UI_PVPRematchButton>();
+        button._Sprite = go.AddComponent<UISprite>();
+        button._Label = Label("Label", go.transform);
+        go.AddComponent<BoxCollider>();
+        go.AddComponent<DOTweenAnimation>().id = "open";
+        DOTweenAnimation close = go.AddComponent<DOTweenAnimation>();
+        close.id = "close";
+        close.onComplete.AddListener(button.ON_TWEEN_END);
+        return go;
+    }
+
+    // Prefab/Popup_PVPMatch: the match window, in the lobby (finding the opponent, the entry fees) and in game
+    // (the result, the prize, the rematch). Its fade ends in OnEndClose.
+    static void BuildPVPMatch(GameObject go)
+    {
+        UI_Lobby_PVPMatch match = go.AddComponent<UI_Lobby_PVPMatch>();
+        match._PannelTween = go.AddComponent<TweenAlpha>();
+        match._PannelTween.onFinished.Add(new EventDelegate(match, "OnEndClose"));
+        match._Player0 = BuildPVPPlayer("Player0", go.transform, false);
+        match._Player1 = BuildPVPPlayer("Player1", go.transform, true);
+        match.MoveTargetObject = Host.SceneObject("GemTotal", go.transform);
+        match.GemTotalLabel = Label("GemTotalLabel", match.MoveTargetObject.transform);
+        match.MoveGemPrefab = Resources.Load<GameObject>("Prefab/FlyGem");
+        match._WinEffect0 = Inactive("WinEffect0", match._Player0.transform);
+        match._WinEffect1 = Inactive("WinEffect1", match._Player1.transform);
+        match._WinLabel0 = Inactive("WinLabel0", match._Player0.transform).AddComponent<UILabel>();
+        match._WinLabel1 = Inactive("WinLabel1", match._Player1.transform).AddComponent<UILabel>();
+        match._LeaveMessageBox = Inactive("LeaveMessageBox", go.transform);
+        Label("Label", match._LeaveMessageBox.transform);
+        match.Player0ReadyButton = BuildRematchButton("Player0Ready", go.transform);
+        match.Player1ReadyButton = BuildRematchButton("Player1Ready", go.transform);
+        GameObject exit = Host.SceneObject("Button_Exit", go.transform);
+        exit.AddComponent<BoxCollider>();
+        Label("Label", exit.transform);
+        match._ExitTween = exit.AddComponent<DOTweenAnimation>();
+        match._ExitTween.id = "open";
+        exit.AddComponent<DOTweenAnimation>().id = "close";
+    }
+
+    // Prefab/FlyGem: a gem that flies from one pot to another (UI_FlyGem on its child, which ends the clone).
+    static void BuildFlyGem(GameObject go)
+    {
+        UI_FlyGem gem = Host.SceneObject("Gem", go.transform).AddComponent<UI_FlyGem>();
+        gem._HeightCurve = new AnimationCurve();
+        gem._PopCurve = new AnimationCurve();
+        gem._MoveCurve = new AnimationCurve();
     }
 }

@@ -127,6 +127,8 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
         yield return null;
 
         m_asGameManager = BM_LoadStageData("data/StageData");
+        // PVP 스테이지: BattleManager.Ready 가 뽑는 90 개 (0..29, 30..59, 60..89 에서 하나씩)
+        m_asPVPGameManager = BM_LoadStageData("data/PVPStageData");
         m_LoadProcess++;
         yield return null;
 
@@ -138,7 +140,7 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
         yield return null;
     }
 
-    // 스테이지 설정: 한 줄에 한 스테이지 (첫 줄은 제목, 첫 칸은 스테이지 번호)
+    // 스테이지 설정: 한 줄에 한 스테이지 (첫 줄은 제목, 첫 칸은 스테이지 번호, PVP 스테이지는 맵 번호)
     _sGameManager[] BM_LoadStageData(string strPath)
     {
         string[,] astrData;
@@ -151,6 +153,7 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
             for (int j = 0; j < ai.Length; j++)
                 ai[j] = int.Parse(astrData[i + 1, j + 1]);
 
+            asGameManager[i].iMapNum = int.Parse(astrData[i + 1, 0]);
             asGameManager[i].iMapSizeW = ai[0];
             asGameManager[i].iMapSizeH = ai[1];
             asGameManager[i].iMoves = ai[2];

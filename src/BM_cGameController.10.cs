@@ -654,6 +654,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                             m_aiCurMissionCnt[i] = iCookieCount;
                             m_iMaxMissionCnt += m_aiCurMissionCnt[i];
                         }
+                        ISingleton<BattleManager>.Instant.SetStageInfo(_PVPStageProcess, m_iMaxMissionCnt);
                         break;
                     }
             }

@@ -372,11 +372,29 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			MonoSingleton<BM_cUI_Ingame>.Instance.BM_SetLbMoveCount(m_iMoveCnt);
 	}
 
-	// 판이 멈췄을 때: 미션을 다 했으면 성공 연출 (Invoke_WaitGameEnd1), 이동 횟수를 다 썼으면 실패 팝업
+	// 판이 멈췄을 때: 미션을 다 했으면 성공 연출 (Invoke_WaitGameEnd1), 이동 횟수를 다 썼으면 실패 팝업.
+	// PVP 는 미션을 다 하면 다음 PVP 스테이지 (showtime 18); 세 번째 뒤의 끝은 BattleManager 의 EndGame 패킷이 낸다.
+	// 이동 횟수를 다 쓰면 포기 (BTN_DropGame 처럼)
 	public void BM_CheckGameEnd()
 	{
 		if (m_bCheckGameEnd || iGameEnd != 0)
 			return;
+
+		if (_PVPMode)
+		{
+			if (m_iMissionKind != (int)KindAIData.AIData_EnumConceptKind.BossFight && m_iMaxMissionCnt <= 0)
+			{
+				m_bCheckGameEnd = _PVPStageProcess >= 2;
+				if (!m_bCheckGameEnd)
+					BM_SetShowtime(18, true);
+			}
+			else if (m_iMoveCnt <= 0)
+			{
+				m_bCheckGameEnd = true;
+				ISingleton<BattleManager>.Instant.SetEndGame(false);
+			}
+			return;
+		}
 
 		if (m_iMissionKind != (int)KindAIData.AIData_EnumConceptKind.BossFight && m_iMaxMissionCnt <= 0)
 		{

@@ -182,6 +182,9 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			return;
 		if (GetCookieSpecialType(cCookie.eMyKind) != eSCOOKIE_NONE || (int)cCookie.eMyKind >= (int)BM_eCookieKind.eRAINBOW || m_aiCurMissionCnt[m_iIngameMapNum] <= 0)
 			return;
+		// PVP: 이 스테이지의 몫을 다 날렸으면 (ProcessStage 가 다음 스테이지로 넘겼으면) 더 날리지 않는다
+		if (_PVPMode && ISingleton<BattleManager>.Instant._Player0.PlayStage > _PVPStageProcess)
+			return;
 
 		Vector3 v3FlyToTarget;
 		GameObject goUIMission = MonoSingleton<BM_cUI_Ingame>.Instance.TransformMissionObject(out v3FlyToTarget, (int)cCookie.eMyKind - 1, m_iIngameMapNum, true, false);

@@ -11,6 +11,7 @@ using UnityEngine;
 [System.Serializable]
 public struct _sGameManager
 {
+	public int		iMapNum;			// 스테이지 데이터의 첫 칸: PVP 스테이지는 맵 번호 (Map/PVP{n})
 	public int		iMapSizeW;			// 맵 크기 - 1
 	public int		iMapSizeH;
 	public int		iMoves;				// 이동 횟수

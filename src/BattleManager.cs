@@ -428,7 +428,7 @@ public class BattleManager : ISingleton<BattleManager>, GooglePlayGames.BasicApi
                 _Player1.PlayStage = 0;
                 _Player1.MaxFlower = 1;
                 _Player1.CurFlower = 0;
-                if ((_Player0.ID).GetHashCode() < (_Player1.ID).GetHashCode())
+                if (string.CompareOrdinal(_Player0.ID, _Player1.ID) < 0)
                 {
                     _PlayStage[0] = (int)json.GetField("stage0").n;
                     _PlayStage[1] = (int)json.GetField("stage1").n;
@@ -501,7 +501,7 @@ public class BattleManager : ISingleton<BattleManager>, GooglePlayGames.BasicApi
         JSONObject msg = new JSONObject();
         msg.AddField("type", (int)PacketType.Ready);
 
-        if ((_Player0.ID).GetHashCode() > (_Player1.ID).GetHashCode())
+        if (string.CompareOrdinal(_Player0.ID, _Player1.ID) > 0)
         {
             _PlayStage[0] = Random.Range(0, 30);
             _PlayStage[1] = Random.Range(30, 60);

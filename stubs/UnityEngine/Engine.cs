@@ -330,10 +330,28 @@ namespace UnityEngine
                 for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
                 return copy;
             }
-            // a serialized list is the clone's own, as Unity copies it
+            // a listener wired to an object of the clone's tree calls the clone's (a prefab's own wiring)
+            if (v is Delegate d)
+                return d.GetInvocationList().Length == 1 && d.Target != null && map.TryGetValue(d.Target, out object target)
+                    ? Delegate.CreateDelegate(d.GetType(), target, d.Method) : d;
+            // a serialized list, or a [Serializable] object (an event and its listeners), is the clone's own, as Unity copies it
             Type t = v.GetType();
-            if (t.IsGenericType && (t.GetGenericTypeDefinition() == typeof(List<>) || t.GetGenericTypeDefinition() == typeof(Dictionary<,>)))
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(t);
+                foreach (object item in (System.Collections.IList)v) list.Add(Remap(item, map));
+                return list;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>))
                 return Activator.CreateInstance(t, v);
+            if (t.IsClass && !(v is Object) && t.IsDefined(typeof(SerializableAttribute), false) && (t.Namespace == null || !t.Namespace.StartsWith("System")))
+            {
+                object copy = t.GetMethod("MemberwiseClone", Inst).Invoke(v, null);
+                map[v] = copy;
+                for (Type k = t; k != null && k != typeof(object); k = k.BaseType)
+                    foreach (FieldInfo f in k.GetFields(Inst | BindingFlags.DeclaredOnly)) f.SetValue(copy, Remap(f.GetValue(copy), map));
+                return copy;
+            }
             return v;
         }
 

@@ -5,6 +5,7 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
+    [System.Serializable]
     public class UnityEvent
     {
         readonly List<UnityAction> m_Listeners = new List<UnityAction>();
