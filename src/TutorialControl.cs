@@ -99,6 +99,15 @@ public class TutorialControl : MonoSingleton<TutorialControl>
         if (!_Show)
             return;
 
+        // 스테이지를 떠나 단계 창이 씬과 함께 사라졌거나, 스테이지가 끝났으면 튜토리얼을 닫는다
+        if (m_goStep == null || MonoSingleton<BM_cGameController>.Instance.m_bCheckGameEnd || MonoSingleton<BM_cGameController>.Instance.iGameEnd != 0)
+        {
+            Destroy(m_goStep);
+            _Show = false;
+            _Use = false;
+            return;
+        }
+
         // 가리킨 이동이 시작되면 단계를 닫는다
         _sTutorialStep sStep = m_lStep[m_iStep];
         BM_cCookie cCookie = MonoSingleton<BM_cGameController>.Instance.m_acCookie[sStep.iRow1, sStep.iCol1];
