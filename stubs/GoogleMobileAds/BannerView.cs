@@ -26,7 +26,7 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request)
         {
             if (destroyed) return;
-            AdEventRunner.Later(delegate
+            Engine.Later(delegate
             {
                 if (destroyed) return;
                 loaded = true;

@@ -25,7 +25,7 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request)
         {
             if (destroyed) return;
-            AdEventRunner.Later(delegate
+            Engine.Later(delegate
             {
                 if (destroyed) return;
                 loaded = true;
@@ -44,7 +44,7 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Debug.Log("[AdMob] interstitial " + adUnitId + " shown");
             if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
-            AdEventRunner.Later(delegate
+            Engine.Later(delegate
             {
                 if (destroyed) return;
                 if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);

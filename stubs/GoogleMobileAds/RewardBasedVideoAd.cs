@@ -26,7 +26,7 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request, string adUnitId)
         {
             this.adUnitId = adUnitId;
-            AdEventRunner.Later(delegate
+            Engine.Later(delegate
             {
                 loaded = true;
                 if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
@@ -45,10 +45,10 @@ namespace GoogleMobileAds.Api
             Debug.Log("[AdMob] rewarded video " + adUnitId + " shown");
             if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
             if (OnAdStarted != null) OnAdStarted(this, EventArgs.Empty);
-            AdEventRunner.Later(delegate
+            Engine.Later(delegate
             {
                 if (OnAdRewarded != null) OnAdRewarded(this, new Reward("Reward", 1));
-                AdEventRunner.Later(delegate
+                Engine.Later(delegate
                 {
                     if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
                 });

@@ -30,7 +30,7 @@ namespace GooglePlayGames
         public void Authenticate(Action<bool> callback)
         {
             signedIn = true;
-            RealTimeEventRunner.Later(delegate { callback(true); });
+            Engine.Later(delegate { callback(true); });
         }
 
         public void SignOut() { signedIn = false; }
@@ -56,7 +56,7 @@ namespace GooglePlayGames
         public void LoadPlayerRank(string leaderboardId, Action<int> callback)
         {
             int rank = signedIn && scores.ContainsKey(leaderboardId) ? 1 : 0;
-            RealTimeEventRunner.Later(delegate { callback(rank); });
+            Engine.Later(delegate { callback(rank); });
         }
 
         public void ShowAchievementsUI()
@@ -81,7 +81,7 @@ namespace GooglePlayGames
 
         static void Answer(Action<bool> callback, bool success)
         {
-            if (callback != null) RealTimeEventRunner.Later(delegate { callback(success); });
+            if (callback != null) Engine.Later(delegate { callback(success); });
         }
     }
 }

@@ -35,12 +35,12 @@ namespace GooglePlayGames.BasicApi.Multiplayer
         // The inbox is empty: the player can only close it.
         public void AcceptFromInbox(RealTimeMultiplayerListener listener)
         {
-            RealTimeEventRunner.Later(delegate { listener.OnInvitation((int)CommonErrorStatus.UIStatus.ERROR_CANCELED); });
+            UnityEngine.Engine.Later(delegate { listener.OnInvitation((int)CommonErrorStatus.UIStatus.ERROR_CANCELED); });
         }
 
         public void GetAllInvitations(Action<Invitation[]> callback)
         {
-            RealTimeEventRunner.Later(delegate { callback(new Invitation[0]); });
+            UnityEngine.Engine.Later(delegate { callback(new Invitation[0]); });
         }
 
         public Participant GetSelf()
@@ -67,7 +67,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
                 Sent.Add((byte[])data.Clone());
                 status = CommonErrorStatus.MultiplayerStatus.VALID;
             }
-            if (onSent != null) RealTimeEventRunner.Later(delegate { onSent((int)status); });
+            if (onSent != null) UnityEngine.Engine.Later(delegate { onSent((int)status); });
         }
 
         public void LeaveRoom()
@@ -77,7 +77,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
             listener = null;
             connected = false;
             room++;
-            RealTimeEventRunner.Later(delegate { left.OnLeftRoom(); });
+            UnityEngine.Engine.Later(delegate { left.OnLeftRoom(); });
         }
 
         // For the host: a packet from the opponent reaches the room's listener now. False when no room is connected.
@@ -93,13 +93,13 @@ namespace GooglePlayGames.BasicApi.Multiplayer
             listener = roomListener;
             connected = false;
             int number = ++room;
-            RealTimeEventRunner.Later(delegate
+            UnityEngine.Engine.Later(delegate
             {
                 if (number != room) return;
                 if (pickedOnScreen) roomListener.OnPlayerSelectUI((int)CommonErrorStatus.UIStatus.VALID);
                 if (number != room) return;
                 roomListener.OnRoomSetupProgress((int)CommonErrorStatus.UIStatus.VALID, 50f);
-                RealTimeEventRunner.Later(delegate
+                UnityEngine.Engine.Later(delegate
                 {
                     if (number != room) return;
                     connected = true;

@@ -21,7 +21,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
                 Directory.CreateDirectory(Path.GetDirectoryName(PathOf(name)));
                 File.WriteAllBytes(PathOf(name), data);
             }
-            RealTimeEventRunner.Later(delegate { callback(ok); });
+            Engine.Later(delegate { callback(ok); });
         }
 
         // Fails when no one is signed in or there is no saved game of that name.
@@ -29,7 +29,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
         {
             bool ok = PlayGamesPlatform.Instance.signedIn && File.Exists(PathOf(name));
             byte[] data = ok ? File.ReadAllBytes(PathOf(name)) : null;
-            RealTimeEventRunner.Later(delegate { callback(ok, data); });
+            Engine.Later(delegate { callback(ok, data); });
         }
     }
 }

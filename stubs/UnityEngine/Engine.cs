@@ -27,6 +27,21 @@ namespace UnityEngine
 
         class InvokeEntry { public MonoBehaviour target; public string method; public float time, repeat; }
 
+        // The service stand-ins' events (ads, Google Play): handed to the game in the Update phase two
+        // frames on, never in the call that asked, as a plug-in hands them to Unity's main thread.
+        static readonly List<KeyValuePair<int, Action>> s_Later = new List<KeyValuePair<int, Action>>();
+        internal static void Later(Action action) { s_Later.Add(new KeyValuePair<int, Action>(s_Frame + 2, action)); }
+        static void RunLater()
+        {
+            foreach (KeyValuePair<int, Action> kv in s_Later.ToArray())
+                if (kv.Key <= s_Frame)
+                {
+                    s_Later.Remove(kv);
+                    try { kv.Value(); }
+                    catch (Exception e) { Debug.LogException(e); }
+                }
+        }
+
         internal static void Register(GameObject go) { s_Objects.Add(go); }
 
         // ---- components and the lifecycle ----
@@ -510,6 +525,7 @@ namespace UnityEngine
                 if (b.m_OnEnabled && !b.m_Destroyed && !b.m_Started) { b.m_Started = true; Call(b, "Start"); }
             ForEach(live, "FixedUpdate");
             ForEach(live, "Update");
+            RunLater();
             RunInvokes();
             RunCoroutines(false);
             ForEach(live, "LateUpdate");
@@ -556,7 +572,7 @@ namespace UnityEngine
             for (int pass = 0; pass < 4 && s_Objects.Count > 0; pass++)
                 foreach (GameObject go in new List<GameObject>(s_Objects))
                     if (!go.m_Destroyed && go.transform.parent == null) DestroyNow(go);
-            s_Objects.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroy.Clear(); s_Built.Clear();
+            s_Objects.Clear(); s_Coroutines.Clear(); s_Later.Clear(); s_Invokes.Clear(); s_Destroy.Clear(); s_Built.Clear();
             s_Scenes.Clear(); s_Prefabs.Clear(); s_PendingScene = null; s_ActiveScene = string.Empty; s_Suspend = 0; s_Frame = 0;
             Time.s_Time = 0f; Time.s_Unscaled = 0f; Time.s_DeltaTime = 0f; Time.timeScale = 1f;
         }
