@@ -127,6 +127,9 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
         yield return null;
 
         m_asGameManager = BM_LoadStageData("data/StageData");
+        m_asShopData = BM_LoadShopData("data/ShopData");
+        // PVP 스테이지: BattleManager.Ready 가 뽑는 90 개 (0..29, 30..59, 60..89 에서 하나씩)
+        m_asPVPGameManager = BM_LoadStageData("data/PVPStageData");
         sBossStage = BM_LoadBossStage("data/BossStage");
         sBossStatus = BM_LoadBossStatus("data/BossStatus");
         m_LoadProcess++;
@@ -140,7 +143,7 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
         yield return null;
     }
 
-    // 스테이지 설정: 한 줄에 한 스테이지 (첫 줄은 제목, 첫 칸은 스테이지 번호)
+    // 스테이지 설정: 한 줄에 한 스테이지 (첫 줄은 제목, 첫 칸은 스테이지 번호, PVP 스테이지는 맵 번호)
     _sGameManager[] BM_LoadStageData(string strPath)
     {
         string[,] astrData;
@@ -151,6 +154,7 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
         {
             int[] ai = BM_CSVIntRow(astrData, i + 1);
 
+            asGameManager[i].iMapNum = int.Parse(astrData[i + 1, 0]);
             asGameManager[i].iMapSizeW = ai[0];
             asGameManager[i].iMapSizeH = ai[1];
             asGameManager[i].iMoves = ai[2];
@@ -177,6 +181,21 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
             asGameManager[i].iCookieSpawn = ai[30];
         }
         return asGameManager;
+    }
+
+    // 상점 상품: 한 줄에 한 상품 (첫 줄은 제목), 상품 번호 (m_asShopData 의 번호), 한 번에 주는 개수. 적지 않은 번호는 0
+    BM_sShopData[] BM_LoadShopData(string strPath)
+    {
+        string[,] astrData;
+        BM_cFileManager.BM_CSVFileReader(out astrData, strPath);
+
+        int iMaxIdx = -1;
+        for (int i = 1; i <= astrData.GetUpperBound(0); i++)
+            iMaxIdx = Math.Max(iMaxIdx, int.Parse(astrData[i, 0]));
+        BM_sShopData[] asShopData = new BM_sShopData[iMaxIdx + 1];
+        for (int i = 1; i <= astrData.GetUpperBound(0); i++)
+            asShopData[int.Parse(astrData[i, 0])].iTotAmount = int.Parse(astrData[i, 1]);
+        return asShopData;
     }
 
     // 표의 한 줄 (iRow) 의 값들: 첫 칸 (번호) 다음부터

@@ -27,6 +27,21 @@ namespace UnityEngine
 
         class InvokeEntry { public MonoBehaviour target; public string method; public float time, repeat; }
 
+        // The service stand-ins' events (ads, Google Play): handed to the game in the Update phase two
+        // frames on, never in the call that asked, as a plug-in hands them to Unity's main thread.
+        static readonly List<KeyValuePair<int, Action>> s_Later = new List<KeyValuePair<int, Action>>();
+        internal static void Later(Action action) { s_Later.Add(new KeyValuePair<int, Action>(s_Frame + 2, action)); }
+        static void RunLater()
+        {
+            foreach (KeyValuePair<int, Action> kv in s_Later.ToArray())
+                if (kv.Key <= s_Frame)
+                {
+                    s_Later.Remove(kv);
+                    try { kv.Value(); }
+                    catch (Exception e) { Debug.LogException(e); }
+                }
+        }
+
         internal static void Register(GameObject go) { s_Objects.Add(go); }
 
         // ---- components and the lifecycle ----
@@ -330,10 +345,28 @@ namespace UnityEngine
                 for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
                 return copy;
             }
-            // a serialized list is the clone's own, as Unity copies it
+            // a listener wired to an object of the clone's tree calls the clone's (a prefab's own wiring)
+            if (v is Delegate d)
+                return d.GetInvocationList().Length == 1 && d.Target != null && map.TryGetValue(d.Target, out object target)
+                    ? Delegate.CreateDelegate(d.GetType(), target, d.Method) : d;
+            // a serialized list, or a [Serializable] object (an event and its listeners), is the clone's own, as Unity copies it
             Type t = v.GetType();
-            if (t.IsGenericType && (t.GetGenericTypeDefinition() == typeof(List<>) || t.GetGenericTypeDefinition() == typeof(Dictionary<,>)))
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(t);
+                foreach (object item in (System.Collections.IList)v) list.Add(Remap(item, map));
+                return list;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>))
                 return Activator.CreateInstance(t, v);
+            if (t.IsClass && !(v is Object) && t.IsDefined(typeof(SerializableAttribute), false) && (t.Namespace == null || !t.Namespace.StartsWith("System")))
+            {
+                object copy = t.GetMethod("MemberwiseClone", Inst).Invoke(v, null);
+                map[v] = copy;
+                for (Type k = t; k != null && k != typeof(object); k = k.BaseType)
+                    foreach (FieldInfo f in k.GetFields(Inst | BindingFlags.DeclaredOnly)) f.SetValue(copy, Remap(f.GetValue(copy), map));
+                return copy;
+            }
             return v;
         }
 
@@ -492,6 +525,7 @@ namespace UnityEngine
                 if (b.m_OnEnabled && !b.m_Destroyed && !b.m_Started) { b.m_Started = true; Call(b, "Start"); }
             ForEach(live, "FixedUpdate");
             ForEach(live, "Update");
+            RunLater();
             RunInvokes();
             RunCoroutines(false);
             ForEach(live, "LateUpdate");
@@ -538,7 +572,7 @@ namespace UnityEngine
             for (int pass = 0; pass < 4 && s_Objects.Count > 0; pass++)
                 foreach (GameObject go in new List<GameObject>(s_Objects))
                     if (!go.m_Destroyed && go.transform.parent == null) DestroyNow(go);
-            s_Objects.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroy.Clear(); s_Built.Clear();
+            s_Objects.Clear(); s_Coroutines.Clear(); s_Later.Clear(); s_Invokes.Clear(); s_Destroy.Clear(); s_Built.Clear();
             s_Scenes.Clear(); s_Prefabs.Clear(); s_PendingScene = null; s_ActiveScene = string.Empty; s_Suspend = 0; s_Frame = 0;
             Time.s_Time = 0f; Time.s_Unscaled = 0f; Time.s_DeltaTime = 0f; Time.timeScale = 1f;
         }
