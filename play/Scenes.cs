@@ -148,6 +148,11 @@ public static class Scenes
         ui.lbContinueGame = Host.SceneObject("Label", Button("Button_Resume", ui.goSetting.transform, ui, "BTN_Resume").transform).AddComponent<UILabel>();
         ui.lbStopGame = Host.SceneObject("Label", Button("Button_GiveUp", ui.goSetting.transform, ui, "BTN_DropGame").transform).AddComponent<UILabel>();
         Button("Button_Replay", ui.goSetting.transform, ui, "BTN_ReplayGame");
+
+        // the stage talk, inactive until a stage with talk lines opens it: skip it all, or tap for the next line
+        ui.cIngameTalk = Inactive("Talk", root.transform).AddComponent<BM_cIngameTalk>();
+        Button("Button_Skip", ui.cIngameTalk.transform, ui.cIngameTalk, "BTN_SKIP");
+        Button("Button_Next", ui.cIngameTalk.transform, ui.cIngameTalk, "BTN_SKIPTEXT");
     }
 
     // A button as NGUI wires it in a scene: a collider, and a trigger calling target's method on a tap

@@ -33,8 +33,11 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 								sIngameBossChar.goCharacter.transform.Find("AnimObject").GetComponent<BM_cAnimCharacter>().eCharAnimState = BM_eCharAnimState.eAPPEAR;
 								BM_SetShowtime(0, false);
 								m_bBossWaitStartTalk = false;
-								StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.TweenMissionInfoReady());
-								Setting_StageKind(1, 1);
+								if (!MonoSingleton<BM_cUI_Ingame>.Instance.cIngameTalk.BM_StartTalk(m_iIngameStageNum))
+								{
+									StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.TweenMissionInfoReady());
+									Setting_StageKind(1, 1);
+								}
 							}
 						}
 						return;

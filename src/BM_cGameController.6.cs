@@ -295,7 +295,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             this.m_iMovingMapPosIndex = 0;
             this.BM_MapCameraSetPos(__gameManager.aiCamPos[this.m_iIngameMapNum, 0], __gameManager.aiCamPos[this.m_iIngameMapNum, 1]);
 
-            if (this.m_iMissionKind != (int)KindAIData.AIData_EnumConceptKind.BossFight)
+            if (this.m_iMissionKind != (int)KindAIData.AIData_EnumConceptKind.BossFight && !MonoSingleton<BM_cUI_Ingame>.Instance.cIngameTalk.BM_StartTalk(this.m_iIngameStageNum))
             {
                 StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.TweenMissionInfoReady());
             }

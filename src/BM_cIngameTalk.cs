@@ -187,6 +187,71 @@ public class BM_cIngameTalk : MonoBehaviour
 		}
 	}
 
+	void Awake()
+	{
+		v2LeftImgDefault = cLeftImg.transform.localPosition;
+		v2RightImgDefault = cRightImg.transform.localPosition;
+	}
+
+	// 스테이지의 대화 (data/Talk: 한 줄에 한 마디 STAGE, POS, TEAM, CHAR, NAME, TEXT) 가 있으면 창을 열어 차례로 보여 준다.
+	// 다 보거나 건너뛰면 (BTN_SKIP) 창을 닫고 BM_cUI_Ingame.EndTalkEvent 로 돌아간다. 대화가 없으면 (PVP 스테이지도) false
+	public bool BM_StartTalk(int iStageNum)
+	{
+		if (MonoSingleton<BM_cGameController>.Instance._PVPMode)
+			return false;
+
+		if (lTalkList == null)
+		{
+			string[,] astrData;
+			BM_cFileManager.BM_CSVFileReader(out astrData, "data/Talk");
+			lTalkList = new List<_sScnarioTalk>[BM_cGameController.eC_MaxStage];
+			for (int i = 1; i <= astrData.GetUpperBound(0); i++)
+			{
+				int iStage = int.Parse(astrData[i, 0]) - 1;
+				_sScnarioTalk sTalk = new _sScnarioTalk();
+				sTalk.iPos = int.Parse(astrData[i, 1]);
+				sTalk.iTeam = int.Parse(astrData[i, 2]);
+				sTalk.iCharIndex = int.Parse(astrData[i, 3]);
+				sTalk.iName = int.Parse(astrData[i, 4]);
+				sTalk.iText = int.Parse(astrData[i, 5]);
+				if (lTalkList[iStage] == null)
+					lTalkList[iStage] = new List<_sScnarioTalk>();
+				lTalkList[iStage].Add(sTalk);
+			}
+		}
+
+		if (lTalkList[iStageNum] == null)
+			return false;
+
+		gameObject.SetActive(true);
+		StartCoroutine(BM_CoTalk(lTalkList[iStageNum]));
+		return true;
+	}
+
+	private IEnumerator BM_CoTalk(List<_sScnarioTalk> lTalk)
+	{
+		for (int i = 0; i < lTalk.Count && !bSkipTalk; i++)
+		{
+			bSkipText = false;
+			bNextTalk = false;
+			bEndTalk = false;
+			SetTalkCharImage(lTalk[i].iPos, lTalk[i].iTeam, lTalk[i].iCharIndex);
+			lbName.text = MonoSingleton<BM_cAppController>.Instance.GetLangString(lTalk[i].iName);
+			lbText.text = string.Empty;
+			yield return StartCoroutine(TalkTween(MonoSingleton<BM_cAppController>.Instance.GetLangString(lTalk[i].iText)));
+
+			bEndTalk = true;
+			goFingerNextText.SetActive(true);
+			StartCoroutine(FingerAnimation());
+			while (!bNextTalk && !bSkipTalk)
+				yield return null;
+			goFingerNextText.SetActive(false);
+		}
+
+		MonoSingleton<BM_cUI_Ingame>.Instance.EndTalkEvent();
+		gameObject.SetActive(false);
+	}
+
 	void OnEnable()
 	{
         goFingerNextText.SetActive(false);

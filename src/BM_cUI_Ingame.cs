@@ -368,10 +368,13 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		get { return Input.GetMouseButtonDown(0); }
 	}
 
+	// 스테이지 대화 창 (BM_cIngameTalk.BM_StartTalk): 준비 팝업 앞에 열리고, 끝나면 EndTalkEvent
+	public BM_cIngameTalk cIngameTalk;
+
 	public void EndTalkEvent()
 	{
 		StartCoroutine(TweenMissionInfoReady());
-		MonoSingleton<BM_cGameController>.Instance.Setting_StageKind(1, MonoSingleton<BM_cGameController>.Instance.m_iMissionKind);
+		MonoSingleton<BM_cGameController>.Instance.Setting_StageKind(1, (int)BM_eBrickType.COOKIE_BOSS);
 	}
 
 	private void OnEnable()

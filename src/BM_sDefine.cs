@@ -58,11 +58,16 @@ public struct _sTileInfo
 }
 
 //-------------------------------------------
-// 인게임 대화 (BM_cIngameTalk)
+// 인게임 대화 (BM_cIngameTalk): 한 마디
 //-------------------------------------------
 [System.Serializable]
 public struct _sScnarioTalk
 {
+	public int iPos;		// 말하는 쪽 (0 왼쪽, 1 오른쪽)
+	public int iTeam;		// 0 우리 캐릭터 (sprCharImage[iCharIndex]), 1 보스 (sprCharBoss)
+	public int iCharIndex;
+	public int iName;		// 이름, 말 (GetLangString 번호)
+	public int iText;
 }
 
 //-------------------------------------------

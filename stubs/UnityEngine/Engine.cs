@@ -242,8 +242,8 @@ namespace UnityEngine
         static object BlankValue(Type ft, string name, Component owner, int depth)
         {
             if (ft == typeof(string)) return string.Empty;
-            // Unity serializes one-dimensional arrays only
-            if (ft.IsArray) return ft.GetArrayRank() == 1 && !ft.GetElementType().IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : null;
+            // Unity serializes one-dimensional arrays only, and no array of arrays or of lists
+            if (ft.IsArray) return ft.GetArrayRank() == 1 && !ft.GetElementType().IsArray && !ft.GetElementType().IsGenericType ? Array.CreateInstance(ft.GetElementType(), 0) : null;
             if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
             if (ft == typeof(GameObject) || ft == typeof(Transform))
             {
