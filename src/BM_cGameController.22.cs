@@ -248,6 +248,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	}
 
 	// 보스전: 유저가 그 페이즈의 스킬 간격 (arriSNum 의 백의 자리 위, 0 이면 스킬 없음) 만큼 움직일 때마다 판이 멈추면 보스가 스킬을 쓴다
+	// (BM_CoStartBossCharSkill 에 스킬이 있는 보스는 C000 뿐: 다른 보스의 간격은 0)
 	public IEnumerator BM_CoProcessCharBossSkill()
 	{
 		int iSkillMoveCnt = m_iMoveCnt;
@@ -304,15 +305,25 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	// 오리 구하기 BM_RemoveTileBlock, 오리 찾기 BM_CheckMixDuck (BM_CreateMilkObject), 모으기 BM_CollectDieCookie, 물방울 OnCheckedWaterDrop
 	public IEnumerator BM_CoProcess_SaveDuck()
 	{
-		return BM_CoProcess_CollectCookie();
+		return BM_CoCheckMissionEnd();
 	}
 
 	public IEnumerator BM_CoProcess_MixDuck()
 	{
-		return BM_CoProcess_CollectCookie();
+		return BM_CoCheckMissionEnd();
 	}
 
 	public IEnumerator BM_CoProcess_CollectCookie()
+	{
+		return BM_CoCheckMissionEnd();
+	}
+
+	public IEnumerator BM_CoProcess_WaterDrop()
+	{
+		return BM_CoCheckMissionEnd();
+	}
+
+	IEnumerator BM_CoCheckMissionEnd()
 	{
 		while (true)
 		{
@@ -344,11 +355,6 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	{
 		if (bPlayGame && Check_DontMoveCookie(9) && m_bNoMoveNoShow && m_lUsingCharOrder.Count == 0 && m_iAutoMatchingCnt == 0 && !m_bCheckGameEnd && !m_bShowMission)
 			BM_CheckGameEnd();
-	}
-
-	public IEnumerator BM_CoProcess_WaterDrop()
-	{
-		return BM_CoProcess_CollectCookie();
 	}
 
 	//-------------------------------------------
