@@ -72,9 +72,10 @@ namespace UnityEngine
             AnimationState playing = m_Playing;
             float from = playing.time;
             playing.time += Time.deltaTime * playing.speed;
+            bool end = playing.time >= playing.length;
             foreach (AnimationEvent evt in playing.clip.events)
-                if (evt.time >= from && evt.time < Mathf.Max(playing.time, from + 1e-4f)) gameObject.SendMessage(evt.functionName, SendMessageOptions.DontRequireReceiver);
-            if (m_Playing != playing || playing.time < playing.length) return;
+                if (evt.time >= from && (evt.time < playing.time || end)) gameObject.SendMessage(evt.functionName, SendMessageOptions.DontRequireReceiver);
+            if (m_Playing != playing || !end) return;
             m_Playing = null;
             if (m_Queue.Count > 0) { AnimationState next = m_Queue[0]; Play(next.name); }
         }
