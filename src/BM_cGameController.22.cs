@@ -372,8 +372,25 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		m_bTimeAttack = m_fMaxConceptTime > 0f;
 	}
 
+	// 맵 이동: 카메라를 m_iMovingMapPosIndex 의 맵으로. 시작 때는 마지막 맵에서 지금 맵까지 한 맵씩 내려온 뒤 준비 팝업 (한 맵일 때와 같이)
 	void MovingMapDelay()
 	{
-		throw new System.NotImplementedException();
+		BM_MapCameraSetPos(m_sGameManager.aiCamPos[m_iMovingMapPosIndex, 0], m_sGameManager.aiCamPos[m_iMovingMapPosIndex, 1]);
+		if (m_bMovingStartMapPos && m_iMovingMapPosIndex > m_iIngameMapNum)
+		{
+			m_iMovingMapPosIndex--;
+			Invoke("MovingMapDelay", 0.5f);
+			return;
+		}
+
+		m_bMovingMap = false;
+		if (!m_bMovingStartMapPos)
+			return;
+
+		m_bMovingStartMapPos = false;
+		if (!MonoSingleton<BM_cUI_Ingame>.Instance.cIngameTalk.BM_StartTalk(m_iIngameStageNum))
+			StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.TweenMissionInfoReady());
+		Invoke("InvDelayBM_CheckMapTimeAttack", 0.1f);
+		SetMatchingAllCookie();
 	}
 }
