@@ -285,6 +285,9 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	// 쿠키가 흐름 방향 (막히면 옆 아래 대각선) 의 빈 칸으로 떨어지기 시작한다 (BM_cCookie.IsMoveNextTileCookie 와 같은 차례)
 	public bool BM_Process_AutoMove(int iRow, int iCol)
 	{
+		if (m_acCookie[iRow, iCol].bMoving)	// 매칭으로 가운데로 날아가는 중 (BM_ShowtimeMoveCookie)
+			return false;
+
 		int iDir = BM_GetBlockDir(iRow, iCol);
 		int iTarRow, iTarCol;
 		BM_GetMoveTarget(iRow, iCol, iDir, out iTarRow, out iTarCol);

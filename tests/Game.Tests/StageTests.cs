@@ -121,6 +121,24 @@ public class StageTests
     }
 
     [Fact]
+    public void ACookieFlyingIntoASpecialMatchDoesNotFallWhenTheTileBelowItEmpties()
+    {
+        using (Game game = Enter())
+        {
+            Lay();
+            Set(3, 7, 1); Set(4, 7, 1); Set(5, 8, 1); Set(5, 9, 1); Set(6, 7, 1);
+            Set(5, 7, 2); Set(6, 6, 2); Set(6, 8, 2); Set(6, 5, 3); Set(7, 8, 1); Set(8, 8, 1);
+            game.Run("drag 5 7 6 7\nwait 4");
+            for (int r = 1; r <= 9; r++)
+                for (int c = 1; c <= 9; c++)
+                {
+                    Assert.False(Gc.m_acCookie[r, c].bMoving);
+                    Assert.Equal(new Vector3(c * 74, -r * 74, 0), Gc.m_acCookie[r, c].transform.localPosition);
+                }
+        }
+    }
+
+    [Fact]
     public void MeetingTheMissionEndsInSuccessAndSavesTheStars()
     {
         using (Game game = Enter(1))
