@@ -633,6 +633,14 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
             }
         }
 
+        // 새장 새 애니메이션 (새장이 있는 맵)
+        for (k = 0; k < m_iMapSizeH * m_iMapSizeW; k++) {
+            if (m_asTile[k / m_iMapSizeW, k % m_iMapSizeW].i2M_123 == (int)EBubbleExData.eCageBird) {
+                StartCoroutine(BM_CoProcess_EscapeCageBird());
+                break;
+            }
+        }
+
         //우유 정보
         for(i=0;i< m_lMugInfo.Count;i++) {
             sMugInfo = m_lMugInfo[i];
