@@ -116,6 +116,9 @@ public static class Scenes
         ui.goStageSuccess = Inactive("StageSuccess", root.transform);
         foreach (GameObject star in Children("Star", 3, ui.goStageSuccess.transform.Find("Popup_BG/StageInfo_Star")))
             star.AddComponent<UISprite>();
+        // the result buttons play their animation on the tap (BTN_GoWorldMap)
+        Button("Popup_Button_NextStage", ui.goStageSuccess.transform, ui, "BTN_GoWorldMap").AddComponent<Animation>();
+        Button("Button_Close", ui.goStageSuccess.transform, ui, "BTN_GoWorldMap").AddComponent<Animation>();
         ui.goBgBlack = Inactive("BgBlack", root.transform);
         ui.goBgBlack.AddComponent<UIPanel>();
         Host.SceneObject("ModalStack", ui.goBgBlack.transform).AddComponent<TweenAlpha>();
@@ -133,7 +136,7 @@ public static class Scenes
         ui.goStageFail.AddComponent<UI_Popup_Stage_Fail>();
         Button("Button_Continue", ui.goStageFail.transform, ui, "BTN_Continue_PlusFive");
         Button("Button_Retry", ui.goStageFail.transform, ui, "UI_BTN_RESTART");
-        Button("Button_Close", ui.goStageFail.transform, ui, "BTN_GoWorldMap");
+        Button("Button_Close", ui.goStageFail.transform, ui, "BTN_GoWorldMap").AddComponent<Animation>();
 
         // the pause menu: its first child holds the stage number
         ui.goSetting = Inactive("PauseMenu", root.transform);

@@ -70,7 +70,7 @@ public class ShopAndAdsTests
         }
     }
 
-    // The board of 0_InGame is unfinished (it throws): it is switched off before it starts; the UI around it runs.
+    // The ads start after the 22nd stage (iSelStageNum 21): a save with 21 stages cleared plays the 22nd.
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -80,14 +80,14 @@ public class ShopAndAdsTests
         {
             game.Run("wait 10");
             App.sUserInfo.bFreeAD = bFreeAD;
-            game.Run("click StageButton(Clone) 1");
-            while (Host.ActiveScene != "0_InGame") Host.Frame();
-            Object.FindObjectOfType<BM_cGameController>().enabled = false;
-            game.Run("wait 1");
+            for (int i = 0; i < 21; i++) App.sUserInfo.ArrsStageProgress[i].iGetStar = 1;
+            App.SaveFile();
+            game.Restart();
+            game.Run("wait 10\nclick StageButton(Clone) 22\nwait 8");
             BM_cUI_Ingame ui = Object.FindObjectOfType<BM_cUI_Ingame>();
             Assert.Equal(1280f / 2 - 100f, ui.TopAnchor.transform.localPosition.y); // a 50dp banner at 320 dpi on 720x1280
 
-            App.iSelStageNum = 21; // the ads start after the 21st stage
+            Assert.Equal(21, MonoSingleton<BM_cGameController>.Instance.m_iIngameStageNum);
             game.Run("call BM_cUI_Ingame.BM_IngameGoWorld");
             Assert.Equal(!bFreeAD, ui._StayScene); // the lobby waits until the ad is closed
             game.Run("wait 2");
