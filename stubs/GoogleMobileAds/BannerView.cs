@@ -5,33 +5,15 @@ using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
-    public class BannerView
+    public class BannerView : LoadedAd
     {
-        readonly string adUnitId;
-        bool loaded;
-        bool destroyed;
-
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         // A banner opens, closes and leaves the app only when the player taps it: never, here.
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
-        public BannerView(string adUnitId, AdSize adSize, AdPosition position)
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) : base(adUnitId)
         {
-            this.adUnitId = adUnitId;
-        }
-
-        public void LoadAd(AdRequest request)
-        {
-            if (destroyed) return;
-            Engine.Later(delegate
-            {
-                if (destroyed) return;
-                loaded = true;
-                if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
-            });
         }
 
         public void Show()
@@ -42,12 +24,6 @@ namespace GoogleMobileAds.Api
 
         public void Hide()
         {
-        }
-
-        // Drops the events still to come; the loaded state stays as it was.
-        public void Destroy()
-        {
-            destroyed = true;
         }
     }
 }

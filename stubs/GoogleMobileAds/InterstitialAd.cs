@@ -5,32 +5,14 @@ using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
-    public class InterstitialAd
+    public class InterstitialAd : LoadedAd
     {
-        readonly string adUnitId;
-        bool loaded;
-        bool destroyed;
-
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
-        public InterstitialAd(string adUnitId)
+        public InterstitialAd(string adUnitId) : base(adUnitId)
         {
-            this.adUnitId = adUnitId;
-        }
-
-        public void LoadAd(AdRequest request)
-        {
-            if (destroyed) return;
-            Engine.Later(delegate
-            {
-                if (destroyed) return;
-                loaded = true;
-                if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
-            });
         }
 
         public bool IsLoaded()
@@ -49,12 +31,6 @@ namespace GoogleMobileAds.Api
                 if (destroyed) return;
                 if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
             });
-        }
-
-        // Drops the events still to come; the loaded state stays as it was.
-        public void Destroy()
-        {
-            destroyed = true;
         }
     }
 }
