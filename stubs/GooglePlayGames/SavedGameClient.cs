@@ -1,5 +1,6 @@
-// Stand-in for Google Play Games saved games: each saved game is a file of its name in a folder under
-// Application.persistentDataPath (the folder is the cloud); answers come on a later frame. No network.
+// Stand-in for Google Play Games saved games: each saved game is a file of its name in the signed-in player's
+// folder on the service's side (PlayGamesPlatform.PlayerFolder, outside the device's data); answers come on a
+// later frame. No network.
 using System;
 using System.IO;
 using UnityEngine;
@@ -10,7 +11,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
     {
         internal SavedGameClient() { }
 
-        static string PathOf(string name) { return Path.Combine(Application.persistentDataPath, "SavedGames", name); }
+        static string PathOf(string name) { return Path.Combine(PlayGamesPlatform.PlayerFolder, "SavedGames", name); }
 
         // Fails when no one is signed in.
         public void Write(string name, byte[] data, Action<bool> callback)

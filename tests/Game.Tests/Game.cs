@@ -1,4 +1,5 @@
-// Starts the game the way play/ does, in a fresh temporary data folder, and runs commands.
+// Starts the game the way play/ does, in a fresh temporary data folder (with Google's side, google/, beside it),
+// and runs commands.
 using System;
 using System.IO;
 using UnityEngine;
@@ -8,14 +9,22 @@ using Xunit;
 
 public sealed class Game : IDisposable
 {
-    public readonly string Data = Path.Combine(Path.GetTempPath(), "bm-test-" + Guid.NewGuid().ToString("N"));
+    readonly string Root = Path.Combine(Path.GetTempPath(), "bm-test-" + Guid.NewGuid().ToString("N"));
+    public string Data;
+    int devices;
 
     public Game()
     {
+        NewDevice();
+    }
+
+    // A run on a fresh data folder beside the last one, as play/ does it on another device.
+    public void NewDevice()
+    {
+        Data = Path.Combine(Root, "data" + devices++);
         Directory.CreateDirectory(Data);
         Application.persistentDataPath = Data;
-        Host.Reset();
-        Commands.Start();
+        Restart();
     }
 
     // Runs the commands, one a line; returns what they print.
@@ -38,7 +47,7 @@ public sealed class Game : IDisposable
     {
         string[] errors = Host.Errors.ToArray();
         Host.Reset();
-        Directory.Delete(Data, true);
+        Directory.Delete(Root, true);
         Assert.Empty(errors);
     }
 }

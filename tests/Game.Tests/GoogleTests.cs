@@ -48,21 +48,21 @@ public class GoogleTests
     }
 
     [Fact]
-    public void ACloudLoadBringsBackTheSavedUserAndTheMapFollows()
+    public void ACloudLoadOnANewDeviceBringsBackTheSavedUserAndTheMapFollows()
     {
         using (Game game = new Game())
         {
+            const string login = "click Button_Option\nwait 2\ncall BM_cSettingUI.BTN_LOGIN\nwait 3\nclick Button_Option\nwait 2";
             game.Run("wait 10");
             App.sUserInfo.ArrsStageProgress[0].iGetStar = 3;
             App.BM_SetUserGem(500);
-            game.Run("click Button_Option\nwait 2\ncall BM_cSettingUI.BTN_LOGIN\nwait 3\nclick Button_Option\nwait 2\nclick Button_Save\nwait 1");
+            game.Run(login + "\nclick Button_Save\nwait 1");
 
-            App.sUserInfo.ArrsStageProgress[1].iGetStar = 2;
-            App.iProgressStageNum = 1;
-            App.BM_SetUserGem(777);
-            game.Run("click Button_Load\nwait 1");
+            game.NewDevice();
+            game.Run("wait 10");
+            Assert.Equal(0, App.sUserInfo.iGem);
+            game.Run(login + "\nclick Button_Load\nwait 1");
             Assert.Equal(500, App.sUserInfo.iGem);
-            Assert.Equal(0, App.sUserInfo.ArrsStageProgress[1].iGetStar);
             Assert.Equal(0, App.iProgressStageNum);
             UI_StageButton[] map = Object.FindObjectsOfType<UI_StageButton>().OrderBy(b => b._StageIndex).ToArray();
             Assert.All(map[0]._StarImg, star => Assert.True(star.activeSelf));

@@ -47,7 +47,7 @@ public class PVPTests
             Assert.Equal(3, Battle._Player1.WinCount);
             Assert.Equal("us", Battle._Player1.Contry);
             Assert.True(Battle._Player1.Connect && Battle._Player1.Ready);
-            // player0 orders before player1: the opponent draws the stages and the local ready names none
+            // the local player's id orders before player1's: the opponent draws the stages and the local ready names none
             Assert.Contains("{\"type\":1}", SentSince(sent));
             Assert.Equal(new[] { 3, 31, 62 }, Battle._PlayStage);
             Assert.Equal("0_InGame", Host.ActiveScene);
@@ -72,8 +72,8 @@ public class PVPTests
             Assert.Equal(BattleManager.State.PlayGame, Battle._State);
             Assert.Equal(31, MonoSingleton<BM_cGameController>.Instance.m_iIngameStageNum);
             game.Run("drag 1 3 2 3\nwait 15\ndrag 4 5 5 5\nwait 1");
-            Assert.Contains(SentSince(sent), p => p.StartsWith("{\"type\":3,\"winnerid\":\"player0\""));
-            game.Run("peer {\"type\":4,\"winnerid\":\"player0\"}\nwait 10");
+            Assert.Contains(SentSince(sent), p => p.StartsWith("{\"type\":3,\"winnerid\":\"" + PlayGamesPlatform.LocalPlayerId + "\""));
+            game.Run("peer {\"type\":4,\"winnerid\":\"" + PlayGamesPlatform.LocalPlayerId + "\"}\nwait 10");
             Assert.NotNull(Object.FindObjectOfType<UI_Lobby_PVPMatch>());
 
             game.Restart();
