@@ -1,6 +1,6 @@
 // What a player does, one command a line (`#` starts a comment):
 //   wait S | click NAME [N] | call Type.Method [args] | drag R1 C1 R2 C2 | touch R C | back
-//   peer JSON | show | show Type field... | quit
+//   peer JSON|leave|invite | show | show Type field... | quit
 // The tests run the same commands.
 using System;
 using System.Collections;
@@ -62,10 +62,14 @@ public static class Commands
         return string.Empty;
     }
 
-    // A packet from the PVP opponent, through the real-time stand-in, to the room's listener.
-    static string Peer(string json)
+    // What the PVP opponent does, through the real-time stand-in: `leave` the room, `invite` the local player, or
+    // send a packet to the room's listener.
+    static string Peer(string move)
     {
-        if (!GooglePlayGames.PlayGamesPlatform.Instance.RealTime.DeliverFromPeer(Encoding.UTF8.GetBytes(json))) return "no PVP room connected";
+        GooglePlayGames.BasicApi.Multiplayer.RealTimeMultiplayerClient realTime = GooglePlayGames.PlayGamesPlatform.Instance.RealTime;
+        if (move == "invite") realTime.PeerInvites();
+        else if (move == "leave") { if (!realTime.PeerLeaves()) return "no PVP room"; }
+        else if (!realTime.DeliverFromPeer(Encoding.UTF8.GetBytes(move))) return "no PVP room connected";
         Host.Frame();
         return string.Empty;
     }

@@ -239,7 +239,7 @@ public static class Scenes
 
     // The PVP popup, inactive: a panel whose fade ends in the window's OnCloseEnd, the window (UI_Lobby_PVPDrag)
     // with its scroll panel, and three levels under it the battle button and the friend button (with its
-    // invitation badge).
+    // invitation badge, a button that opens the inbox).
     static GameObject BuildPVPPopup(Transform parent)
     {
         GameObject popup = Inactive("PVPPopup", parent);
@@ -253,7 +253,8 @@ public static class Scenes
         battle.AddComponent<UI_Lobby_PVPButton>();
         GameObject friend = Host.SceneObject("Button_Friend", grid);
         friend.AddComponent<BoxCollider>();
-        friend.AddComponent<UI_Lobby_PVPFriend>()._InvitationLabel = Host.SceneObject("Label", Host.SceneObject("Invitation", friend.transform).transform).AddComponent<UILabel>();
+        UI_Lobby_PVPFriend friendButton = friend.AddComponent<UI_Lobby_PVPFriend>();
+        friendButton._InvitationLabel = Label("Label", Button("Invitation", friend.transform, friendButton, "OnInvitationClick").transform);
         return popup;
     }
 

@@ -30,9 +30,9 @@ namespace GooglePlayGames.BasicApi.Multiplayer
         public string DisplayName { get; }
     }
 
-    // No one invites the local player here, so none is ever made.
+    // The opponent's invitation to their room (the host's PeerInvites).
     public class Invitation
     {
-        Invitation() { }
+        internal Invitation() { }
     }
 }

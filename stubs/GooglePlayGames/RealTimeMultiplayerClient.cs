@@ -1,6 +1,7 @@
 // Stand-in for Google Play Games (real-time multiplayer): a room that connects the local player with one
 // opponent. The service's answers come on a later frame; what the local player sends is kept in Sent, and the
-// host hands the opponent's packets in with DeliverFromPeer. No network.
+// host hands the opponent's packets in with DeliverFromPeer, their leaving with PeerLeaves and their
+// invitations with PeerInvites. No network.
 using System;
 using System.Collections.Generic;
 using GooglePlayGames.Native.Cwrapper;
@@ -15,6 +16,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
         // Every packet the local player sent to the opponent, in order.
         public readonly List<byte[]> Sent = new List<byte[]>();
 
+        readonly List<Invitation> inbox = new List<Invitation>();
         RealTimeMultiplayerListener listener; // the current room's listener; null when there is no room
         bool connected;
         int room; // grows with every room made or left, so that a late step of an old room does nothing
@@ -23,24 +25,31 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 
         public void CreateQuickGame(int minOpponents, int maxOpponents, long variant, RealTimeMultiplayerListener listener)
         {
-            OpenRoom(listener, false);
+            OpenRoom(listener, null);
         }
 
         // The screen picks the one opponent as the friend to invite, who accepts.
         public void CreateWithInvitationScreen(int minOpponents, int maxOpponents, long variant, RealTimeMultiplayerListener listener)
         {
-            OpenRoom(listener, true);
+            OpenRoom(listener, delegate { listener.OnPlayerSelectUI((int)CommonErrorStatus.UIStatus.VALID); });
         }
 
-        // The inbox is empty: the player can only close it.
+        // The player accepts the oldest invitation, and its room connects; an empty inbox can only be closed.
         public void AcceptFromInbox(RealTimeMultiplayerListener listener)
         {
-            UnityEngine.Engine.Later(delegate { listener.OnInvitation((int)CommonErrorStatus.UIStatus.ERROR_CANCELED); });
+            if (inbox.Count == 0)
+            {
+                UnityEngine.Engine.Later(delegate { listener.OnInvitation((int)CommonErrorStatus.UIStatus.ERROR_CANCELED); });
+                return;
+            }
+            inbox.RemoveAt(0);
+            OpenRoom(listener, delegate { listener.OnInvitation((int)CommonErrorStatus.UIStatus.VALID); });
         }
 
         public void GetAllInvitations(Action<Invitation[]> callback)
         {
-            UnityEngine.Engine.Later(delegate { callback(new Invitation[0]); });
+            Invitation[] invitations = inbox.ToArray();
+            UnityEngine.Engine.Later(delegate { callback(invitations); });
         }
 
         public Participant GetSelf()
@@ -88,7 +97,27 @@ namespace GooglePlayGames.BasicApi.Multiplayer
             return true;
         }
 
-        void OpenRoom(RealTimeMultiplayerListener roomListener, bool pickedOnScreen)
+        // For the host: the opponent leaves the room. While it is set up they are a participant who left; once
+        // connected their peer disconnects too. False when there is no room.
+        public bool PeerLeaves()
+        {
+            if (listener == null) return false;
+            bool wasConnected = connected;
+            connected = false;
+            room++;
+            if (wasConnected) listener.OnPeersDisconnected(new string[] { OpponentId });
+            if (listener != null) listener.OnParticipantLeft(new Participant(OpponentId, OpponentName));
+            return true;
+        }
+
+        // For the host: the opponent invites the local player; the invitation waits in the inbox.
+        public void PeerInvites()
+        {
+            inbox.Add(new Invitation());
+        }
+
+        // The room connects with the opponent; a screen that opened it closes first.
+        void OpenRoom(RealTimeMultiplayerListener roomListener, Action screenClosed)
         {
             listener = roomListener;
             connected = false;
@@ -96,7 +125,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
             UnityEngine.Engine.Later(delegate
             {
                 if (number != room) return;
-                if (pickedOnScreen) roomListener.OnPlayerSelectUI((int)CommonErrorStatus.UIStatus.VALID);
+                if (screenClosed != null) screenClosed();
                 if (number != room) return;
                 roomListener.OnRoomSetupProgress((int)CommonErrorStatus.UIStatus.VALID, 50f);
                 UnityEngine.Engine.Later(delegate

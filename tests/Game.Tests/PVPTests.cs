@@ -15,9 +15,8 @@ public class PVPTests
         return PlayGamesPlatform.Instance.RealTime.Sent.Skip(from).Select(p => Encoding.UTF8.GetString(p)).ToArray();
     }
 
-    // From a save logged in to Google with 200 gems and the given stage cleared: the lobby's PVP button, the battle
-    // button, the room's opponent; their player info and their ready with the three stages load the first PVP stage.
-    static void EnterBattle(Game game, int clearedStage)
+    // From a save logged in to Google with 200 gems and the given stage cleared: the lobby's PVP button.
+    static void OpenPVP(Game game, int clearedStage)
     {
         game.Run("wait 10\ncall UI_DayReward.Close\nwait 1");
         App.sUserInfo.ArrsStageProgress[clearedStage].iGetStar = 1;
@@ -25,6 +24,13 @@ public class PVPTests
         App.BM_SetUserGem(200);
         game.Restart();
         game.Run("wait 10\ncall BM_cUIController.BTN_PVP\nwait 2");
+    }
+
+    // Then the battle button, the room's opponent; their player info and their ready with the three stages load
+    // the first PVP stage.
+    static void EnterBattle(Game game, int clearedStage)
+    {
+        OpenPVP(game, clearedStage);
         if (clearedStage < 9) return;
         game.Run("click Button_Battle\nwait 3");
         Assert.Equal("player1", Battle._Player1.ID);
@@ -100,6 +106,39 @@ public class PVPTests
             Assert.Equal(150, App.sUserInfo.iGem);
             Assert.Equal(0, App.sUserInfo.iWinCount);
             Assert.Equal(1, App.sUserInfo.iLoseCount);
+        }
+    }
+
+    [Fact]
+    public void AnOpponentWhoDropsDuringTheStageEndsTheBattleInASavedWin()
+    {
+        using (Game game = new Game())
+        {
+            EnterBattle(game, 9);
+            game.Run("peer leave\nwait 10");
+            Assert.Equal(BattleManager.State.EndGame, Battle._State);
+
+            game.Restart();
+            game.Run("wait 10");
+            Assert.Equal(250, App.sUserInfo.iGem);
+            Assert.Equal(1, App.sUserInfo.iWinCount);
+        }
+    }
+
+    [Fact]
+    public void AnInvitationInTheInboxStartsAFriendBattleAndTheFriendLeavingItShowsInTheMatchWindow()
+    {
+        using (Game game = new Game())
+        {
+            game.Run("peer invite");
+            OpenPVP(game, 9);
+            Assert.Equal("1", Object.FindObjectOfType<UI_Lobby_PVPFriend>()._InvitationLabel.text);
+            game.Run("click Invitation\nwait 3");
+            Assert.True(Battle._PVPFriend);
+            Assert.Equal("player1", Battle._Player1.ID);
+
+            game.Run("peer leave\nwait 1");
+            Assert.Equal(App.GetLangString(83), Object.FindObjectOfType<UI_Lobby_PVPMatch>()._LeaveMessageBox.GetComponentInChildren<UILabel>().text);
         }
     }
 }
