@@ -73,13 +73,20 @@ public static class Scenes
         BM_cLogo logo = root.AddComponent<BM_cLogo>();
         logo.goKakaoObject = Inactive("Kakao", root.transform);
         logo.goKakao_Agreement = Host.SceneObject("Kakao_Agreement", logo.goKakaoObject.transform);
+        // under each term its buttons, each handing the term and itself to AgreeTermAndCondition
         foreach (string term in new[] { "Kakao_Yakgwan", "Kakao_PersonalInfo" })
         {
             Transform t = Host.SceneObject(term, logo.goKakao_Agreement.transform).transform;
-            Host.SceneObject("Agree", t);
-            Host.SceneObject("DisAgree", t);
+            foreach (string button in new[] { "Agree", "DisAgree", "View" })
+                Button(button, t, logo, "AgreeTermAndCondition").GetComponent<UIEventTrigger>().onClick[0].parameters[0].obj = t.gameObject;
         }
+        // the term page: its text in a scroll view with its scroll bar beside it, its title, its close button
         logo.goKakaoTermPage = Inactive("Kakao_TermPage", logo.goKakaoObject.transform);
+        Transform draggable = Host.SceneObject("TextDraggable", logo.goKakaoTermPage.transform).transform;
+        Label("lbTextTerm", Host.SceneObject("Scrollview", draggable).AddComponent<UIScrollView>().transform);
+        Host.SceneObject("ScrollBar", draggable).AddComponent<UIScrollBar>();
+        Label("Title", logo.goKakaoTermPage.transform);
+        Button("CloseTermPage", logo.goKakaoTermPage.transform, logo, "AgreeTermAndCondition");
         logo.m_goLogoLoadingBar = Inactive("LoadingBar", root.transform);
     }
 
@@ -114,10 +121,15 @@ public static class Scenes
         ui.goEventTexture = Host.SceneObject("EventTexture", root.transform).AddComponent<SpriteRenderer>();
         ui._PVPUIPrefab = Resources.Load<GameObject>("Prefab/Popup_PVPMatch");
         ui.goStageSuccess = Inactive("StageSuccess", root.transform);
+        UI_StageSuccess success = ui.goStageSuccess.AddComponent<UI_StageSuccess>();
+        success.m_lbStageText = Label("lbStageText", ui.goStageSuccess.transform);
         foreach (GameObject star in Children("Star", 3, ui.goStageSuccess.transform.Find("Popup_BG/StageInfo_Star")))
             star.AddComponent<UISprite>();
         // the result buttons play their animation on the tap (BTN_GoWorldMap)
-        Button("Popup_Button_NextStage", ui.goStageSuccess.transform, ui, "BTN_GoWorldMap").AddComponent<Animation>();
+        GameObject next = Button("Popup_Button_NextStage", ui.goStageSuccess.transform, ui, "BTN_GoWorldMap");
+        next.AddComponent<Animation>();
+        success.m_lbNextStage = Label("lbNextStage", next.transform);
+        success.m_lbRetryStage = Label("lbRetryStage", ui.goStageSuccess.transform);
         Button("Button_Close", ui.goStageSuccess.transform, ui, "BTN_GoWorldMap").AddComponent<Animation>();
         ui.goBgBlack = Inactive("BgBlack", root.transform);
         ui.goBgBlack.AddComponent<UIPanel>();

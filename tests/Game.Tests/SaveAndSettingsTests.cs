@@ -85,9 +85,13 @@ public class SaveAndSettingsTests
             App.SaveFile();
 
             game.Restart();
-            game.Run("wait 10\ncall BM_cLogo.AgreeTermAndCondition Kakao_Yakgwan Kakao_Yakgwan/DisAgree\nwait 5");
+            string page = game.Run("wait 10\nclick Kakao_Yakgwan/View\nshow");
+            Assert.Contains("lbTextTerm: \n이용 약관\n", page);
+            Assert.Contains("Title: 이용 약관", page);
+            Assert.DoesNotContain("lbTextTerm", game.Run("click CloseTermPage\nshow"));
+            game.Run("click Kakao_Yakgwan/DisAgree\nclick Kakao_Yakgwan/Agree\nclick Kakao_PersonalInfo/DisAgree\nwait 5");
             Assert.Equal("0_Intro", Host.ActiveScene);
-            game.Run("call BM_cLogo.AgreeTermAndCondition Kakao_PersonalInfo Kakao_PersonalInfo/DisAgree\nwait 10");
+            game.Run("click Kakao_Yakgwan/DisAgree\nwait 10");
             Assert.Equal("0_Lobby", Host.ActiveScene);
         }
     }

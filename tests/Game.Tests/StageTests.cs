@@ -149,7 +149,10 @@ public class StageTests
             SwapIn(game);
             game.Run("wait 15");
             Assert.Equal(1, Gc.iGameEnd);
-            Assert.Contains("StageSuccess", game.Run("show"));
+            string popup = game.Run("show");
+            Assert.Contains("StageSuccess/lbStageText: Stage clear", popup);
+            Assert.Contains("lbNextStage: Next stage", popup);
+            Assert.Contains("lbRetryStage: Retry", popup);
             Assert.Equal(3, MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[0].iGetStar);
 
             game.Restart();
