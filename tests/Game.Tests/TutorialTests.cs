@@ -18,8 +18,10 @@ public class TutorialTests
             Assert.Equal(covered, Gc.m_acCookie[1, 1]);
             Assert.Equal(20, Gc.m_iMoveCnt);
 
-            screen = game.Run("drag 4 5 5 5\nwait 6\nshow");
+            // the first move alone does not meet the mission: the second step waits to be played
+            screen = game.Run("drag 4 5 5 5\nwait 15\nshow");
             Assert.Equal(19, Gc.m_iMoveCnt);
+            Assert.Equal(0, Gc.iGameEnd);
             Assert.Contains("Now line up three", screen);
             game.Run("drag 7 4 8 4\nwait 6");
             Assert.Equal(18, Gc.m_iMoveCnt);
