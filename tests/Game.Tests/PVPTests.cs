@@ -37,6 +37,16 @@ public class PVPTests
         game.Run("peer {\"type\":0,\"p\":\"\",\"w\":3,\"l\":1,\"c\":\"us\"}\nwait 1\npeer {\"type\":1,\"stage0\":3,\"stage1\":31,\"stage2\":62}\nwait 20");
     }
 
+    // The battle's result as the next run loads it from the save.
+    static void AssertSavedResult(Game game, int gems, int wins, int losses)
+    {
+        game.Restart();
+        game.Run("wait 10");
+        Assert.Equal(gems, App.sUserInfo.iGem);
+        Assert.Equal(wins, App.sUserInfo.iWinCount);
+        Assert.Equal(losses, App.sUserInfo.iLoseCount);
+    }
+
     [Fact]
     public void TheBattleOpensAfterStageTenAndItsPacketsSetTheOpponentAndTheStages()
     {
@@ -82,11 +92,7 @@ public class PVPTests
             game.Run("peer {\"type\":4,\"winnerid\":\"" + PlayGamesPlatform.LocalPlayerId + "\"}\nwait 10");
             Assert.NotNull(Object.FindObjectOfType<UI_Lobby_PVPMatch>());
 
-            game.Restart();
-            game.Run("wait 10");
-            Assert.Equal(250, App.sUserInfo.iGem);
-            Assert.Equal(1, App.sUserInfo.iWinCount);
-            Assert.Equal(0, App.sUserInfo.iLoseCount);
+            AssertSavedResult(game, 250, 1, 0);
         }
     }
 
@@ -101,11 +107,7 @@ public class PVPTests
             Assert.Contains("{\"type\":4,\"winnerid\":\"player1\"}", SentSince(sent));
             Assert.Equal(BattleManager.State.EndGame, Battle._State);
 
-            game.Restart();
-            game.Run("wait 10");
-            Assert.Equal(150, App.sUserInfo.iGem);
-            Assert.Equal(0, App.sUserInfo.iWinCount);
-            Assert.Equal(1, App.sUserInfo.iLoseCount);
+            AssertSavedResult(game, 150, 0, 1);
         }
     }
 
@@ -118,10 +120,7 @@ public class PVPTests
             game.Run("peer leave\nwait 10");
             Assert.Equal(BattleManager.State.EndGame, Battle._State);
 
-            game.Restart();
-            game.Run("wait 10");
-            Assert.Equal(250, App.sUserInfo.iGem);
-            Assert.Equal(1, App.sUserInfo.iWinCount);
+            AssertSavedResult(game, 250, 1, 0);
         }
     }
 
