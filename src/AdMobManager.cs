@@ -175,6 +175,7 @@ public class AdMobManager : MonoSingleton<AdMobManager> {
         }
 
         if (!interstitialAd.IsLoaded()) {
+            interstitialAd.Destroy();
             this.RequestInterstitialAd();
             MonoSingleton<BM_cUI_Ingame>.Instance._StayScene = false;
         } else {

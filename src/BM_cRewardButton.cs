@@ -37,6 +37,7 @@ public class BM_cRewardButton : BM_cButtonBase
 
     public void OnRewarded(bool _success)
     {
+        if (!_success) return;
         MonoSingleton<BM_cAppController>.Instance.BM_SetUserGem(MonoSingleton<BM_cAppController>.Instance.sUserInfo.iGem + 200);
     }
 

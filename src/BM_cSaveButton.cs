@@ -13,6 +13,19 @@ public class BM_cSaveButton : BM_cButtonBase
             {
                 sprite.color = Color.gray;
             }
+            StartCoroutine(CheckLogin());
+        }
+    }
+
+    IEnumerator CheckLogin()
+    {
+        while (!MonoSingleton<google>.Instance.bLogin)
+            yield return null;
+
+        GetComponent<BoxCollider>().enabled = true;
+        foreach (UISprite sprite in GetComponentsInChildren<UISprite>())
+        {
+            sprite.color = Color.white;
         }
     }
 

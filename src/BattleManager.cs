@@ -247,6 +247,11 @@ public class BattleManager : ISingleton<BattleManager>, GooglePlayGames.BasicApi
                 StartCoroutine(ConnectionTest());
             }
         }
+        else
+        {
+            LeaveGame();
+            _MatchUI.NotFoundUser();
+        }
     }
 
     private IEnumerator ConnectionTest()
@@ -256,7 +261,7 @@ public class BattleManager : ISingleton<BattleManager>, GooglePlayGames.BasicApi
         byte[] testData = new byte[] { 1 };
         while (!_SendTestComplete)
         {
-            fTime += Time.deltaTime;
+            fTime += 0.2f;
             if (fTime > 5)
             {
                 LeaveGame();
@@ -469,6 +474,7 @@ public class BattleManager : ISingleton<BattleManager>, GooglePlayGames.BasicApi
                 break;
 
             case PacketType.EndGameResult:
+                if (_WinPlayerID != string.Empty) break; // 나중에 끝낸 쪽은 EndGame에서 이미 반영
                 string winnID = json.GetField("winnerid").str;
                 SetPVPInfo(winnID == _Player0.ID);
                 MonoSingleton<BM_cGameController>.Instance.BM_SetShowtime( BM_MIENUM.BOSSCALLSEX.WIN, true);

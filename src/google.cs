@@ -40,9 +40,11 @@ public class google : MonoSingleton<google>
 
     public IEnumerator GetUserPic(string url, Action<Texture2D> callback)
     {
-        WWW www = new WWW(url);
-        yield return www;
-        callback(www.texture);
+        using (WWW www = new WWW(url))
+        {
+            yield return www;
+            callback(www.texture);
+        }
     }
 
     // 클리어한 스테이지 업적 (iStage: 1부터)

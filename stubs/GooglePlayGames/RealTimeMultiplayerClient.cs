@@ -16,6 +16,9 @@ namespace GooglePlayGames.BasicApi.Multiplayer
         // Every packet the local player sent to the opponent, in order.
         public readonly List<byte[]> Sent = new List<byte[]>();
 
+        // Only a test's own call sets it: the opponent acknowledges nothing, so every send to them fails.
+        public bool PeerSilent { get; set; }
+
         readonly List<Invitation> inbox = new List<Invitation>();
         RealTimeMultiplayerListener listener; // the current room's listener; null when there is no room
         bool connected;
@@ -71,7 +74,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
         public void SendMessage(bool reliable, string participantId, byte[] data, Action<int> onSent)
         {
             CommonErrorStatus.MultiplayerStatus status = CommonErrorStatus.MultiplayerStatus.ERROR_NOT_CONNECTED;
-            if (connected && participantId == OpponentId && data != null)
+            if (connected && participantId == OpponentId && data != null && !PeerSilent)
             {
                 Sent.Add((byte[])data.Clone());
                 status = CommonErrorStatus.MultiplayerStatus.VALID;

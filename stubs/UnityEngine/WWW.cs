@@ -2,11 +2,13 @@
 // coroutine that yields it goes on (the next frame), and the image is a blank texture named after the url.
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : System.IDisposable
     {
         public WWW(string url) { this.url = url; }
 
         public string url { get; }
         public Texture2D texture { get { return new Texture2D { name = url }; } }
+
+        public void Dispose() { }
     }
 }

@@ -96,18 +96,39 @@ public class PVPTests
         }
     }
 
-    [Fact]
-    public void AnOpponentWhoFinishesFirstEndsTheBattleInASavedLoss()
+    // bAlsoFinished: the local player clears the third stage just after the opponent, before their end arrives;
+    // the opponent, who finished first, answers the local end with their result.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AnOpponentWhoFinishesFirstEndsTheBattleInASavedLoss(bool bAlsoFinished)
     {
         using (Game game = new Game())
         {
             EnterBattle(game, 9);
+            if (bAlsoFinished) game.Run("drag 1 3 2 3\nwait 15\ndrag 1 3 2 3\nwait 15\ndrag 4 5 5 5\nwait 1");
             int sent = PlayGamesPlatform.Instance.RealTime.Sent.Count;
-            game.Run("peer {\"type\":3,\"winnerid\":\"player1\",\"ticks\":1}\nwait 10");
+            string peer = game.Run("peer {\"type\":3,\"winnerid\":\"player1\",\"ticks\":1}\nwait 1"
+                + (bAlsoFinished ? "\npeer {\"type\":4,\"winnerid\":\"player1\"}" : string.Empty) + "\nwait 10");
+            Assert.DoesNotContain("no PVP room", peer);
             Assert.Contains("{\"type\":4,\"winnerid\":\"player1\"}", SentSince(sent));
             Assert.Equal(BattleManager.State.EndGame, Battle._State);
 
             AssertSavedResult(game, 150, 0, 1);
+        }
+    }
+
+    [Fact]
+    public void AnOpponentWhoAcknowledgesNothingIsGivenUpAfterFiveSeconds()
+    {
+        using (Game game = new Game())
+        {
+            OpenPVP(game, 9);
+            PlayGamesPlatform.Instance.RealTime.PeerSilent = true;
+            try { game.Run("click Button_Battle\nwait 8"); }
+            finally { PlayGamesPlatform.Instance.RealTime.PeerSilent = false; }
+            Assert.Equal(BattleManager.State.NoConnect, Battle._State);
+            Assert.True(App.bOpenMsgBox);
         }
     }
 
