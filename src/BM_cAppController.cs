@@ -442,7 +442,7 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
     // 16:9 보다 긴 화면은 그만큼 UI 를 늘려 맞춘다 (BM_cGameController.ScreenResize 와 같은 기준)
     public void BM_SetUIResolution()
     {
-        float fRatio = Mathf.Max(Screen.height, Screen.width) / Mathf.Min(Screen.height, Screen.width);
+        float fRatio = (float)Mathf.Max(Screen.height, Screen.width) / Mathf.Min(Screen.height, Screen.width);
         _ScreenAlginRatio = Mathf.Max(1f, fRatio / 1.77f);
     }
 

@@ -174,10 +174,8 @@ public class BM_cMessageBox : MonoBehaviour
 					break;
 
 				case BM_eMsgboxType.eMSG_YESNO:
-				case BM_eMsgboxType.eMSG_ACCEPTREFUSE:
                 case BM_eMsgboxType.eMSG_CANCEL:
 				case BM_eMsgboxType.eMSG_OKNO:
-				case BM_eMsgboxType.eMSG_SERVERCLOSE:
 					
 					if (!bInvokedYes)
 					{
@@ -186,6 +184,18 @@ public class BM_cMessageBox : MonoBehaviour
 							No();
 						}
 						No = null;
+					}
+					break;
+
+				case BM_eMsgboxType.eMSG_ACCEPTREFUSE:
+				case BM_eMsgboxType.eMSG_SERVERCLOSE:
+					if (!bInvokedYes)
+					{
+						if (Refuse != null)
+						{
+							Refuse();
+						}
+						Refuse = null;
 					}
 					break;
 			}
@@ -222,10 +232,8 @@ public class BM_cMessageBox : MonoBehaviour
 				break;
 
 			case BM_eMsgboxType.eMSG_YESNO:
-			case BM_eMsgboxType.eMSG_ACCEPTREFUSE:
             case BM_eMsgboxType.eMSG_CANCEL:
 			case BM_eMsgboxType.eMSG_OKNO:
-			case BM_eMsgboxType.eMSG_SERVERCLOSE:
 				if (!bInvokedYes)
 				{
 					if (No != null)
@@ -233,6 +241,18 @@ public class BM_cMessageBox : MonoBehaviour
 						No();
 					}
 					No = null;
+				}
+				break;
+
+			case BM_eMsgboxType.eMSG_ACCEPTREFUSE:
+			case BM_eMsgboxType.eMSG_SERVERCLOSE:
+				if (!bInvokedYes)
+				{
+					if (Refuse != null)
+					{
+						Refuse();
+					}
+					Refuse = null;
 				}
 				break;
 		}
@@ -303,6 +323,8 @@ public class BM_cMessageBox : MonoBehaviour
 
 	public void ClickCheck()
 	{
+		bInvokedYes = true;
+		
 		if (Check != null)
 		{
 			Check();

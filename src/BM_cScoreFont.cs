@@ -76,6 +76,7 @@ public static class BM_cScoreFont {
         }
 
         //초기값 반영하기
+        if (v2Position == null) v2Position = Vector2.zero;
         goScoreFont.transform.localPosition = v2Position.Value;
         if (v2StartScale == null) v2StartScale = new Vector2(1f, 1f);
         goScoreFont.transform.localScale = v2StartScale.Value;
@@ -125,6 +126,7 @@ public static class BM_cScoreFont {
         yield return new WaitForSeconds(fTime);
 
         cTWScale.duration = fEndScaleDur;
+        if (v2EndScale != null) cTWScale.from = v2EndScale.Value;
         cTWScale.PlayReverse();
 
         yield break;

@@ -164,9 +164,6 @@ public class BM_cUILabel : MonoBehaviour {
 	#region Normal Mode
 	void UpdateLabel(ref string text) {
 
-		if (text.Length > 7)
-			return;
-
 		int num = 0;
 		if (int.TryParse(text, out num)) {
 
@@ -176,6 +173,9 @@ public class BM_cUILabel : MonoBehaviour {
 
 			text = BM_cScoreFont.BM_FormatString(text, ",", 3);
 		}
+
+		if (text.Length > 7)
+			return;
 
 		UISpriteData pSpD = null;
 		float scale = 0;

@@ -326,6 +326,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 					break;
 			}
 
+			goBgBlack.transform.GetChild(0).GetComponent<TweenAlpha>().onFinished.Clear();
 			goBgBlack.transform.GetChild(0).GetComponent<TweenAlpha>().PlayForward();
 		}
 		else
@@ -1077,7 +1078,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		yield return new WaitForSeconds(clBaloonOff.length);
 		baloon.SetActive(false);
 		goMissionReady.GetComponent<UnityEngine.Animation>().Play(clCharPopupOff.name);
-		yield return new WaitForSeconds(clCharPopupOpen.length);
+		yield return new WaitForSeconds(clCharPopupOff.length);
 		MonoSingleton<BM_cGameController>.Instance.m_bPlayStartDontTouch = false;
 		MonoSingleton<BM_cGameController>.Instance.BM_StartGameFReadyPopup();
 		goMissionReady.SetActive(false);
@@ -1496,7 +1497,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		int iSaveNum = 0;
 		int iCurNum = 0;
 
-		while (iTarget > iDenominator / 10)
+		while (iTarget >= iDenominator / 10)
 		{
 			if (!bScoreShowSkip)
 			{

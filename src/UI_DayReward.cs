@@ -50,6 +50,9 @@ public class UI_DayReward : MonoBehaviour
 
 	public void Close()
 	{
+		if (m_isClose)
+			return;
+
 		switch (m_ItemType)
 		{
 			case 0 :

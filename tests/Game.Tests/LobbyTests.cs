@@ -44,7 +44,8 @@ public class LobbyTests
             game.Run("wait 10");
             UI_DayReward reward = Object.FindObjectOfType<UI_DayReward>();
             Assert.NotNull(reward);
-            game.Run("call UI_DayReward.Close\nwait 2");
+            // a second press while it closes gives nothing more
+            game.Run("call UI_DayReward.Close\ncall UI_DayReward.Close\nwait 2");
             Assert.Null(Object.FindObjectOfType<UI_DayReward>());
             Assert.Equal(1, App.sUserInfo.iSingleItem);
 

@@ -112,4 +112,24 @@ public class SaveAndSettingsTests
             Assert.Null(Object.FindObjectOfType<BM_cMessageBox>());
         }
     }
+
+    // OK on an OK/No box runs OK alone; closing an accept/refuse box (and a server-close one), as its back key
+    // does, refuses
+    [Theory]
+    [InlineData(BM_eMsgboxType.eMSG_OKNO, "call BM_cMessageBox.ClickCheck", 1, 0)]
+    [InlineData(BM_eMsgboxType.eMSG_ACCEPTREFUSE, "call BM_cMessageBox.Close", 0, 1)]
+    [InlineData(BM_eMsgboxType.eMSG_SERVERCLOSE, "call BM_cMessageBox.Close", 0, 1)]
+    public void AMessageBoxRunsTheAnswerGivenAndOnlyThatOne(BM_eMsgboxType type, string answer, int yesRuns, int noRuns)
+    {
+        using (Game game = new Game())
+        {
+            game.Run("wait 10\ncall UI_DayReward.Close\nwait 1");
+            int yes = 0, no = 0;
+            App.OpenMsgBox(string.Empty, "?", type, () => yes++, () => no++);
+            game.Run(answer + "\nwait 2");
+            Assert.Equal(yesRuns, yes);
+            Assert.Equal(noRuns, no);
+            Assert.Null(Object.FindObjectOfType<BM_cMessageBox>());
+        }
+    }
 }

@@ -85,7 +85,8 @@ public class ShopAndAdsTests
             game.Restart();
             game.Run("wait 10\nclick StageButton(Clone) 22\nwait 8");
             BM_cUI_Ingame ui = Object.FindObjectOfType<BM_cUI_Ingame>();
-            Assert.Equal(1280f / 2 - 100f, ui.TopAnchor.transform.localPosition.y); // a 50dp banner at 320 dpi on 720x1280
+            // a 50dp banner at 320 dpi on 720x1280, stretched as the UI is on a screen longer than 1.77
+            Assert.Equal(1280f / 2 - 100f * (1280f / 720f / 1.77f), ui.TopAnchor.transform.localPosition.y, 3);
 
             Assert.Equal(21, MonoSingleton<BM_cGameController>.Instance.m_iIngameStageNum);
             game.Run("call BM_cUI_Ingame.BM_IngameGoWorld");

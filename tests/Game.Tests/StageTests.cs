@@ -151,6 +151,8 @@ public class StageTests
             Assert.Equal(1, Gc.iGameEnd);
             string popup = game.Run("show");
             Assert.Contains("StageSuccess/lbStageText: Stage clear", popup);
+            // the black background, closed after the mission popup, is open again behind the result
+            Assert.True(MonoSingleton<BM_cUI_Ingame>.Instance.goBgBlack.activeSelf);
             Assert.Contains("lbNextStage: Next stage", popup);
             Assert.Contains("lbRetryStage: Retry", popup);
             Assert.Equal(3, MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[0].iGetStar);
@@ -159,6 +161,41 @@ public class StageTests
             game.Run("wait 10");
             UI_StageButton second = Object.FindObjectsOfType<UI_StageButton>().First(b => b._StageIndex == 1);
             Assert.False(second._LockImg.activeSelf);
+        }
+    }
+
+    // the score label has seven places: a score is shown with its commas, and one whose commas make it longer
+    // is left off it
+    [Fact]
+    public void TheScoreLabelShowsTheScoreWithItsCommasWhileItFits()
+    {
+        using (Game game = Enter())
+        {
+            BM_cUILabel label = MonoSingleton<BM_cUI_Ingame>.Instance.lbScore;
+            Gc.m_iGameScore = 123456;
+            game.Run("wait 0.1");
+            Assert.Equal("123,456", label.strText);
+            Gc.m_iGameScore = 1234567;
+            game.Run("wait 0.1");
+            Assert.Empty(Host.Errors);
+            Assert.Equal(7, label.sprFont.Count(s => s.gameObject.activeSelf));
+        }
+    }
+
+    // a screen longer than 16:9 stretches the UI (and the banner's room) by as much as it is longer
+    [Fact]
+    public void ALongScreenStretchesTheUIByItsLength()
+    {
+        int height = Screen.height;
+        Screen.height = 1560;
+        try
+        {
+            using (Game game = Enter())
+                Assert.Equal(1560f / 720f / 1.77f, MonoSingleton<BM_cAppController>.Instance._ScreenAlginRatio, 3);
+        }
+        finally
+        {
+            Screen.height = height;
         }
     }
 
