@@ -62,6 +62,10 @@ public class BM_cAnimCharacter_C000_1 : BM_cAnimCharacter {
             objSmoke2.transform.localPosition = Vector3.zero;
             cSmoke1[ 0 ] = objSmoke1.AddComponent<UITexture>();
             cSmoke1[ 1 ] = objSmoke2.AddComponent<UITexture>();
+            for ( int i = 0; i < cSmoke1.Length; i++ ) {
+                cSmoke1[ i ].mainTexture = texSmoke[ i ];
+                cSmoke1[ i ].MakePixelPerfect();
+            }
             objSmoke1.SetActive( false );
             objSmoke2.SetActive( false );
             #endregion
@@ -273,6 +277,10 @@ public class BM_cAnimCharacter_C000_1 : BM_cAnimCharacter {
 
             case 2:
                 CharTexture.mainTexture = Resources.Load < Texture2D > ( "texture/Character/AnimSprite/Boss/C000_1/C000_1_2/c000_1_1_Destroy" );
+                break;
+
+            case 3:
+                CharTexture.mainTexture = Resources.Load < Texture2D > ( "texture/Character/AnimSprite/Boss/C000_1/C000_1_3/c000_1_2_Destroy" );
                 break;
         }
         cLampTexture.mainTexture = Resources.Load < Texture2D > ( "texture/Character/AnimSprite/Boss/C000_1/c000_1_lamp_Destroy" );

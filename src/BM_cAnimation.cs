@@ -32,8 +32,14 @@ public class BM_cAnimation : MonoBehaviour {
     }
 
     void OnClick() {
+        if (!bIsHaveTouchAnim) {
+            return;
+        }
         bIsPlayTouchAnim = true;
-        StartCoroutine(PlayTouch());
+        // 대기 애니가 돌고 있으면 그 루프가 터치 애니를 튼다
+        if (string.IsNullOrEmpty(strIdleName)) {
+            StartCoroutine(PlayTouch());
+        }
     }
 
     IEnumerator PlayIdle() {

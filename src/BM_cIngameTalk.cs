@@ -242,9 +242,10 @@ public class BM_cIngameTalk : MonoBehaviour
 
 			bEndTalk = true;
 			goFingerNextText.SetActive(true);
-			StartCoroutine(FingerAnimation());
+			Coroutine coFinger = StartCoroutine(FingerAnimation());
 			while (!bNextTalk && !bSkipTalk)
 				yield return null;
+			StopCoroutine(coFinger);
 			goFingerNextText.SetActive(false);
 		}
 

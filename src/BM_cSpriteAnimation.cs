@@ -10,6 +10,7 @@ public class BM_cSpriteAnimation : MonoBehaviour {
 
     public bool bIsHaveTouchAnim;
     bool bIsPlayTouchAnim;
+    bool bIsPlayAnim;
 
     public float fStartWaitTime;
     public float fMidWaitTime;
@@ -18,8 +19,13 @@ public class BM_cSpriteAnimation : MonoBehaviour {
     public Transform trEffectParent;
     public Vector3 v3TouchEffectPosition;
     public Vector3 v3TouchEffectRotation;
+    GameObject goTemp;
 
     void OnEnable() {
+        bIsPlayTouchAnim = false;
+        bIsPlayAnim = false;
+        Destroy(goTemp);
+
         if (sprTouchSprite.Length > 0) {
             bIsHaveTouchAnim = true;
         }
@@ -35,11 +41,16 @@ public class BM_cSpriteAnimation : MonoBehaviour {
     }
 
     void OnClick() {
-        StartCoroutine(PlayTouchAnim());
+        if (bIsPlayAnim) {
+            bIsPlayTouchAnim = true;
+        } else {
+            StartCoroutine(PlayTouchAnim());
+        }
     }
 
     IEnumerator PlayIdleAnim() {
         int count = 0;
+        bIsPlayAnim = true;
 
         while (true) {
             if(count < 1) {
@@ -53,6 +64,7 @@ public class BM_cSpriteAnimation : MonoBehaviour {
             } else {
 
                 if (!bLoop) {
+                    bIsPlayAnim = false;
                     yield break;
                 }
                 count = 0;
@@ -73,7 +85,8 @@ public class BM_cSpriteAnimation : MonoBehaviour {
 
     IEnumerator PlayTouchAnim() {
         int count = 0;
-        GameObject goTemp = null;
+        goTemp = null;
+        bIsPlayAnim = true;
 
         if(goEffectPrefab != null) {
             goTemp = (GameObject)Instantiate(goEffectPrefab);
@@ -91,6 +104,7 @@ public class BM_cSpriteAnimation : MonoBehaviour {
         }
 
         bIsPlayTouchAnim = false;
+        bIsPlayAnim = false;
         Destroy(goTemp);
         if(sprIdleSprites.Length > 0) {
             StartCoroutine(PlayIdleAnim());

@@ -15,6 +15,7 @@ public class CannonAnimation : MonoBehaviour
     private GameObject goAnimBody;
     private GameObject goAnimFlower;
     private GameObject goSpriteAnimFire;
+    private GameObject goTempEffect;
 
     private Animation animBody;
     private Animation animFlower;
@@ -32,6 +33,10 @@ public class CannonAnimation : MonoBehaviour
         animFlower = goAnimFlower.GetComponent<Animation>();
 
         animBody.Play("Thema_3_Canon_idle");
+
+        bPlayTouch = false;
+        if (goTempEffect != null)
+            Destroy(goTempEffect);
     }
 
     void OnClick()
@@ -60,7 +65,7 @@ public class CannonAnimation : MonoBehaviour
         animFlower.Play("Thema_3_Canon_flower");
         yield return new WaitForSeconds(fFireAnimSpeed);
 
-        GameObject goTempEffect = GameObject.Instantiate(goTouchParticle);
+        goTempEffect = GameObject.Instantiate(goTouchParticle);
         goTempEffect.transform.parent = goAnimFlower.transform;
         goTempEffect.transform.localScale = new Vector3(1, 1, 1);
         goTempEffect.transform.localPosition = Vector3.zero;

@@ -125,6 +125,29 @@ public class MissionTests
     }
 
     [Fact]
+    public void TheBossUsingItsSkillAfterThreeMovesShowsItsSmoke()
+    {
+        using (Game game = Enter(5))
+        {
+            game.Run("click Button_Skip\nwait 6");
+            for (int i = 0; i < 3; i++)
+            {
+                Lay();
+                MatchInto(game, 5, 5);
+            }
+            UITexture smoke = null;
+            for (int i = 0; i < 100 && smoke == null; i++)
+            {
+                game.Run("wait 0.02");
+                smoke = Object.FindObjectsOfType<UITexture>().FirstOrDefault(t => t.name.StartsWith("Smoke"));
+            }
+            Assert.NotNull(smoke);
+            Assert.Equal(BM_eCharAnimState.eSKILL, smoke.GetComponentInParent<BM_cAnimCharacter>().eCharAnimState);
+            Assert.Equal("c000_1_" + smoke.name.ToLower(), smoke.mainTexture?.name);
+        }
+    }
+
+    [Fact]
     public void TheBossLosingItsLastLifeEndsTheStageInSuccess()
     {
         using (Game game = Enter(6))
