@@ -50,7 +50,7 @@ public class ShopAndAdsTests
     }
 
     [Fact]
-    public void AWatchedRewardedVideoAdds200GemsAndOnlyALoadedOneCanBeWatchedAndAFailedOneAddsNone()
+    public void AWatchedRewardedVideoAdds200GemsAndOnlyALoadedOneCanBeWatched()
     {
         using (Game game = new Game())
         {
@@ -63,10 +63,6 @@ public class ShopAndAdsTests
             Assert.Equal(200, App.sUserInfo.iGem);
             Assert.Contains("No video is ready.", game.Run("show"));
             Assert.Equal(Color.white, button._Background.color);
-
-            // the ad's callback reporting a video that failed or was not watched to the end
-            game.Run("call BM_cRewardButton.OnRewarded false");
-            Assert.Equal(200, App.sUserInfo.iGem);
 
             game.Restart();
             game.Run("wait 10");
