@@ -85,7 +85,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                     }
                                 }
                                 int inumRange;
-                                if (j < 2)
+                                if (j <= 2)
                                 {
                                     inumRange = 100;
                                 }

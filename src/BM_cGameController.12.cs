@@ -137,6 +137,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 							case 1: iPrTmp = 3; break;
 							case 2: iPrTmp = 2; break;
 							case 3: iPrTmp = 1; break;
+							case 4: iPrTmp = 0; break;
 							case 5: iPrTmp = 0; break;
 						}
 

@@ -331,6 +331,27 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 						}
 					}
 
+					//끝내 다 놓지 못했다면, 남은 쿠키를 빈 자리에 그대로 채운다.
+					if ( bFullSlot )
+					{
+						iRandKind = 0;
+						for ( int i = m_iStartTile2; i < m_iStartTile2 + 9; i++ )
+						{
+							for ( int j = m_iStartTile1; j < m_iStartTile1 + 9; j++ )
+							{
+								if ( m_acCookie[i, j] != null && m_acCookie[i, j].eMyKind == BM_eCookieKind.NOTHING )
+								{
+									while ( m_aiChkShufflingCnt[iRandKind] <= 0 )
+										iRandKind++;
+
+									m_acCookie[i, j].eMyKind = (BM_eCookieKind)(iRandKind + 1);
+									m_aiChkShufflingCnt[iRandKind]--;
+									m_abChkShuffling[(i - m_iStartTile2), (j - m_iStartTile1)] = true;
+								}
+							}
+						}
+					}
+
 					for ( int i = m_iStartTile2; i < m_iStartTile2 + 9; i++ )
 					{
 						for ( int j = m_iStartTile1; j < m_iStartTile1 + 9; j++ )
@@ -671,10 +692,12 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					{
 						for ( int j = m_iStartTile1; j < m_iStartTile1 + 9; j++ )
 						{
-							//맵에 쿠키 있으면 카운트 +1
+							//맵에 쿠키 있으면 카운트 +1, 스페셜 쿠키면 스페셜 카운트 +1
 							if ( m_acCookie[i,j] != null )
 							{
 								iDropCnt++;
+								if ( GetCookieSpecialType( m_acCookie[i,j].eMyKind ) != 0 )
+									iCheckCnt++;
 							}
 						}
 					}

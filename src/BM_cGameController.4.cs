@@ -336,14 +336,16 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                 int     iTempPuzCntInfo = 0;
 
                 for (l = 0; l < 50; l++) {
-                    iTempPuzCntInfo += alPuzCntInfo[l];
+                    iTempPuzCntInfo += alLockPuzzleRootInfo[l];
                 }
                 
-                if(iTempPuzCntInfo < iPuzFoundTotCount) {
+                if(iTempPuzCntInfo < iTotPuzCntInfo && iPuzFoundTotCount > 0) {
                     for (l = 0; l < 50; l++) {
-                        alLockPuzzleRootInfo[l]+=1;
-                        iTempPuzCntInfo+=1;
-                        if(iTempPuzCntInfo==iPuzFoundTotCount) {break;}
+                        if (alPuzCntInfo[l] > 0) {
+                            alLockPuzzleRootInfo[l]+=1;
+                            iTempPuzCntInfo+=1;
+                            if(iTempPuzCntInfo==iTotPuzCntInfo) {break;}
+                        }
                         if (l==50-1) { l = -1; }
                     }
                 }
@@ -465,94 +467,98 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
                                     }
 
-                                    iPuzBlockIdx = m_asTile[iPuzzleTileY, iPuzzleTileX].i6B_123;
+                                }
 
-                                    if (iPuzBlockIdx < 211) {
+                            }
 
-                                        switch (iPuzBlockIdx) {
-                                            case 201:
-                                                iPuzBlockIdx = 202;
-                                                break;
-                                            case 202:
-                                                iPuzBlockIdx = 201;
-                                                break;
-                                            case 203:
-                                                iPuzBlockIdx = 206;
-                                                break;
-                                            case 204:
-                                                iPuzBlockIdx = 203;
-                                                break;
-                                            case 205:
-                                                iPuzBlockIdx = 204;
-                                                break;
-                                            case 206:
-                                                iPuzBlockIdx = 205;
-                                                break;
-                                            case 207:
-                                                iPuzBlockIdx = 210;
-                                                break;
-                                            case 208:
-                                                iPuzBlockIdx = 207;
-                                                break;
-                                            case 209:
-                                                iPuzBlockIdx = 208;
-                                                break;
-                                            case 210:
-                                                iPuzBlockIdx = 209;
-                                                break;
+                        }
 
-                                        }
+                        if (m_asTile[iPuzzleTileY, iPuzzleTileX].i6B_45 == 1) {
 
-                                        if (iPuzBlockIdx != m_asTile[iPuzzleTileY, iPuzzleTileX].i6B_123) {
-                                            if (bFoundPuzzle == false) {
-                                                alLockPuzzleRootInfo[p]--;
-                                            }
-                                            iLayer = 3;
+                            int     iPuzBlockIdx = m_asTile[iPuzzleTileY, iPuzzleTileX].i6B_123;
 
-                                            m_asTile[iPuzzleTileY, iPuzzleTileX].i6B_123 = iPuzBlockIdx;
+                            if (iPuzBlockIdx < 211) {
 
-                                            m_v3SetValue.Set(0, 0, 0);
+                                switch (iPuzBlockIdx) {
+                                    case 201:
+                                        iPuzBlockIdx = 202;
+                                        break;
+                                    case 202:
+                                        iPuzBlockIdx = 201;
+                                        break;
+                                    case 203:
+                                        iPuzBlockIdx = 206;
+                                        break;
+                                    case 204:
+                                        iPuzBlockIdx = 203;
+                                        break;
+                                    case 205:
+                                        iPuzBlockIdx = 204;
+                                        break;
+                                    case 206:
+                                        iPuzBlockIdx = 205;
+                                        break;
+                                    case 207:
+                                        iPuzBlockIdx = 210;
+                                        break;
+                                    case 208:
+                                        iPuzBlockIdx = 207;
+                                        break;
+                                    case 209:
+                                        iPuzBlockIdx = 208;
+                                        break;
+                                    case 210:
+                                        iPuzBlockIdx = 209;
+                                        break;
+
+                                }
+
+                                if (iPuzBlockIdx != m_asTile[iPuzzleTileY, iPuzzleTileX].i6B_123) {
+                                    if (bFoundPuzzle == false) {
+                                        alLockPuzzleRootInfo[p]--;
+                                    }
+                                    int iLayer = 3;
+
+                                    m_asTile[iPuzzleTileY, iPuzzleTileX].i6B_123 = iPuzBlockIdx;
+
+                                    m_v3SetValue.Set(0, 0, 0);
+                                    m_asBlockObj[iPuzzleTileY, iPuzzleTileX].atrLayer[iLayer].localRotation = Quaternion.Euler(m_v3SetValue);
+
+                                    switch (iPuzBlockIdx) {
+                                        case 201:
+                                            break;
+                                        case 202:
+                                            m_v3SetValue.Set(0, 0, -90);
                                             m_asBlockObj[iPuzzleTileY, iPuzzleTileX].atrLayer[iLayer].localRotation = Quaternion.Euler(m_v3SetValue);
-
-                                            switch (iPuzBlockIdx) {
-                                                case 201:
-                                                    break;
-                                                case 202:
-                                                    m_v3SetValue.Set(0, 0, -90);
-                                                    m_asBlockObj[iPuzzleTileY, iPuzzleTileX].atrLayer[iLayer].localRotation = Quaternion.Euler(m_v3SetValue);
-                                                    break;
-                                                case 203:
-                                                    break;
-                                                case 204:
-                                                    m_v3SetValue.Set(0, 0, -90);
-                                                    m_asBlockObj[iPuzzleTileY, iPuzzleTileX].atrLayer[iLayer].localRotation = Quaternion.Euler(m_v3SetValue);
-                                                    break;
-                                                case 205:
-                                                    m_v3SetValue.Set(0, 0, -180);
-                                                    m_asBlockObj[iPuzzleTileY, iPuzzleTileX].atrLayer[iLayer].localRotation = Quaternion.Euler(m_v3SetValue);
-                                                    break;
-                                                case 206:
-                                                    m_v3SetValue.Set(0, 0, -270);
-                                                    m_asBlockObj[iPuzzleTileY, iPuzzleTileX].atrLayer[iLayer].localRotation = Quaternion.Euler(m_v3SetValue);
-                                                    break;
-                                                case 207:
-                                                    break;
-                                                case 208:
-                                                    m_v3SetValue.Set(0, 0, -90);
-                                                    m_asBlockObj[iPuzzleTileY, iPuzzleTileX].atrLayer[iLayer].localRotation = Quaternion.Euler(m_v3SetValue);
-                                                    break;
-                                                case 209:
-                                                    m_v3SetValue.Set(0, 0, -180);
-                                                    m_asBlockObj[iPuzzleTileY, iPuzzleTileX].atrLayer[iLayer].localRotation = Quaternion.Euler(m_v3SetValue);
-                                                    break;
-                                                case 210:
-                                                    m_v3SetValue.Set(0, 0, -270);
-                                                    m_asBlockObj[iPuzzleTileY, iPuzzleTileX].atrLayer[iLayer].localRotation = Quaternion.Euler(m_v3SetValue);
-                                                    break;
-
-                                            }
-
-                                        }
+                                            break;
+                                        case 203:
+                                            break;
+                                        case 204:
+                                            m_v3SetValue.Set(0, 0, -90);
+                                            m_asBlockObj[iPuzzleTileY, iPuzzleTileX].atrLayer[iLayer].localRotation = Quaternion.Euler(m_v3SetValue);
+                                            break;
+                                        case 205:
+                                            m_v3SetValue.Set(0, 0, -180);
+                                            m_asBlockObj[iPuzzleTileY, iPuzzleTileX].atrLayer[iLayer].localRotation = Quaternion.Euler(m_v3SetValue);
+                                            break;
+                                        case 206:
+                                            m_v3SetValue.Set(0, 0, -270);
+                                            m_asBlockObj[iPuzzleTileY, iPuzzleTileX].atrLayer[iLayer].localRotation = Quaternion.Euler(m_v3SetValue);
+                                            break;
+                                        case 207:
+                                            break;
+                                        case 208:
+                                            m_v3SetValue.Set(0, 0, -90);
+                                            m_asBlockObj[iPuzzleTileY, iPuzzleTileX].atrLayer[iLayer].localRotation = Quaternion.Euler(m_v3SetValue);
+                                            break;
+                                        case 209:
+                                            m_v3SetValue.Set(0, 0, -180);
+                                            m_asBlockObj[iPuzzleTileY, iPuzzleTileX].atrLayer[iLayer].localRotation = Quaternion.Euler(m_v3SetValue);
+                                            break;
+                                        case 210:
+                                            m_v3SetValue.Set(0, 0, -270);
+                                            m_asBlockObj[iPuzzleTileY, iPuzzleTileX].atrLayer[iLayer].localRotation = Quaternion.Euler(m_v3SetValue);
+                                            break;
 
                                     }
 

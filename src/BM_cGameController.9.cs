@@ -285,6 +285,9 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
     /// 두 타일이 같은 스톤 퍼즐 블럭에 속하는지 확인하는 함수
     /// </summary>
     public bool BM_CheckStonePuzTileData(int iTileY1, int iTileX1, int iTileY2, int iTileX2) {
+        if (!BM_IsInMap(iTileY2, iTileX2)) {
+            return false;
+        }
         _sTileInfo sTileData1 = m_asTile[iTileY1, iTileX1];
         _sTileInfo sTileData2 = m_asTile[iTileY2, iTileX2];
         if (sTileData1.i4B_123 == sTileData2.i4B_123 && sTileData1.iD0_78 == sTileData2.iD0_78) {

@@ -50,7 +50,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             {
                 if (iColorPer[k] > 0)
                 {
-                    iColorPer[k] += iMinus;
+                    iColorPer[k] += 1;
                     iMinus--; 
                     
                     if (iMinus <= 0)

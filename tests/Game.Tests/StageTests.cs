@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,15 +9,50 @@ public class StageTests
     static BM_cGameController Gc { get { return MonoSingleton<BM_cGameController>.Instance; } }
 
     // enters stage 1 with it starred (no tutorial) and waits for the board to settle; a test that
-    // plays past the mission (8 cookies) gives it more to collect
-    static Game Enter(int collect = 8)
+    // plays past the mission (8 cookies) gives it more to collect. A test that gives map (lines of Tile) has the
+    // stage's map read with those lines after the data's own, from a copy of Resources/ beside the save, and
+    // puzzles: how many puzzle pieces the stage scrambles (RAND1)
+    static Game Enter(int collect = 8, string map = "", int puzzles = 0)
     {
         Game game = new Game();
         game.Run("wait 10\ncall UI_DayReward.Close\nwait 1");
-        MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[0].iGetStar = 1;
+        BM_cAppController app = MonoSingleton<BM_cAppController>.Instance;
+        app.sUserInfo.ArrsStageProgress[0].iGetStar = 1;
+        app.m_asGameManager[0].iRand1 = puzzles;
+        string resources = Resources.Root;
+        if (map.Length > 0)
+        {
+            string copy = Path.Combine(Path.GetDirectoryName(game.Data), "Resources");
+            foreach (string file in Directory.GetFiles(resources, "*", SearchOption.AllDirectories))
+            {
+                string to = Path.Combine(copy, Path.GetRelativePath(resources, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to);
+            }
+            File.AppendAllText(Path.Combine(copy, "data", "Map", "Stage1.csv"), map);
+            Resources.Root = copy;
+        }
         game.Run("click StageButton(Clone) 1\nwait 8");
+        Resources.Root = resources;
         Gc.m_aiCurMissionCnt[0] = Gc.m_iMaxMissionCnt = collect;
         return game;
+    }
+
+    // map lines that give the tile at row r, column c the value v of the field (the field's name, then its rows; ended
+    // as the data's lines are)
+    static string Tile(string field, int r, int c, int v)
+    {
+        return field + ",\r\n" + string.Concat(Enumerable.Repeat("0,\r\n", r))
+            + string.Concat(Enumerable.Range(0, 11).Select(x => (x == c ? v : 0) + ",")) + "\r\n";
+    }
+
+    // the order-th piece of puzzle p, a straight piece laid solved (201), on the first layer (iD4, i4B) or the second
+    // (iD5, i6B), marked to be scrambled
+    static string Piece(int r, int c, int p, int order, bool second)
+    {
+        string d = second ? "iD5_" : "iD4_", b = second ? "i6B_" : "i4B_";
+        return Tile(d + "12", r, c, p) + Tile(d + "34", r, c, order) + Tile(d + "56", r, c, 1)
+            + Tile(b + "123", r, c, 201) + Tile(b + "45", r, c, 1);
     }
 
     // a board with no three of a kind: colours by (row + 2 col) % 5
@@ -42,6 +78,32 @@ public class StageTests
             for (int r = 0; r < 11; r++)
                 for (int c = 0; c < 11; c++)
                     Assert.Equal(r >= 1 && r <= 9 && c >= 1 && c <= 9, Gc.m_acCookie[r, c] != null);
+        }
+    }
+
+    [Fact]
+    public void EachPuzzleOfTheMapGetsItsShareOfTheScrambledPiecesOnEitherLayer()
+    {
+        // two pieces to scramble: puzzle 1 has one piece, on the second layer, puzzle 2 two on the first; their shares
+        // (2 x 1/3 and 2 x 2/3) round down to 0 and 1, and the piece left over goes to puzzle 1
+        string map = Piece(2, 2, 1, 1, true) + Piece(4, 2, 2, 1, false) + Piece(4, 3, 2, 2, false);
+        using (Game game = Enter(map: map, puzzles: 2))
+        {
+            Assert.True(Gc.m_bPuzzleMap);
+            Assert.Equal(202, Gc.m_asTile[2, 2].i6B_123);
+            Assert.Single(new[] { Gc.m_asTile[4, 2].i4B_123, Gc.m_asTile[4, 3].i4B_123 }, b => b == 202);
+        }
+    }
+
+    [Fact]
+    public void AStonePuzzlePieceOnTheMapsFirstRowIsLoaded()
+    {
+        // a stone two tiles tall (402), its top in row 0
+        using (Game game = Enter(map: Tile("i4B_123", 0, 5, 402) + Tile("i4B_123", 1, 5, 402)))
+        {
+            Assert.True(Gc.bPlayGame);
+            Assert.Equal(402, Gc.m_asTile[0, 5].i4B_123);
+            Assert.Null(Gc.m_acCookie[1, 5]);
         }
     }
 
@@ -134,6 +196,32 @@ public class StageTests
                 {
                     Assert.False(Gc.m_acCookie[r, c].bMoving);
                     Assert.Equal(new Vector3(c * 74, -r * 74, 0), Gc.m_acCookie[r, c].transform.localPosition);
+                }
+        }
+    }
+
+    [Fact]
+    public void AShuffleThatCannotAvoidEveryMatchStillPutsEachCookieBackOnTheBoard()
+    {
+        using (Game game = Enter(99))
+        {
+            // 81 reds (the kind a shuffle reads too): no shuffle can lay them without three in a row
+            for (int r = 1; r <= 9; r++)
+                for (int c = 1; c <= 9; c++)
+                {
+                    Set(r, c, 1);
+                    Gc.m_acCookie[r, c].eMyShuffleKind = (BM_eCookieKind)1;
+                }
+            // as the hint scan starts it when it finds no move
+            Gc.BM_SetShowtime(1, true);
+            Gc.Invoke("Process_Shuffling", 0f);
+            game.Run("wait 3");
+            for (int r = 1; r <= 9; r++)
+                for (int c = 1; c <= 9; c++)
+                {
+                    Assert.Equal(1, Kind(r, c));
+                    // on its tile, not left where the shuffle gathered them (the hint may be nudging it)
+                    Assert.True(Vector3.Distance(new Vector3(c * 74, -r * 74, 0), Gc.m_acCookie[r, c].transform.localPosition) < 37);
                 }
         }
     }
