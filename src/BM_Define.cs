@@ -32,6 +32,7 @@ public enum BM_eCookieKind
 	eGREEN_ROW			= 11,
 	eBLUE_ROW			= 12,
 	eDARKBLUE_ROW		= 13,
+	ePINK_ROW			= 14,
 
 	eRED_COL			= 15,
 	eORANGE_COL			= 16,

@@ -873,7 +873,7 @@ public class BM_cCookie : MonoBehaviour {
 		if(cSelCookie != null)
 		{
 			float fTempX = fX - ((fX - (nSelIdx1 * iTileSize)) / 6f);
-			float fTempY = fY + ((fY + (nSelIdx2 * iTileSize)) / 6f);
+			float fTempY = fY - ((fY + (nSelIdx2 * iTileSize)) / 6f);
 			StartCoroutine(cSelCookie.BM_shakeMoveCookie(fX,fY,fTempX,fTempY));
 		}
 		

@@ -125,7 +125,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		if (MonoSingleton<BM_cAppController>.Instance.m_bTestLvBlc)
 		{
 			MonoSingleton<BM_cAppController>.Instance.m_aiTestLvBlcMapScore[this.m_iIngameMapNum] += iScore;
-			MonoSingleton<BM_cAppController>.Instance.m_iTestLvBlcClearScore += MonoSingleton<BM_cAppController>.Instance.m_aiTestLvBlcMapScore[this.m_iIngameMapNum];
+			MonoSingleton<BM_cAppController>.Instance.m_iTestLvBlcClearScore += iScore;
 		}
 		this.m_iGameScore += iScore;
 		MonoSingleton<BM_cUI_Ingame>.Instance.BM_FillGage(-1f, 0f);

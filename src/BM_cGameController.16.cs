@@ -215,6 +215,10 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         {
             Vector3 v3Calc;
 
+            v3Calc.x = av2Bezier[iFlyCurSpeed].x;
+            v3Calc.y = av2Bezier[iFlyCurSpeed].y;
+            v3Calc.z = 0f;
+
             switch (iType)
             {
                 case (int)BM_eIngameScoreEf.IN_GAME_END_PLUS_MINUS_MISSION_SCORE:
@@ -269,10 +273,6 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                     }
                     break;
             }
-
-            v3Calc.x = av2Bezier[iFlyCurSpeed].x;
-            v3Calc.y = av2Bezier[iFlyCurSpeed].y;
-            v3Calc.z = 0f;
 
             goFly.transform.localPosition = v3Calc;
 

@@ -244,7 +244,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				BM_AddShowList(cSelCookie, iTarRow, iTarCol, iSCookieType);
 			else
 				BM_AddShowList(cTarCookie, iSelRow, iSelCol, iSCookieType);
-			cTarCookie.m_iShowListIdx = cSelCookie.m_iShowListIdx;
+			cSelCookie.m_iShowListIdx = cTarCookie.m_iShowListIdx = m_iShowtimeIndexCnt;
 			return true;
 		}
 

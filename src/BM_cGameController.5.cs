@@ -396,9 +396,6 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 		}
 		sArrowInfo.bStart = true;
 
-		nTarIdx1 = sArrowInfo.ix;
-		nTarIdx2 = sArrowInfo.iy;
-
 		TweenPosition twPos = sArrowInfo.goArrowObj.GetComponent<TweenPosition>();
 		if (twPos == null) {
 			twPos = sArrowInfo.goArrowObj.AddComponent<TweenPosition>();

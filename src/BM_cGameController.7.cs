@@ -682,7 +682,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                         m_bRunCntCheck = true;
                                         while(true)
                                         {
-                                            if(BM_CheckWhileCnt()) { break; }
+                                            if(BM_CheckWhileCnt()) { Destroy(goMachineBlock); break; }
                                             iMvIdx1 = UnityEngine.Random.Range(m_iStartTile1, m_iStartTile1 + 9);
                                             iMvIdx2 = UnityEngine.Random.Range(m_iStartTile2, m_iStartTile2 + 9);
                                             if(!BM_IsBlockTile(iMvIdx2, iMvIdx1) && BM_IsMovingCookieTile(iMvIdx2, iMvIdx1) && BM_IsCookieTile(iMvIdx2, iMvIdx1) && m_acCookie[iMvIdx2, iMvIdx1] != null && !m_bCheckFlag[iMvIdx2 - m_iStartTile2, iMvIdx1 - m_iStartTile1])

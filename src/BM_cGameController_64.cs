@@ -571,6 +571,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		RandomSpecialCookieList.Add(BM_eCookieKind.eGREEN_ROW);
 		RandomSpecialCookieList.Add(BM_eCookieKind.eBLUE_ROW);
 		RandomSpecialCookieList.Add(BM_eCookieKind.eDARKBLUE_ROW);
+		RandomSpecialCookieList.Add(BM_eCookieKind.ePINK_ROW);
 		RandomSpecialCookieList.Add(BM_eCookieKind.eRED_COL); 
 		RandomSpecialCookieList.Add(BM_eCookieKind.eORANGE_COL);
 		RandomSpecialCookieList.Add(BM_eCookieKind.eYELLOW_COL);

@@ -128,6 +128,8 @@ public class BM_cTouch : MonoBehaviour
 			{
 				if (MonoSingleton<BM_cGameController>.Instance.m_iTouchYCkTch == base.GetComponent<BM_cCookie>().iRow && MonoSingleton<BM_cGameController>.Instance.m_iTouchXCkTch == base.GetComponent<BM_cCookie>().iCol)
 				{
+					MonoSingleton<BM_cGameController>.Instance.m_bTouchPressCkTch = false;
+					MonoSingleton<BM_cGameController>.Instance.m_bIsDragCkTch = false;
 					return;
 				}
 				MonoSingleton<BM_cGameController>.Instance.m_iTouchTypeCkTch = 0;

@@ -120,6 +120,27 @@ public class StageTests
         }
     }
 
+    // A red and a rainbow swapped either way go off as one: the red is the rainbow's partner, not one of the reds it sweeps
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void ACookieSwappedWithARainbowGoesOffWithItWhicheverOfTheTwoIsMoved(bool bRainbowMoved)
+    {
+        using (Game game = Enter(99))
+        {
+            Lay();
+            Set(4, 5, bRainbowMoved ? (int)BM_eCookieKind.eRAINBOW : 1);
+            Set(5, 5, bRainbowMoved ? 1 : (int)BM_eCookieKind.eRAINBOW);
+            BM_cCookie rainbow = Gc.m_acCookie[bRainbowMoved ? 4 : 5, 5], red = Gc.m_acCookie[bRainbowMoved ? 5 : 4, 5];
+            game.Run("drag 4 5 5 5");
+            Assert.NotEqual(0, rainbow.m_iShowListIdx);
+            Assert.Equal(rainbow.m_iShowListIdx, red.m_iShowListIdx);
+            game.Run("wait 6");
+            Assert.Equal(19, Gc.m_iMoveCnt);
+            Assert.True(Gc.m_iGameScore > 0);
+        }
+    }
+
     [Fact]
     public void ACookieFlyingIntoASpecialMatchDoesNotFallWhenTheTileBelowItEmpties()
     {
