@@ -174,8 +174,10 @@ public class BM_cMessageBox : MonoBehaviour
 					break;
 
 				case BM_eMsgboxType.eMSG_YESNO:
+				case BM_eMsgboxType.eMSG_ACCEPTREFUSE:
                 case BM_eMsgboxType.eMSG_CANCEL:
 				case BM_eMsgboxType.eMSG_OKNO:
+				case BM_eMsgboxType.eMSG_SERVERCLOSE:
 					
 					if (!bInvokedYes)
 					{
@@ -184,13 +186,6 @@ public class BM_cMessageBox : MonoBehaviour
 							No();
 						}
 						No = null;
-					}
-					break;
-
-				case BM_eMsgboxType.eMSG_ACCEPTREFUSE:
-				case BM_eMsgboxType.eMSG_SERVERCLOSE:
-					if (!bInvokedYes)
-					{
 						if (Refuse != null)
 						{
 							Refuse();
@@ -232,8 +227,10 @@ public class BM_cMessageBox : MonoBehaviour
 				break;
 
 			case BM_eMsgboxType.eMSG_YESNO:
+			case BM_eMsgboxType.eMSG_ACCEPTREFUSE:
             case BM_eMsgboxType.eMSG_CANCEL:
 			case BM_eMsgboxType.eMSG_OKNO:
+			case BM_eMsgboxType.eMSG_SERVERCLOSE:
 				if (!bInvokedYes)
 				{
 					if (No != null)
@@ -241,13 +238,6 @@ public class BM_cMessageBox : MonoBehaviour
 						No();
 					}
 					No = null;
-				}
-				break;
-
-			case BM_eMsgboxType.eMSG_ACCEPTREFUSE:
-			case BM_eMsgboxType.eMSG_SERVERCLOSE:
-				if (!bInvokedYes)
-				{
 					if (Refuse != null)
 					{
 						Refuse();
