@@ -36,7 +36,7 @@ public class UI_PVPProgress : MonoBehaviour
     int GetCurrentPos()
     {
         return _PlayerInfo.PlayStage * BarStageSize +
-        (int)(172 * ((float)_PlayerInfo.CurFlower / (float)_PlayerInfo.MaxFlower));
+        (int)(BarStageSize * ((float)_PlayerInfo.CurFlower / (float)_PlayerInfo.MaxFlower));
     }
 
     void Update()
@@ -94,7 +94,7 @@ public class UI_PVPProgress : MonoBehaviour
 
         if(_PlayerInfo.PlayStage == 3)
         {
-            MonoSingleton<BM_cGameController>.Instance.BM_SetShowtime(19, true);
+            MonoSingleton<BM_cGameController>.Instance.BM_SetShowtime(BM_MIENUM.BOSSCALLSEX.WIN, true);
         }
     }
 }
