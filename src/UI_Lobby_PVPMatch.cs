@@ -195,7 +195,7 @@ public class UI_Lobby_PVPMatch : MonoBehaviour
         }
         else
         {
-            float fRatio = ((float)_GemEndCounter / (float)_GemCounter);
+            float fRatio = ((float)_GemEndCounter / _GemCounter);
             int nGemCount = (int)(_FeeTotal * fRatio);
             GemTotalLabel.text = nGemCount.ToString();
         }
@@ -263,7 +263,7 @@ public class UI_Lobby_PVPMatch : MonoBehaviour
             UI_FlyGem rCmp = rObject.transform.GetChild(0).GetComponent<UI_FlyGem>();
             rCmp.Open(WinUserPos.position, OnEndRewardGem,0);
 
-            float fPercent = 1.0f - ((float)i/ (float)_GemCounter);
+            float fPercent = 1.0f - ((float)i/ _GemCounter);
             int nCurGemCount = (int)(_FeeTotal * fPercent);
 
             GemTotalLabel.text = nCurGemCount.ToString();
@@ -286,7 +286,7 @@ public class UI_Lobby_PVPMatch : MonoBehaviour
         }
         else
         {
-            float fRatio = ((float)_GemEndCounter / (float)_GemCounter);
+            float fRatio = ((float)_GemEndCounter / _GemCounter);
             int nGemCount = (int)(_FeeTotal * fRatio);
             WinUserGemLabel.text = nGemCount.ToString();
         }

@@ -36,7 +36,7 @@ public class UI_PVPProgress : MonoBehaviour
     int GetCurrentPos()
     {
         return _PlayerInfo.PlayStage * BarStageSize +
-        (int)(BarStageSize * ((float)_PlayerInfo.CurFlower / (float)_PlayerInfo.MaxFlower));
+        (int)(BarStageSize * ((float)_PlayerInfo.CurFlower / _PlayerInfo.MaxFlower));
     }
 
     void Update()
