@@ -158,7 +158,7 @@ public class UI_Lobby_PVPMatch : MonoBehaviour
 
         for (int i = 0; i < GEMCREATECOUNT; i++)
         {
-            float fPercent = 1.0f - (i / 20.0f);
+            float fPercent = 1.0f - ((float)i / GEMCREATECOUNT);
             int nCurGemCount = (int)(ENTRYFEE * fPercent);
 
             GameObject rObject = Instantiate(MoveGemPrefab, _Player0._GemObject.transform);
