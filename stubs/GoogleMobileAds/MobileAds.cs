@@ -6,12 +6,8 @@ namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
-        // The app id the game started the SDK with.
-        public static string AppId { get; private set; }
-
         public static void Initialize(string appId)
         {
-            AppId = appId;
         }
     }
 
