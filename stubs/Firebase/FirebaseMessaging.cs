@@ -32,7 +32,7 @@ namespace Firebase.Messaging
 
     public class FirebaseMessage
     {
-        public FirebaseMessage(string from)
+        internal FirebaseMessage(string from)
         {
             From = from;
         }
