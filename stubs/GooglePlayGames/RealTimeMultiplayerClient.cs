@@ -10,8 +10,8 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 {
     public class RealTimeMultiplayerClient
     {
-        public const string OpponentId = "player1";
-        public const string OpponentName = "Opponent";
+        const string OpponentId = "player1";
+        const string OpponentName = "Opponent";
 
         // Every packet the local player sent to the opponent, in order.
         public readonly List<byte[]> Sent = new List<byte[]>();
