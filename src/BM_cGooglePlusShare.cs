@@ -36,7 +36,6 @@ public class BM_cGooglePlusShare : BM_cButtonBase
 				  Debug.Log("Invitation encountered an error:");
 				  Debug.Log(sendTask.Exception.ToString());
 				} else if (sendTask.IsCompleted) {
-				  SendInviteResult result = sendTask.Result;
 				  foreach (string invitationId in sendTask.Result.InvitationIds) {
 					Debug.Log("SendInvite: Invite code: " + invitationId);
 				  }
