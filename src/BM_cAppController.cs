@@ -401,7 +401,7 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
 
     public void OpenMsgBox(string strTitle, string strMsg, BM_eMsgboxType eMsgType, ButtonCallback param1 = null, ButtonCallback param2 = null)
     {
-        GameObject goMsgBox = (GameObject)Instantiate(Resources.Load<GameObject>("Prefab/Popup_MessageBox"), MonoSingleton<BM_cUIController>.Instance.transform);
+        GameObject goMsgBox = Instantiate(Resources.Load<GameObject>("Prefab/Popup_MessageBox"), MonoSingleton<BM_cUIController>.Instance.transform);
         goMsgBox.GetComponent<BM_cMessageBox>().BM_OpenMsgBox(strTitle, strMsg, eMsgType, param1, param2);
     }
 

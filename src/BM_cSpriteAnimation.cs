@@ -89,7 +89,7 @@ public class BM_cSpriteAnimation : MonoBehaviour {
         bIsPlayAnim = true;
 
         if(goEffectPrefab != null) {
-            goTemp = (GameObject)Instantiate(goEffectPrefab);
+            goTemp = Instantiate(goEffectPrefab);
             goTemp.transform.parent = trEffectParent;
             goTemp.transform.localScale = new Vector3(1f, 1f, 1f);
             goTemp.transform.localPosition = new Vector3(v3TouchEffectPosition.x, v3TouchEffectPosition.y, v3TouchEffectPosition.z);

@@ -190,7 +190,7 @@ public class BM_cUILabel : MonoBehaviour {
 				pSpD = cAtlas.GetSprite(sprFont[i].spriteName);
 				scale = (float)pSpD.width / iFontSize;
 				sprFont[i].width = Mathf.RoundToInt(iFontSize * scale);
-				sprFont[i].height = (int)(sprFont[i].width * ((float)pSpD.height / (float)pSpD.width));
+				sprFont[i].height = (int)(sprFont[i].width * ((float)pSpD.height / pSpD.width));
 				sprFont[i].transform.localScale = Vector3.one;
 			}
 		}

@@ -784,7 +784,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 				if (MonoSingleton<BM_cGameController>.Instance._PVPMode)
 					_scale = 0.5f;
 				else
-					_scale = Mathf.Lerp(0.8f, 0.5f, (float)(command / 8f));
+					_scale = Mathf.Lerp(0.8f, 0.5f, command / 8f);
 				for (int i = 0; i < command; ++i)
 				{
 					BM_CreateMissionObj(iIndex++, "4B_004", _scale);
@@ -1286,7 +1286,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		if (iCurScore < MonoSingleton<BM_cGameController>.Instance.m_iGameScore + iAddScore)
 		{
 			MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[iStageNum].iGetScore =
-				(int) (MonoSingleton<BM_cGameController>.Instance.m_iGameScore + iAddScore);
+				MonoSingleton<BM_cGameController>.Instance.m_iGameScore + iAddScore;
 		}
 
 		goPopupObj.SetActive(true);
@@ -1389,7 +1389,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		}
 
 		GameObject goScoreParticle = MonoSingleton<BM_cGameController>.Instance.m_agoIngameEffect[70];
-		GameObject instantParticle3 = (GameObject) Instantiate(goScoreParticle);
+		GameObject instantParticle3 = Instantiate(goScoreParticle);
 		instantParticle3.transform.parent = goStageSuccess.transform.Find("Popup_BG/StageInfo_TeamInfo_Back/StageInfo_MissionScore");
 		instantParticle3.transform.localScale = Vector3.one;
 		instantParticle3.transform.localPosition = Vector3.zero;

@@ -24,7 +24,7 @@ public class UI_SelectLanguage : MonoBehaviour
 
         for (int i = 0; i < 17; i++)
         {
-            GameObject rObject = (GameObject)Instantiate(_ButtonPrefab, _GridGroup.transform);
+            GameObject rObject = Instantiate(_ButtonPrefab, _GridGroup.transform);
             rObject.name = i.ToString();
             UISprite sprite = rObject.transform.GetChild(0).GetChild(0).GetComponent<UISprite>();
             sprite.atlas = m_LanguageAtlas;
