@@ -36,7 +36,6 @@ public class BM_cSwitchMode : BM_cButtonBase {
 	}
 	
 	public IEnumerator SwitchBtnAction(bool bActive){
-		bool bOpen = true;
 		if(goButtonImg.GetComponent<Animation>().IsPlaying("Button_Ani")){
 			goButtonImg.GetComponent<Animation>().Stop("Button_Ani");
 			goButtonImg.transform.localScale = new Vector3(1,1,1);

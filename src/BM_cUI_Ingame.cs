@@ -830,8 +830,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 			return;
 
 		float maxValue = MonoSingleton<BM_cGameController>.Instance.m_sGameManager.iMaxScore;
-		float curvalue = curValue;
-		sprScoreGauge.fillAmount = curvalue / maxValue;
+		sprScoreGauge.fillAmount = curValue / maxValue;
 
 
 		if (sprScoreGauge.fillAmount > MonoSingleton<BM_cGameController>.Instance.m_sGameManager.iRank1 * 0.01f &&
@@ -1183,7 +1182,6 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		goStageFail.SetActive(true);
 		goStageFail.GetComponent<UnityEngine.Animation>().Play(clBottomOpen.name);
 		MonoSingleton<BM_cGameController>.Instance.iGameEnd = 2;
-		var _sUserInfo = MonoSingleton<BM_cAppController>.Instance.sUserInfo;
 
 		goStageFail.GetComponent<UIPanel>().SetDirty();
 
@@ -1775,7 +1773,6 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 	bool[] _ShowUIFlag = new bool[(int)UIType.COUNT];
 	public void InitResetResultCharInfo()
 	{
-		var _sUserInfo = MonoSingleton<BM_cAppController>.Instance.sUserInfo;
 		switch (MonoSingleton<BM_cGameController>.Instance.iGameEnd - 1)
 		{
 			case 0:
