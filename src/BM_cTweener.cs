@@ -34,14 +34,14 @@ public class BM_cTweener
 		{
 			return;
 		}
-		float num = this.fSpeed * Time.deltaTime * 20f;
-		if ((this.v3Finish - this.trTarget.localPosition).magnitude <= num)
+		float fStep = this.fSpeed * Time.deltaTime * 20f;
+		if ((this.v3Finish - this.trTarget.localPosition).magnitude <= fStep)
 		{
 			this.trTarget.localPosition = this.v3Finish;
 		}
 		else
 		{
-			this.trTarget.localPosition += this.v3Direction * num;
+			this.trTarget.localPosition += this.v3Direction * fStep;
 		}
 		this.fCurrentSpeed = this.fSpeed;
 	}

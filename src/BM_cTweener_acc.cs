@@ -42,11 +42,11 @@ public class BM_cTweener_acc
 		{
 			return;
 		}
-		float num = (this.fSpeed + this.fSumAccSpeed) * Time.deltaTime * 20f;
-		if ((this.v3Finish - this.trTarget.localPosition).magnitude <= num)
+		float fStep = (this.fSpeed + this.fSumAccSpeed) * Time.deltaTime * 20f;
+		if ((this.v3Finish - this.trTarget.localPosition).magnitude <= fStep)
 		{
 			this.trTarget.localPosition = this.v3Finish;
-			if (num > this.fMaxSpeed)
+			if (fStep > this.fMaxSpeed)
 			{
 				this.fSpeed = this.fMaxSpeed;
 				this.fSumAccSpeed = 0f;
@@ -60,8 +60,8 @@ public class BM_cTweener_acc
 			this.BM_Finished = true;
 			return;
 		}
-		this.trTarget.localPosition += this.v3Direction * num;
-		if (num > this.fMaxSpeed)
+		this.trTarget.localPosition += this.v3Direction * fStep;
+		if (fStep > this.fMaxSpeed)
 		{
 			this.fSpeed = this.fMaxSpeed;
 			this.fSumAccSpeed = 0f;

@@ -164,11 +164,11 @@ public class BM_cUILabel : MonoBehaviour {
 	#region Normal Mode
 	void UpdateLabel(ref string text) {
 
-		int num = 0;
-		if (int.TryParse(text, out num)) {
+		int iValue = 0;
+		if (int.TryParse(text, out iValue)) {
 
 			if (bTextTypeD2)
-				text = string.Format("{0:00}", num);
+				text = string.Format("{0:00}", iValue);
 
 
 			text = BM_cScoreFont.BM_FormatString(text, ",", 3);
