@@ -46,13 +46,13 @@ public static class BM_cFileManager {
     }
 
     public static void BM_CSVFileReader(out string[,] csvArray, string strPath) {
-        TextAsset txtFileDay = Resources.Load<TextAsset>(strPath);
-        if (txtFileDay == null) {
+        TextAsset txtFile = Resources.Load<TextAsset>(strPath);
+        if (txtFile == null) {
             csvArray = null;
             return;
         }
 
         //progress loading file
-        csvArray = BM_CSVSplitCsvGrid(txtFileDay.text);
+        csvArray = BM_CSVSplitCsvGrid(txtFile.text);
     }
 }

@@ -53,7 +53,7 @@ public class BM_cItemBuyBox : MonoBehaviour
 
         cTa.PlayForward();
         int iItemCount = 0;
-        string str = string.Empty;
+        string strDesc = string.Empty;
         MonoSingleton<BM_cAppController>.Instance.cItemBuyBox = this;
 
         sprItemImg.spriteName = ITEM_SPRITE_NAMES[iItemIdx];
@@ -64,14 +64,14 @@ public class BM_cItemBuyBox : MonoBehaviour
             case BM_eItemCode.eHORIZONTAL_OR_VERTICAL:
                 MonoSingleton<BM_cGameController>.Instance.bPlayGame = false;
                 lbValue.text = _NeedGem.ToString();
-                str = MonoSingleton<BM_cAppController>.Instance.GetLangString(33);
+                strDesc = MonoSingleton<BM_cAppController>.Instance.GetLangString(33);
                 iItemCount = iBuyCrossItem;
                 break;
             case BM_eItemCode.eHORIZONTAL_AND_VERTICAL:
             default:
                 MonoSingleton<BM_cGameController>.Instance.bPlayGame = false;
                 lbValue.text = _NeedGem.ToString();
-                str = MonoSingleton<BM_cAppController>.Instance.GetLangString(31);
+                strDesc = MonoSingleton<BM_cAppController>.Instance.GetLangString(31);
                 iItemCount = iBuySingleItem;
                 break;
         }
@@ -86,7 +86,7 @@ public class BM_cItemBuyBox : MonoBehaviour
             lbItemCount.enabled = false;
         }
 
-        lbText.text = str;
+        lbText.text = strDesc;
         this.iItemIdx = iItemIdx;
         sprItemImg.spriteName = ITEM_SPRITE_NAMES[iItemIdx];
     }
