@@ -19,12 +19,12 @@ public class BM_cSpriteAnimation : MonoBehaviour {
     public Transform trEffectParent;
     public Vector3 v3TouchEffectPosition;
     public Vector3 v3TouchEffectRotation;
-    GameObject goTemp;
+    GameObject goTouchEffect;
 
     void OnEnable() {
         bIsPlayTouchAnim = false;
         bIsPlayAnim = false;
-        Destroy(goTemp);
+        Destroy(goTouchEffect);
 
         if (sprTouchSprite.Length > 0) {
             bIsHaveTouchAnim = true;
@@ -85,15 +85,15 @@ public class BM_cSpriteAnimation : MonoBehaviour {
 
     IEnumerator PlayTouchAnim() {
         int count = 0;
-        goTemp = null;
+        goTouchEffect = null;
         bIsPlayAnim = true;
 
         if(goEffectPrefab != null) {
-            goTemp = Instantiate(goEffectPrefab);
-            goTemp.transform.parent = trEffectParent;
-            goTemp.transform.localScale = new Vector3(1f, 1f, 1f);
-            goTemp.transform.localPosition = new Vector3(v3TouchEffectPosition.x, v3TouchEffectPosition.y, v3TouchEffectPosition.z);
-            goTemp.transform.localRotation = Quaternion.Euler(v3TouchEffectRotation);
+            goTouchEffect = Instantiate(goEffectPrefab);
+            goTouchEffect.transform.parent = trEffectParent;
+            goTouchEffect.transform.localScale = new Vector3(1f, 1f, 1f);
+            goTouchEffect.transform.localPosition = new Vector3(v3TouchEffectPosition.x, v3TouchEffectPosition.y, v3TouchEffectPosition.z);
+            goTouchEffect.transform.localRotation = Quaternion.Euler(v3TouchEffectRotation);
         }
 
 
@@ -105,7 +105,7 @@ public class BM_cSpriteAnimation : MonoBehaviour {
 
         bIsPlayTouchAnim = false;
         bIsPlayAnim = false;
-        Destroy(goTemp);
+        Destroy(goTouchEffect);
         if(sprIdleSprites.Length > 0) {
             StartCoroutine(PlayIdleAnim());
         }

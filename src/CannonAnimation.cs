@@ -15,7 +15,7 @@ public class CannonAnimation : MonoBehaviour
     private GameObject goAnimBody;
     private GameObject goAnimFlower;
     private GameObject goSpriteAnimFire;
-    private GameObject goTempEffect;
+    private GameObject goTouchEffect;
 
     private Animation animBody;
     private Animation animFlower;
@@ -35,8 +35,8 @@ public class CannonAnimation : MonoBehaviour
         animBody.Play("Thema_3_Canon_idle");
 
         bPlayTouch = false;
-        if (goTempEffect != null)
-            Destroy(goTempEffect);
+        if (goTouchEffect != null)
+            Destroy(goTouchEffect);
     }
 
     void OnClick()
@@ -65,15 +65,15 @@ public class CannonAnimation : MonoBehaviour
         animFlower.Play("Thema_3_Canon_flower");
         yield return new WaitForSeconds(fFireAnimSpeed);
 
-        goTempEffect = GameObject.Instantiate(goTouchParticle);
-        goTempEffect.transform.parent = goAnimFlower.transform;
-        goTempEffect.transform.localScale = new Vector3(1, 1, 1);
-        goTempEffect.transform.localPosition = Vector3.zero;
+        goTouchEffect = GameObject.Instantiate(goTouchParticle);
+        goTouchEffect.transform.parent = goAnimFlower.transform;
+        goTouchEffect.transform.localScale = new Vector3(1, 1, 1);
+        goTouchEffect.transform.localPosition = Vector3.zero;
 
         yield return new WaitForSeconds(animFlower["Thema_3_Canon_flower"].clip.length);
 
-        if (goTempEffect != null)
-            Destroy(goTempEffect);
+        if (goTouchEffect != null)
+            Destroy(goTouchEffect);
 
         sprAnimRenderer.sprite = sprFire[iSpriteCount - sprFire.Length];
         animBody.Play("Thema_3_Canon_idle");
