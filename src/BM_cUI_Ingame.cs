@@ -480,8 +480,8 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		}
 
 		goInstantNum = new GameObject("NumEff");
-		var instProtion = goInstantNum.AddComponent<UIPanel>();
-		instProtion.sortingOrder = 1;
+		var cPanel = goInstantNum.AddComponent<UIPanel>();
+		cPanel.sortingOrder = 1;
 		goInstantNum.layer = (int)BM_eLayer.UI;
 		goInstantNum.transform.parent = gameObject.transform.Find("Ingame_UI");
 		goInstantNum.transform.localScale = v3Scale;
@@ -498,18 +498,18 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 			goInstantNum.transform.GetChild(i).GetComponent<UISprite>().color = color;
 		}
 
-		StringBuilder strTemp = new StringBuilder();
+		StringBuilder strNum = new StringBuilder();
 		if (iValue > 0)
 		{
-			strTemp.Append("+");
+			strNum.Append("+");
 		}
 		else
 		{
-			strTemp.Append("-");
+			strNum.Append("-");
 		}
 
-		strTemp.Append(Math.Abs(iValue));
-		setNumber.strText = strTemp.ToString();
+		strNum.Append(Math.Abs(iValue));
+		setNumber.strText = strNum.ToString();
 
 		return goInstantNum;
 	}
@@ -573,16 +573,16 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 
 	public void SetItemCount(int iItemIndex, int iItemCount)
 	{
-		bool bTemp = false;
+		bool bNoItem = false;
 		if (iItemCount < 1)
 		{
-			bTemp = true;
+			bNoItem = true;
 		}
 
 		switch (iItemIndex)
 		{
 			case 0:
-				if (bTemp)
+				if (bNoItem)
 				{
 					lbItemOne.strText = "+";
 				}
@@ -594,7 +594,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 				break;
 
 			case 1:
-				if (bTemp)
+				if (bNoItem)
 				{
 					lbItemCross.strText = "+";
 				}
@@ -609,7 +609,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 				break;
 
 			case 3:
-				if (bTemp)
+				if (bNoItem)
 				{
 					lbItemStageShuffle.strText = "+";
 				}
@@ -774,24 +774,24 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 				iIndex = 0;
 				iRequireAmount[0] = sGameManager.iNum4 % 10;
 				int ancCellSize = 168;
-				int command = 0;
+				int iTotalMissionCnt = 0;
 				for (int iCount = 0; iCount < MonoSingleton<BM_cGameController>.Instance.m_aiCurMissionCnt.Length; ++iCount)
 				{
-					command += MonoSingleton<BM_cGameController>.Instance.m_aiCurMissionCnt[iCount];
+					iTotalMissionCnt += MonoSingleton<BM_cGameController>.Instance.m_aiCurMissionCnt[iCount];
 				}
 
 				float _scale;
 				if (MonoSingleton<BM_cGameController>.Instance._PVPMode)
 					_scale = 0.5f;
 				else
-					_scale = Mathf.Lerp(0.8f, 0.5f, command / 8f);
-				for (int i = 0; i < command; ++i)
+					_scale = Mathf.Lerp(0.8f, 0.5f, iTotalMissionCnt / 8f);
+				for (int i = 0; i < iTotalMissionCnt; ++i)
 				{
 					BM_CreateMissionObj(iIndex++, "4B_004", _scale);
 				}
-				var uResuseGrid = trMissionSlot.GetComponent<UIGrid>();
-				uResuseGrid.cellWidth = (int)(ancCellSize * _scale);
-				uResuseGrid.Reposition();
+				var cGrid = trMissionSlot.GetComponent<UIGrid>();
+				cGrid.cellWidth = (int)(ancCellSize * _scale);
+				cGrid.Reposition();
 				break;
 		}
 
@@ -1160,9 +1160,9 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		MonoSingleton<BM_cGameController>.Instance.goTileGuide.SetActive(false);
 		yield return new WaitForSeconds(0.5f);
 
-		GameObject _obj = UnityEngine.Object.Instantiate(_PVPUIPrefab, _PopupGroup);
-		var _cmp = _obj.GetComponent<UI_Lobby_PVPMatch>();
-		_cmp.OpenInGame();
+		GameObject goPVPUI = UnityEngine.Object.Instantiate(_PVPUIPrefab, _PopupGroup);
+		var cPVPMatch = goPVPUI.GetComponent<UI_Lobby_PVPMatch>();
+		cPVPMatch.OpenInGame();
 	}
 
 	public IEnumerator TweenMissionInfoSurrenderGame()
@@ -1387,14 +1387,14 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		}
 
 		GameObject goScoreParticle = MonoSingleton<BM_cGameController>.Instance.m_agoIngameEffect[70];
-		GameObject instantParticle3 = Instantiate(goScoreParticle);
-		instantParticle3.transform.parent = goStageSuccess.transform.Find("Popup_BG/StageInfo_TeamInfo_Back/StageInfo_MissionScore");
-		instantParticle3.transform.localScale = Vector3.one;
-		instantParticle3.transform.localPosition = Vector3.zero;
-		BM_cAppController.SetLayerRecursive(instantParticle3, (int) BM_eLayer.UI);
-		instantParticle3.GetComponent<Renderer>().sortingOrder = 10000;
-		instantParticle3.transform.GetChild(0).GetComponent<Renderer>().sortingOrder = 10000;
-		Destroy(instantParticle3, 0.5f);
+		GameObject goScoreEffect = Instantiate(goScoreParticle);
+		goScoreEffect.transform.parent = goStageSuccess.transform.Find("Popup_BG/StageInfo_TeamInfo_Back/StageInfo_MissionScore");
+		goScoreEffect.transform.localScale = Vector3.one;
+		goScoreEffect.transform.localPosition = Vector3.zero;
+		BM_cAppController.SetLayerRecursive(goScoreEffect, (int) BM_eLayer.UI);
+		goScoreEffect.GetComponent<Renderer>().sortingOrder = 10000;
+		goScoreEffect.transform.GetChild(0).GetComponent<Renderer>().sortingOrder = 10000;
+		Destroy(goScoreEffect, 0.5f);
 
 		yield return StartCoroutine(TweenNumber(lbScoreText,
 		MonoSingleton<BM_cGameController>.Instance.m_iGameScore, 0.05f));
