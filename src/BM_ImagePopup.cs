@@ -42,7 +42,7 @@ public class BM_ImagePopup : MonoBehaviour {
 		if (cBgTweener.isActiveAndEnabled == true) return;
 
 		//Sound
-		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(66, 0);
+		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON, 0);
 		if (bOpenPopup == true)
 		{
 			StartCoroutine(Close());

@@ -7,7 +7,7 @@ public class BM_cButtonClose : BM_cButtonBase
     {
         if(cConnectedUI != null)
         {
-            MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(66);
+            MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
             StartCoroutine(cConnectedUI.closeWindow());
         }
 

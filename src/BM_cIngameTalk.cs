@@ -77,7 +77,7 @@ public class BM_cIngameTalk : MonoBehaviour
 	public void BTN_SKIP()
 	{
 		bSkipTalk = true;
-		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf( 66, 0.0f );
+		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf( (int)BM_eSFXkind.eBUTTON, 0.0f );
 	}
 
 	public void BTN_SKIPTEXT()

@@ -195,7 +195,7 @@ public class BM_cLogo : MonoBehaviour
             return;
 
         UILabel termLabel = null;
-        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(66);
+        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
 
         switch (goType.name)
         {

@@ -45,7 +45,7 @@ public class BM_cMessageBox : MonoBehaviour
 		goBtnAccept.transform.GetChild(0).GetComponent<UILabel>().text = MonoSingleton<BM_cAppController>.Instance.GetLangString(6);
 		goBtnRefuse.transform.GetChild(0).GetComponent<UILabel>().text = MonoSingleton<BM_cAppController>.Instance.GetLangString(5);
 
-		goBtnCheck.transform.GetChild(0).GetComponent<UILabel>().text = MonoSingleton<BM_cAppController>.Instance.GetLangString(7);
+		goBtnCheck.transform.GetChild(0).GetComponent<UILabel>().text = MonoSingleton<BM_cAppController>.Instance.GetLangString((int)eStringAll.COMMON_CONFIRM_OK);
 
 		if(GetComponent<BackButtonListener>() != null)
 		{
@@ -99,8 +99,8 @@ public class BM_cMessageBox : MonoBehaviour
 
 				Yes += param1;
 				No += param2;
-				Yes += delegate { MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(66); };
-				No += delegate { MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(66); };
+				Yes += delegate { MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON); };
+				No += delegate { MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON); };
 				break;
 
 			case BM_eMsgboxType.eMSG_ACCEPTREFUSE:
@@ -120,8 +120,8 @@ public class BM_cMessageBox : MonoBehaviour
 				Accept += param1;
 				Refuse += param2;
 
-				Accept += delegate { MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(66); };
-				Refuse += delegate { MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(66); };
+				Accept += delegate { MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON); };
+				Refuse += delegate { MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON); };
 				break;
 
 			case BM_eMsgboxType.eMSG_OK:
@@ -131,8 +131,8 @@ public class BM_cMessageBox : MonoBehaviour
 				Check += param1;
 				No += param2;
 
-				Check += delegate { MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(66); };
-				No += delegate { MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(66); };
+				Check += delegate { MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON); };
+				No += delegate { MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON); };
 				break;
 
             case BM_eMsgboxType.eMSG_NONE:
@@ -141,7 +141,7 @@ public class BM_cMessageBox : MonoBehaviour
             case BM_eMsgboxType.eMSG_CANCEL:
                 goBtnClose.SetActive(true);
                 No += param1;
-                No += delegate { MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(66); };
+                No += delegate { MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON); };
                 break;
         }
 

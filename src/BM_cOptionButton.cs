@@ -10,7 +10,7 @@ public class BM_cOptionButton : BM_cButtonBase
 
     public override IEnumerator clickAction()
     {
-        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(66);
+        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
 
         OpenSettingUI();
         yield return null;

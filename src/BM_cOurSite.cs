@@ -10,7 +10,7 @@ public class BM_cOurSite : BM_cButtonBase
 
     public override IEnumerator clickAction()
     {
-        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(66);
+        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
 
         Application.OpenURL("https://play.google.com/store/apps/dev?id=0000000000000000000");
 

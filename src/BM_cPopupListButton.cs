@@ -14,7 +14,7 @@ public class BM_cPopupListButton : MonoBehaviour
         else if (MonoSingleton<BM_cAppController>.Instance.bOpenHeartBuyBox)
             return;
 
-        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(66);
+        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
 
         cPopup.OnClickItem += new ClickPopupItem(ClickAction);
         cPopup.OnItemClick();

@@ -93,7 +93,7 @@ public class BM_cSettingUI : BM_cUIBase
 	//게임센터 로그인 버튼
 	public void BTN_LOGIN()
 	{
-		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(66);
+		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
 
 		if (MonoSingleton<google>.Instance.bLogin)
 		{
@@ -133,7 +133,7 @@ public class BM_cSettingUI : BM_cUIBase
 			MonoSingleton<BM_cAppController>.Instance.BM_PlaySound(0);
 		}
 
-		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(66);
+		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
 	}
 
 

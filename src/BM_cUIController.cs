@@ -190,7 +190,7 @@ public class BM_cUIController : MonoSingleton<BM_cUIController> {
         else
         {
             //조건충족
-            MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(66, 0);
+            MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON, 0);
             _PVPPopup.SetActive(true);
         }
     }
