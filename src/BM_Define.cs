@@ -523,7 +523,7 @@ public enum eStringAll
 
 public enum BM_eSFXkind
 {
-	eBUTTON						= 66,	// the click every other button plays (BM_PlaySoundEf(66), eNGUI.BTN_CLICK1)
+	eBUTTON						= 66,	// the click every button plays
 	eBUTTON_TOGGLE				= 0,
 	eREADY						= 1,
 	eCOUNTDOWN					= 2,

@@ -2,14 +2,6 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// NGUI 버튼 효과음 (BM_PlaySoundEf 인덱스)
-/// </summary>
-public enum eNGUI
-{
-    BTN_CLICK1 = 66
-}
-
-/// <summary>
 /// NGUI 버튼 공통 (누름, 뗌, 클릭)
 /// </summary>
 public class BM_cButtonBase : MonoBehaviour

@@ -63,7 +63,7 @@ public class BM_cShopWndOpenButton : BM_cButtonBase {
 
 	public override IEnumerator  clickAction(){
 
-        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)eNGUI.BTN_CLICK1);
+        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
         MonoSingleton<BM_cAppController>.Instance.OpenShop(gameObject);
         yield return null;
 	}

@@ -31,7 +31,7 @@ public class BM_cSwitchMode : BM_cButtonBase {
 	}
 	
 	public override IEnumerator  clickAction(){
-        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)eNGUI.BTN_CLICK1);
+        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
 		yield return StartCoroutine(SwitchBtnAction(bIsActivated));
 	}
 	
@@ -96,7 +96,7 @@ public class BM_cSwitchMode : BM_cButtonBase {
     }
 	
 	void BM_BacktoLobby(){
-		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)eNGUI.BTN_CLICK1);
+		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
 
 		MonoSingleton<BM_cSceneController>.Instance.BM_GoLoading(BM_cSceneController.BM_eSceneState.eLOBBY);
 	}

@@ -30,7 +30,7 @@ public class UI_Lobby_PVPButton : MonoBehaviour
 
     void OnClick()
     {
-        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)eNGUI.BTN_CLICK1);
+        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
         GetComponent<Animation>().Play("Button_Ani");
         if (MonoSingleton<BM_cAppController>.Instance.sUserInfo.iGem < 50)
         {

@@ -39,7 +39,7 @@ public class UI_Lobby_PVPDrag : MonoBehaviour
 
     void Close()
     {
-        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)eNGUI.BTN_CLICK1);
+        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
         _Open = false;
 
         transform.parent.GetComponent<TweenAlpha>().PlayReverse();

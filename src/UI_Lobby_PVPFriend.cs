@@ -57,7 +57,7 @@ public class UI_Lobby_PVPFriend : MonoBehaviour
 
     public void OnClick()
     {
-        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)eNGUI.BTN_CLICK1);
+        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
         GetComponent<Animation>().Play("Button_Ani");
         ISingleton<BattleManager>.Instant.ShowFriendList();
     }
