@@ -254,13 +254,13 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		{
 			switch (_CurrentUIMode)
 			{
-				case 0:
+				case _UI_ModeState.Ingame_Idle:
 					bCloseAni = ShowUI(UIType.Top, false);
 					break;
-				case 1:
+				case _UI_ModeState.ItemInfo_Unshowng:
 					bCloseAni = ShowUI(UIType.Gem, false);
 					break;
-				case 2:
+				case _UI_ModeState.PVP_VS:
 					bCloseAni = ShowUI(UIType.PVP, false);
 					break;
 			}
@@ -274,14 +274,14 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		{
 			switch ( _CurrentUIMode)
 			{
-				case 0:
+				case _UI_ModeState.Ingame_Idle:
 					ShowUI(UIType.Top, true);
 					ShowUI(UIType.Down, true);
 					break;
-				case 1:
+				case _UI_ModeState.ItemInfo_Unshowng:
 					ShowUI(UIType.Gem, true);
 					break;
-				case 2:
+				case _UI_ModeState.PVP_VS:
 					ShowUI(UIType.PVP, true);
 					ShowUI(UIType.Down, true);
 					break;
@@ -291,14 +291,14 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		{
 			switch (_CurrentUIMode)
 			{
-				case 0:
+				case _UI_ModeState.Ingame_Idle:
 					ShowUI(UIType.Top, false);
 					ShowUI(UIType.Down, false);
 					break;
-				case 1:
+				case _UI_ModeState.ItemInfo_Unshowng:
 					ShowUI(UIType.Gem, false);
 					break;
-				case 2:
+				case _UI_ModeState.PVP_VS:
 					ShowUI(UIType.PVP, false);
 					ShowUI(UIType.Down, false);
 					break;
@@ -354,7 +354,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 
 					if (MonoSingleton<BM_cGameController>.Instance.iGameEnd == 2)
 					{
-						StartCoroutine(BM_SetUIMode(0, false));
+						StartCoroutine(BM_SetUIMode(_UI_ModeState.Ingame_Idle, false));
 					}
 
 					break;
@@ -1121,7 +1121,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 
 	public IEnumerator ContinueFiveMove()
 	{
-		StartCoroutine(BM_SetUIMode(0, true));
+		StartCoroutine(BM_SetUIMode(_UI_ModeState.Ingame_Idle, true));
 		goStageFail.GetComponent<UnityEngine.Animation>().Play(clBottomOff.name);
 		yield return new WaitForSeconds(clBottomOff.length);
 
@@ -1168,7 +1168,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 	public IEnumerator TweenMissionInfoSurrenderGame()
 	{
 		OpenBgBlack(true);
-		StartCoroutine(BM_SetUIMode(1, true));
+		StartCoroutine(BM_SetUIMode(_UI_ModeState.ItemInfo_Unshowng, true));
 
 		m_bWinPopEnd = false;
 		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eHEART, 0.3f);
