@@ -888,36 +888,36 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		clCharPopupOff = Resources.Load<AnimationClip>("AnimationClip/InGame_cha_closed");
 		clSucFailCharPopupOpen = Resources.Load<AnimationClip>("AnimationClip/InGame_Success_2");
 		clSucFailCharPopupOff = Resources.Load<AnimationClip>("AnimationClip/InGame_Success_1");
-		var goWndAni = goMissionReady.AddComponent<UnityEngine.Animation>();
-		goWndAni.AddClip(clCharPopupOpen, clCharPopupOpen.name);
-		goWndAni.AddClip(clCharPopupOff, clCharPopupOff.name);
-		var goBaloonWndAni =
+		var animWnd = goMissionReady.AddComponent<UnityEngine.Animation>();
+		animWnd.AddClip(clCharPopupOpen, clCharPopupOpen.name);
+		animWnd.AddClip(clCharPopupOff, clCharPopupOff.name);
+		var animBaloonWnd =
 			goMissionReady.transform.Find("Mission_Pop_Baloon_01").gameObject.AddComponent<UnityEngine.Animation>();
-		goBaloonWndAni.AddClip(clBaloonOpen, clBaloonOpen.name);
-		goBaloonWndAni.AddClip(clBaloonOff, clBaloonOff.name);
-		var goSettingWndAni = goSetting.AddComponent<UnityEngine.Animation>();
-		goSettingWndAni.AddClip(clBottomOpen, clBottomOpen.name);
-		goSettingWndAni.AddClip(clBottomOff, clBottomOff.name);
-		goSettingWndAni.playAutomatically = false;
-		var goSuceessAni = goMissionSuccess.AddComponent<UnityEngine.Animation>();
-		goSuceessAni.AddClip(clSucFailCharPopupOpen, clSucFailCharPopupOpen.name);
-		goSuceessAni.AddClip(clSucFailCharPopupOff, clSucFailCharPopupOff.name);
-		var goSuccessBaloonAni = goMissionSuccess.transform.Find("Mission_Pop_Baloon_01")
+		animBaloonWnd.AddClip(clBaloonOpen, clBaloonOpen.name);
+		animBaloonWnd.AddClip(clBaloonOff, clBaloonOff.name);
+		var animSettingWnd = goSetting.AddComponent<UnityEngine.Animation>();
+		animSettingWnd.AddClip(clBottomOpen, clBottomOpen.name);
+		animSettingWnd.AddClip(clBottomOff, clBottomOff.name);
+		animSettingWnd.playAutomatically = false;
+		var animSuccess = goMissionSuccess.AddComponent<UnityEngine.Animation>();
+		animSuccess.AddClip(clSucFailCharPopupOpen, clSucFailCharPopupOpen.name);
+		animSuccess.AddClip(clSucFailCharPopupOff, clSucFailCharPopupOff.name);
+		var animSuccessBaloon = goMissionSuccess.transform.Find("Mission_Pop_Baloon_01")
 			.gameObject.AddComponent<UnityEngine.Animation>();
-		goSuccessBaloonAni.AddClip(clBaloonOpen, clBaloonOpen.name);
-		goSuccessBaloonAni.AddClip(clBaloonOff, clBaloonOff.name);
-		var goResultAni = goStageSuccess.AddComponent<UnityEngine.Animation>();
-		var goResultFailAni = goStageFail.AddComponent<UnityEngine.Animation>();
-		goResultAni.AddClip(clBottomOpen, clBottomOpen.name);
-		goResultAni.AddClip(clBottomOff, clBottomOff.name);
-		goResultFailAni.AddClip(clBottomOpen, clBottomOpen.name);
-		goResultFailAni.AddClip(clBottomOff, clBottomOff.name);
-		goWndAni.playAutomatically = false;
-		goBaloonWndAni.playAutomatically = false;
-		goSuceessAni.playAutomatically = false;
-		goSuccessBaloonAni.playAutomatically = false;
-		goResultAni.playAutomatically = false;
-		goResultFailAni.playAutomatically = false;
+		animSuccessBaloon.AddClip(clBaloonOpen, clBaloonOpen.name);
+		animSuccessBaloon.AddClip(clBaloonOff, clBaloonOff.name);
+		var animResult = goStageSuccess.AddComponent<UnityEngine.Animation>();
+		var animResultFail = goStageFail.AddComponent<UnityEngine.Animation>();
+		animResult.AddClip(clBottomOpen, clBottomOpen.name);
+		animResult.AddClip(clBottomOff, clBottomOff.name);
+		animResultFail.AddClip(clBottomOpen, clBottomOpen.name);
+		animResultFail.AddClip(clBottomOff, clBottomOff.name);
+		animWnd.playAutomatically = false;
+		animBaloonWnd.playAutomatically = false;
+		animSuccess.playAutomatically = false;
+		animSuccessBaloon.playAutomatically = false;
+		animResult.playAutomatically = false;
+		animResultFail.playAutomatically = false;
 	}
 
 	public void SetPopup()
@@ -1199,22 +1199,22 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		MonoSingleton<BM_cGameController>.Instance.goTileGuide.SetActive(false);
 		goMissionSuccess.SetActive(true);
 		goMissionSuccess.transform.Find("Mission_Pop_Baloon_01").gameObject.SetActive(false);
-		var goMissionAnim = goMissionSuccess.GetComponent<UnityEngine.Animation>();
-		goMissionAnim.Play(clSucFailCharPopupOpen.name);
+		var animMission = goMissionSuccess.GetComponent<UnityEngine.Animation>();
+		animMission.Play(clSucFailCharPopupOpen.name);
 		yield return new WaitForSeconds(clSucFailCharPopupOpen.length);
 		goMissionSuccess.transform.Find("Mission_Pop_Baloon_01").gameObject.SetActive(true);
-		var goMissionBaloonAnim = goMissionSuccess.transform.Find("Mission_Pop_Baloon_01")
+		var animMissionBaloon = goMissionSuccess.transform.Find("Mission_Pop_Baloon_01")
 			.GetComponent<UnityEngine.Animation>();
-		goMissionBaloonAnim.Play(clBaloonOpen.name);
+		animMissionBaloon.Play(clBaloonOpen.name);
 		float fValue = 0f;
 		while (fValue < clBaloonOpen.length + 0.75f)
 		{
 			fValue += Time.deltaTime;
-			if (bUIingameStartSkip && !goMissionBaloonAnim.IsPlaying(clBaloonOpen.name))
+			if (bUIingameStartSkip && !animMissionBaloon.IsPlaying(clBaloonOpen.name))
 			{
-				goMissionBaloonAnim.Play(clBaloonOff.name);
+				animMissionBaloon.Play(clBaloonOff.name);
 				yield return new WaitForSeconds(clBaloonOff.length);
-				goMissionAnim.Play(clSucFailCharPopupOff.name);
+				animMission.Play(clSucFailCharPopupOff.name);
 				OpenBgBlack(false);
 				yield return new WaitForSeconds(Mathf.Max(clSucFailCharPopupOff.length,
 					goBgBlack.transform.GetChild(0).GetComponent<TweenAlpha>().duration));
@@ -1227,9 +1227,9 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		}
 
 		yield return new WaitForSeconds(0.75f);
-		goMissionBaloonAnim.Play(clBaloonOff.name);
+		animMissionBaloon.Play(clBaloonOff.name);
 		yield return new WaitForSeconds(clBaloonOff.length);
-		goMissionAnim.Play(clSucFailCharPopupOff.name);
+		animMission.Play(clSucFailCharPopupOff.name);
 		yield return new WaitForSeconds(clSucFailCharPopupOff.length);
 		goMissionSuccess.SetActive(false);
 		OpenBgBlack(false);
