@@ -187,7 +187,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 
 	private bool _CurrentUIShow = false;
 
-	private bool _FistMission = true;
+	private bool _FirstMission = true;
 
 	private bool ShowUI(UIType _type, bool _show)
 	{
@@ -1007,12 +1007,12 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 			MonoSingleton<BM_cGameController>.Instance.goTileGuide.SetActive(false);
 			yield return null;
 
-			StartCoroutine(MonoSingleton<BM_cGameController>.Instance.BM_CoStartInGameEf((int)BM_eRESIG.eWNDSTART, null, 0, 0, 372, -620, 0f, 1, 1, _FistMission ? 4 : 0));
+			StartCoroutine(MonoSingleton<BM_cGameController>.Instance.BM_CoStartInGameEf((int)BM_eRESIG.eWNDSTART, null, 0, 0, 372, -620, 0f, 1, 1, _FirstMission ? 4 : 0));
 
-			if( _FistMission)
+			if( _FirstMission)
 			{
 				yield return new WaitForSeconds(1f);
-				_FistMission = false;
+				_FirstMission = false;
 
 				var _tween = _CounterLabel.GetComponent<DOTweenAnimation>();
 				_CounterLabel.gameObject.SetActive(true);
