@@ -1738,7 +1738,6 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 				iStageBGNum.ToString("D2"), "_InGame_BG"));
 		goBGStage.transform.parent = camBG.transform;
 		float fScaleX = 1f;
-		fScaleX = 1f;
 		float fTextureToScreenRatio = (float)goBGStage.GetComponent<SpriteRenderer>().sprite.texture.width *
 		                              Screen.height /
 		                              goBGStage.GetComponent<SpriteRenderer>().sprite.texture.height;

@@ -29,7 +29,6 @@ public class UI_FlyGem : MonoBehaviour
 
         startPos = transform.position;
 
-        fTime = 0f;
         while (fTime < _MoveTime)
         {
             fTime += Time.deltaTime;
