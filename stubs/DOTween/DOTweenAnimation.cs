@@ -71,8 +71,8 @@ namespace DG.Tweening
 }
 
 // The game only names this namespace (`using DG.Tweening.Plugins.Options;`) and uses nothing in
-// it; a namespace reaches another assembly only through a type, hence this empty one.
+// it; a namespace reaches another assembly only through a type, hence one of its own, empty.
 namespace DG.Tweening.Plugins.Options
 {
-	internal static class NamespaceMarker { }
+	internal struct NoOptions { }
 }

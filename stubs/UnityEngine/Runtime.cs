@@ -100,6 +100,7 @@ namespace UnityEngine.SceneManagement
     }
 }
 
-// Namespaces the scripts name in a `using` and take nothing from.
-namespace UnityEngine.UI { internal static class Unused { } }
-namespace UnityEngine.EventSystems { internal static class Unused { } }
+// Namespaces the scripts name in a `using` and take nothing from: a namespace reaches another
+// assembly only through a type, hence one of each namespace's own types, empty.
+namespace UnityEngine.UI { internal class Image { } }
+namespace UnityEngine.EventSystems { internal class EventSystem { } }
