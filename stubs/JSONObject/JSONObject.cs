@@ -8,14 +8,14 @@ using System.Text.Json;
 
 public class JSONObject
 {
-    enum Kind { Null, Object, Array, String, Number, Bool }
+    enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY, BOOL }
 
-    Kind kind;
+    Type type;
     readonly List<string> keys = new List<string>();        // an object's field names
     readonly List<JSONObject> list = new List<JSONObject>(); // an object's field values, or an array's items
     double number;
-    bool integral;
-    bool boolean;
+    bool useInt;
+    bool b;
 
     public string str; // a string's text
     public float n;    // a number's value
@@ -24,7 +24,7 @@ public class JSONObject
     // An empty object.
     public JSONObject()
     {
-        kind = Kind.Object;
+        type = Type.OBJECT;
     }
 
     // The value the JSON text holds; a null value when the text isn't JSON.
@@ -37,7 +37,7 @@ public class JSONObject
         }
         catch (JsonException)
         {
-            kind = Kind.Null;
+            type = Type.NULL;
         }
     }
 
@@ -46,14 +46,14 @@ public class JSONObject
         Read(element);
     }
 
-    JSONObject(Kind kind)
+    JSONObject(Type type)
     {
-        this.kind = kind;
+        this.type = type;
     }
 
     public void AddField(string name, string value)
     {
-        JSONObject field = new JSONObject(value == null ? Kind.Null : Kind.String);
+        JSONObject field = new JSONObject(value == null ? Type.NULL : Type.STRING);
         field.str = value;
         SetField(name, field);
     }
@@ -65,20 +65,20 @@ public class JSONObject
 
     public void AddField(string name, long value)
     {
-        JSONObject field = new JSONObject(Kind.Number);
+        JSONObject field = new JSONObject(Type.NUMBER);
         field.SetWhole(value);
         SetField(name, field);
     }
 
     public bool HasField(string name)
     {
-        return kind == Kind.Object && keys.Contains(name);
+        return type == Type.OBJECT && keys.Contains(name);
     }
 
     // The field's value, or null when there is no such field.
     public JSONObject GetField(string name)
     {
-        if (kind != Kind.Object) return null;
+        if (type != Type.OBJECT) return null;
         int index = keys.IndexOf(name);
         return index < 0 ? null : list[index];
     }
@@ -96,9 +96,9 @@ public class JSONObject
 
     void SetField(string name, JSONObject value)
     {
-        if (kind != Kind.Object)
+        if (type != Type.OBJECT)
         {
-            kind = Kind.Object;
+            type = Type.OBJECT;
             keys.Clear();
             list.Clear();
         }
@@ -116,8 +116,8 @@ public class JSONObject
 
     void SetWhole(long value)
     {
-        kind = Kind.Number;
-        integral = true;
+        type = Type.NUMBER;
+        useInt = true;
         i = value;
         n = value;
         number = value;
@@ -128,17 +128,17 @@ public class JSONObject
         switch (element.ValueKind)
         {
             case JsonValueKind.Object:
-                kind = Kind.Object;
+                type = Type.OBJECT;
                 foreach (JsonProperty property in element.EnumerateObject())
                     SetField(property.Name, new JSONObject(property.Value));
                 break;
             case JsonValueKind.Array:
-                kind = Kind.Array;
+                type = Type.ARRAY;
                 foreach (JsonElement item in element.EnumerateArray())
                     list.Add(new JSONObject(item));
                 break;
             case JsonValueKind.String:
-                kind = Kind.String;
+                type = Type.STRING;
                 str = element.GetString();
                 break;
             case JsonValueKind.Number:
@@ -149,7 +149,7 @@ public class JSONObject
                 }
                 else
                 {
-                    kind = Kind.Number;
+                    type = Type.NUMBER;
                     number = element.GetDouble();
                     n = (float)number;
                     i = (long)number;
@@ -157,20 +157,20 @@ public class JSONObject
                 break;
             case JsonValueKind.True:
             case JsonValueKind.False:
-                kind = Kind.Bool;
-                boolean = element.GetBoolean();
+                type = Type.BOOL;
+                b = element.GetBoolean();
                 break;
             default:
-                kind = Kind.Null;
+                type = Type.NULL;
                 break;
         }
     }
 
     void Write(Utf8JsonWriter writer)
     {
-        switch (kind)
+        switch (type)
         {
-            case Kind.Object:
+            case Type.OBJECT:
                 writer.WriteStartObject();
                 for (int k = 0; k < keys.Count; k++)
                 {
@@ -179,20 +179,20 @@ public class JSONObject
                 }
                 writer.WriteEndObject();
                 break;
-            case Kind.Array:
+            case Type.ARRAY:
                 writer.WriteStartArray();
                 foreach (JSONObject item in list) item.Write(writer);
                 writer.WriteEndArray();
                 break;
-            case Kind.String:
+            case Type.STRING:
                 writer.WriteStringValue(str);
                 break;
-            case Kind.Number:
-                if (integral) writer.WriteNumberValue(i);
+            case Type.NUMBER:
+                if (useInt) writer.WriteNumberValue(i);
                 else writer.WriteNumberValue(number);
                 break;
-            case Kind.Bool:
-                writer.WriteBooleanValue(boolean);
+            case Type.BOOL:
+                writer.WriteBooleanValue(b);
                 break;
             default:
                 writer.WriteNullValue();
