@@ -110,8 +110,7 @@ public static class Commands
 
     static UnityEngine.Object Active(Type t)
     {
-        MethodInfo find = typeof(UnityEngine.Object).GetMethod("FindObjectOfType", new[] { typeof(Type) });
-        return (UnityEngine.Object)find.Invoke(null, new object[] { t });
+        return UnityEngine.Object.FindObjectOfType(t);
     }
 
     static Array AllActive(Type t)

@@ -285,7 +285,7 @@ namespace UnityEngine
             {
                 go = CloneTree(srcGo, map);
                 foreach (KeyValuePair<object, object> kv in new List<KeyValuePair<object, object>>(map))
-                    if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)kv.Value, map, false);
+                    if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, kv.Value, map, false);
                 go.name = srcGo.name + "(Clone)";
                 go.m_DontDestroy = false;
                 if (parent != null) go.transform.SetParent(parent, worldStays);
@@ -315,7 +315,7 @@ namespace UnityEngine
                 map[c] = nc;
             }
             foreach (Transform child in st.m_Children)
-                ((GameObject)CloneTree(child.gameObject, map)).transform.SetParent(t, false);
+                CloneTree(child.gameObject, map).transform.SetParent(t, false);
             return go;
         }
 
