@@ -2,7 +2,7 @@
 // square of BlankSize pixels.
 public class UISpriteData
 {
-	public const int BlankSize = 32;
+	internal const int BlankSize = 32;
 
 	public string name;
 	public int width = BlankSize;

@@ -104,7 +104,7 @@ namespace UnityEngine
         internal static Texture2D BlankAtlas { get { return s_BlankAtlas ?? (s_BlankAtlas = new Texture2D { name = "blank" }); } }
 
         // Where the data files are: Resources/ beside the program.
-        public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
+        internal static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
