@@ -92,7 +92,7 @@ public class BM_cSpriteAnimation : MonoBehaviour {
             goTouchEffect = Instantiate(goEffectPrefab);
             goTouchEffect.transform.parent = trEffectParent;
             goTouchEffect.transform.localScale = new Vector3(1f, 1f, 1f);
-            goTouchEffect.transform.localPosition = new Vector3(v3TouchEffectPosition.x, v3TouchEffectPosition.y, v3TouchEffectPosition.z);
+            goTouchEffect.transform.localPosition = v3TouchEffectPosition;
             goTouchEffect.transform.localRotation = Quaternion.Euler(v3TouchEffectRotation);
         }
 

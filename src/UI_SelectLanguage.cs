@@ -32,7 +32,7 @@ public class UI_SelectLanguage : MonoBehaviour
             sprite.MakePixelPerfect();
 
             UIEventTrigger sTrigger = rObject.GetComponent<UIEventTrigger>();
-            EventDelegate sPressDelegate = new EventDelegate(MonoSingleton<BM_cUIController>.Instance.GetComponent<BM_cUIController>(), "UIButtonAni");
+            EventDelegate sPressDelegate = new EventDelegate(MonoSingleton<BM_cUIController>.Instance, "UIButtonAni");
             sPressDelegate.parameters[0].obj = rObject;
             sTrigger.onPress.Add(sPressDelegate);
 
