@@ -187,7 +187,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 
 	private bool _CurrentUIShow = false;
 
-	private bool _FistMission = true;
+	private bool _FirstMission = true;
 
 	private bool ShowUI(UIType _type, bool _show)
 	{
@@ -254,13 +254,13 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		{
 			switch (_CurrentUIMode)
 			{
-				case 0:
+				case _UI_ModeState.Ingame_Idle:
 					bCloseAni = ShowUI(UIType.Top, false);
 					break;
-				case 1:
+				case _UI_ModeState.ItemInfo_Unshowng:
 					bCloseAni = ShowUI(UIType.Gem, false);
 					break;
-				case 2:
+				case _UI_ModeState.PVP_VS:
 					bCloseAni = ShowUI(UIType.PVP, false);
 					break;
 			}
@@ -274,14 +274,14 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		{
 			switch ( _CurrentUIMode)
 			{
-				case 0:
+				case _UI_ModeState.Ingame_Idle:
 					ShowUI(UIType.Top, true);
 					ShowUI(UIType.Down, true);
 					break;
-				case 1:
+				case _UI_ModeState.ItemInfo_Unshowng:
 					ShowUI(UIType.Gem, true);
 					break;
-				case 2:
+				case _UI_ModeState.PVP_VS:
 					ShowUI(UIType.PVP, true);
 					ShowUI(UIType.Down, true);
 					break;
@@ -291,14 +291,14 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		{
 			switch (_CurrentUIMode)
 			{
-				case 0:
+				case _UI_ModeState.Ingame_Idle:
 					ShowUI(UIType.Top, false);
 					ShowUI(UIType.Down, false);
 					break;
-				case 1:
+				case _UI_ModeState.ItemInfo_Unshowng:
 					ShowUI(UIType.Gem, false);
 					break;
-				case 2:
+				case _UI_ModeState.PVP_VS:
 					ShowUI(UIType.PVP, false);
 					ShowUI(UIType.Down, false);
 					break;
@@ -354,7 +354,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 
 					if (MonoSingleton<BM_cGameController>.Instance.iGameEnd == 2)
 					{
-						StartCoroutine(BM_SetUIMode(0, false));
+						StartCoroutine(BM_SetUIMode(_UI_ModeState.Ingame_Idle, false));
 					}
 
 					break;
@@ -480,8 +480,8 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		}
 
 		goInstantNum = new GameObject("NumEff");
-		var instProtion = goInstantNum.AddComponent<UIPanel>();
-		instProtion.sortingOrder = 1;
+		var cPanel = goInstantNum.AddComponent<UIPanel>();
+		cPanel.sortingOrder = 1;
 		goInstantNum.layer = (int)BM_eLayer.UI;
 		goInstantNum.transform.parent = gameObject.transform.Find("Ingame_UI");
 		goInstantNum.transform.localScale = v3Scale;
@@ -498,18 +498,18 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 			goInstantNum.transform.GetChild(i).GetComponent<UISprite>().color = color;
 		}
 
-		StringBuilder strTemp = new StringBuilder();
+		StringBuilder strNum = new StringBuilder();
 		if (iValue > 0)
 		{
-			strTemp.Append("+");
+			strNum.Append("+");
 		}
 		else
 		{
-			strTemp.Append("-");
+			strNum.Append("-");
 		}
 
-		strTemp.Append(Math.Abs(iValue));
-		setNumber.strText = strTemp.ToString();
+		strNum.Append(Math.Abs(iValue));
+		setNumber.strText = strNum.ToString();
 
 		return goInstantNum;
 	}
@@ -573,16 +573,16 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 
 	public void SetItemCount(int iItemIndex, int iItemCount)
 	{
-		bool bTemp = false;
+		bool bNoItem = false;
 		if (iItemCount < 1)
 		{
-			bTemp = true;
+			bNoItem = true;
 		}
 
 		switch (iItemIndex)
 		{
 			case 0:
-				if (bTemp)
+				if (bNoItem)
 				{
 					lbItemOne.strText = "+";
 				}
@@ -594,7 +594,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 				break;
 
 			case 1:
-				if (bTemp)
+				if (bNoItem)
 				{
 					lbItemCross.strText = "+";
 				}
@@ -609,7 +609,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 				break;
 
 			case 3:
-				if (bTemp)
+				if (bNoItem)
 				{
 					lbItemStageShuffle.strText = "+";
 				}
@@ -774,24 +774,24 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 				iIndex = 0;
 				iRequireAmount[0] = sGameManager.iNum4 % 10;
 				int ancCellSize = 168;
-				int command = 0;
+				int iTotalMissionCnt = 0;
 				for (int iCount = 0; iCount < MonoSingleton<BM_cGameController>.Instance.m_aiCurMissionCnt.Length; ++iCount)
 				{
-					command += MonoSingleton<BM_cGameController>.Instance.m_aiCurMissionCnt[iCount];
+					iTotalMissionCnt += MonoSingleton<BM_cGameController>.Instance.m_aiCurMissionCnt[iCount];
 				}
 
 				float _scale;
 				if (MonoSingleton<BM_cGameController>.Instance._PVPMode)
 					_scale = 0.5f;
 				else
-					_scale = Mathf.Lerp(0.8f, 0.5f, (float)(command / 8f));
-				for (int i = 0; i < command; ++i)
+					_scale = Mathf.Lerp(0.8f, 0.5f, iTotalMissionCnt / 8f);
+				for (int i = 0; i < iTotalMissionCnt; ++i)
 				{
 					BM_CreateMissionObj(iIndex++, "4B_004", _scale);
 				}
-				var uResuseGrid = trMissionSlot.GetComponent<UIGrid>();
-				uResuseGrid.cellWidth = (int)(ancCellSize * _scale);
-				uResuseGrid.Reposition();
+				var cGrid = trMissionSlot.GetComponent<UIGrid>();
+				cGrid.cellWidth = (int)(ancCellSize * _scale);
+				cGrid.Reposition();
 				break;
 		}
 
@@ -830,8 +830,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 			return;
 
 		float maxValue = MonoSingleton<BM_cGameController>.Instance.m_sGameManager.iMaxScore;
-		float curvalue = curValue;
-		sprScoreGauge.fillAmount = curvalue / maxValue;
+		sprScoreGauge.fillAmount = curValue / maxValue;
 
 
 		if (sprScoreGauge.fillAmount > MonoSingleton<BM_cGameController>.Instance.m_sGameManager.iRank1 * 0.01f &&
@@ -889,36 +888,36 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		clCharPopupOff = Resources.Load<AnimationClip>("AnimationClip/InGame_cha_closed");
 		clSucFailCharPopupOpen = Resources.Load<AnimationClip>("AnimationClip/InGame_Success_2");
 		clSucFailCharPopupOff = Resources.Load<AnimationClip>("AnimationClip/InGame_Success_1");
-		var goWndAni = goMissionReady.AddComponent<UnityEngine.Animation>();
-		goWndAni.AddClip(clCharPopupOpen, clCharPopupOpen.name);
-		goWndAni.AddClip(clCharPopupOff, clCharPopupOff.name);
-		var goBaloonWndAni =
+		var animWnd = goMissionReady.AddComponent<UnityEngine.Animation>();
+		animWnd.AddClip(clCharPopupOpen, clCharPopupOpen.name);
+		animWnd.AddClip(clCharPopupOff, clCharPopupOff.name);
+		var animBaloonWnd =
 			goMissionReady.transform.Find("Mission_Pop_Baloon_01").gameObject.AddComponent<UnityEngine.Animation>();
-		goBaloonWndAni.AddClip(clBaloonOpen, clBaloonOpen.name);
-		goBaloonWndAni.AddClip(clBaloonOff, clBaloonOff.name);
-		var goSettingWndAni = goSetting.AddComponent<UnityEngine.Animation>();
-		goSettingWndAni.AddClip(clBottomOpen, clBottomOpen.name);
-		goSettingWndAni.AddClip(clBottomOff, clBottomOff.name);
-		goSettingWndAni.playAutomatically = false;
-		var goSuceessAni = goMissionSuccess.AddComponent<UnityEngine.Animation>();
-		goSuceessAni.AddClip(clSucFailCharPopupOpen, clSucFailCharPopupOpen.name);
-		goSuceessAni.AddClip(clSucFailCharPopupOff, clSucFailCharPopupOff.name);
-		var goSuccessBaloonAni = goMissionSuccess.transform.Find("Mission_Pop_Baloon_01")
+		animBaloonWnd.AddClip(clBaloonOpen, clBaloonOpen.name);
+		animBaloonWnd.AddClip(clBaloonOff, clBaloonOff.name);
+		var animSettingWnd = goSetting.AddComponent<UnityEngine.Animation>();
+		animSettingWnd.AddClip(clBottomOpen, clBottomOpen.name);
+		animSettingWnd.AddClip(clBottomOff, clBottomOff.name);
+		animSettingWnd.playAutomatically = false;
+		var animSuccess = goMissionSuccess.AddComponent<UnityEngine.Animation>();
+		animSuccess.AddClip(clSucFailCharPopupOpen, clSucFailCharPopupOpen.name);
+		animSuccess.AddClip(clSucFailCharPopupOff, clSucFailCharPopupOff.name);
+		var animSuccessBaloon = goMissionSuccess.transform.Find("Mission_Pop_Baloon_01")
 			.gameObject.AddComponent<UnityEngine.Animation>();
-		goSuccessBaloonAni.AddClip(clBaloonOpen, clBaloonOpen.name);
-		goSuccessBaloonAni.AddClip(clBaloonOff, clBaloonOff.name);
-		var goResultAni = goStageSuccess.AddComponent<UnityEngine.Animation>();
-		var goResultFailAni = goStageFail.AddComponent<UnityEngine.Animation>();
-		goResultAni.AddClip(clBottomOpen, clBottomOpen.name);
-		goResultAni.AddClip(clBottomOff, clBottomOff.name);
-		goResultFailAni.AddClip(clBottomOpen, clBottomOpen.name);
-		goResultFailAni.AddClip(clBottomOff, clBottomOff.name);
-		goWndAni.playAutomatically = false;
-		goBaloonWndAni.playAutomatically = false;
-		goSuceessAni.playAutomatically = false;
-		goSuccessBaloonAni.playAutomatically = false;
-		goResultAni.playAutomatically = false;
-		goResultFailAni.playAutomatically = false;
+		animSuccessBaloon.AddClip(clBaloonOpen, clBaloonOpen.name);
+		animSuccessBaloon.AddClip(clBaloonOff, clBaloonOff.name);
+		var animResult = goStageSuccess.AddComponent<UnityEngine.Animation>();
+		var animResultFail = goStageFail.AddComponent<UnityEngine.Animation>();
+		animResult.AddClip(clBottomOpen, clBottomOpen.name);
+		animResult.AddClip(clBottomOff, clBottomOff.name);
+		animResultFail.AddClip(clBottomOpen, clBottomOpen.name);
+		animResultFail.AddClip(clBottomOff, clBottomOff.name);
+		animWnd.playAutomatically = false;
+		animBaloonWnd.playAutomatically = false;
+		animSuccess.playAutomatically = false;
+		animSuccessBaloon.playAutomatically = false;
+		animResult.playAutomatically = false;
+		animResultFail.playAutomatically = false;
 	}
 
 	public void SetPopup()
@@ -1008,12 +1007,12 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 			MonoSingleton<BM_cGameController>.Instance.goTileGuide.SetActive(false);
 			yield return null;
 
-			StartCoroutine(MonoSingleton<BM_cGameController>.Instance.BM_CoStartInGameEf((int)BM_eRESIG.eWNDSTART, null, 0, 0, 372, -620, 0f, 1, 1, _FistMission ? 4 : 0));
+			StartCoroutine(MonoSingleton<BM_cGameController>.Instance.BM_CoStartInGameEf((int)BM_eRESIG.eWNDSTART, null, 0, 0, 372, -620, 0f, 1, 1, _FirstMission ? 4 : 0));
 
-			if( _FistMission)
+			if( _FirstMission)
 			{
 				yield return new WaitForSeconds(1f);
-				_FistMission = false;
+				_FirstMission = false;
 
 				var _tween = _CounterLabel.GetComponent<DOTweenAnimation>();
 				_CounterLabel.gameObject.SetActive(true);
@@ -1122,7 +1121,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 
 	public IEnumerator ContinueFiveMove()
 	{
-		StartCoroutine(BM_SetUIMode(0, true));
+		StartCoroutine(BM_SetUIMode(_UI_ModeState.Ingame_Idle, true));
 		goStageFail.GetComponent<UnityEngine.Animation>().Play(clBottomOff.name);
 		yield return new WaitForSeconds(clBottomOff.length);
 
@@ -1161,15 +1160,15 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		MonoSingleton<BM_cGameController>.Instance.goTileGuide.SetActive(false);
 		yield return new WaitForSeconds(0.5f);
 
-		GameObject _obj = UnityEngine.Object.Instantiate(_PVPUIPrefab, _PopupGroup);
-		var _cmp = _obj.GetComponent<UI_Lobby_PVPMatch>();
-		_cmp.OpenInGame();
+		GameObject goPVPUI = UnityEngine.Object.Instantiate(_PVPUIPrefab, _PopupGroup);
+		var cPVPMatch = goPVPUI.GetComponent<UI_Lobby_PVPMatch>();
+		cPVPMatch.OpenInGame();
 	}
 
 	public IEnumerator TweenMissionInfoSurrenderGame()
 	{
 		OpenBgBlack(true);
-		StartCoroutine(BM_SetUIMode(1, true));
+		StartCoroutine(BM_SetUIMode(_UI_ModeState.ItemInfo_Unshowng, true));
 
 		m_bWinPopEnd = false;
 		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eHEART, 0.3f);
@@ -1183,7 +1182,6 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		goStageFail.SetActive(true);
 		goStageFail.GetComponent<UnityEngine.Animation>().Play(clBottomOpen.name);
 		MonoSingleton<BM_cGameController>.Instance.iGameEnd = 2;
-		var _sUserInfo = MonoSingleton<BM_cAppController>.Instance.sUserInfo;
 
 		goStageFail.GetComponent<UIPanel>().SetDirty();
 
@@ -1201,22 +1199,22 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		MonoSingleton<BM_cGameController>.Instance.goTileGuide.SetActive(false);
 		goMissionSuccess.SetActive(true);
 		goMissionSuccess.transform.Find("Mission_Pop_Baloon_01").gameObject.SetActive(false);
-		var goMissionAnim = goMissionSuccess.GetComponent<UnityEngine.Animation>();
-		goMissionAnim.Play(clSucFailCharPopupOpen.name);
+		var animMission = goMissionSuccess.GetComponent<UnityEngine.Animation>();
+		animMission.Play(clSucFailCharPopupOpen.name);
 		yield return new WaitForSeconds(clSucFailCharPopupOpen.length);
 		goMissionSuccess.transform.Find("Mission_Pop_Baloon_01").gameObject.SetActive(true);
-		var goMissionBaloonAnim = goMissionSuccess.transform.Find("Mission_Pop_Baloon_01")
+		var animMissionBaloon = goMissionSuccess.transform.Find("Mission_Pop_Baloon_01")
 			.GetComponent<UnityEngine.Animation>();
-		goMissionBaloonAnim.Play(clBaloonOpen.name);
+		animMissionBaloon.Play(clBaloonOpen.name);
 		float fValue = 0f;
 		while (fValue < clBaloonOpen.length + 0.75f)
 		{
 			fValue += Time.deltaTime;
-			if (bUIingameStartSkip && !goMissionBaloonAnim.IsPlaying(clBaloonOpen.name))
+			if (bUIingameStartSkip && !animMissionBaloon.IsPlaying(clBaloonOpen.name))
 			{
-				goMissionBaloonAnim.Play(clBaloonOff.name);
+				animMissionBaloon.Play(clBaloonOff.name);
 				yield return new WaitForSeconds(clBaloonOff.length);
-				goMissionAnim.Play(clSucFailCharPopupOff.name);
+				animMission.Play(clSucFailCharPopupOff.name);
 				OpenBgBlack(false);
 				yield return new WaitForSeconds(Mathf.Max(clSucFailCharPopupOff.length,
 					goBgBlack.transform.GetChild(0).GetComponent<TweenAlpha>().duration));
@@ -1229,9 +1227,9 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		}
 
 		yield return new WaitForSeconds(0.75f);
-		goMissionBaloonAnim.Play(clBaloonOff.name);
+		animMissionBaloon.Play(clBaloonOff.name);
 		yield return new WaitForSeconds(clBaloonOff.length);
-		goMissionAnim.Play(clSucFailCharPopupOff.name);
+		animMission.Play(clSucFailCharPopupOff.name);
 		yield return new WaitForSeconds(clSucFailCharPopupOff.length);
 		goMissionSuccess.SetActive(false);
 		OpenBgBlack(false);
@@ -1286,7 +1284,7 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		if (iCurScore < MonoSingleton<BM_cGameController>.Instance.m_iGameScore + iAddScore)
 		{
 			MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[iStageNum].iGetScore =
-				(int) (MonoSingleton<BM_cGameController>.Instance.m_iGameScore + iAddScore);
+				MonoSingleton<BM_cGameController>.Instance.m_iGameScore + iAddScore;
 		}
 
 		goPopupObj.SetActive(true);
@@ -1389,14 +1387,14 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		}
 
 		GameObject goScoreParticle = MonoSingleton<BM_cGameController>.Instance.m_agoIngameEffect[70];
-		GameObject instantParticle3 = (GameObject) Instantiate(goScoreParticle);
-		instantParticle3.transform.parent = goStageSuccess.transform.Find("Popup_BG/StageInfo_TeamInfo_Back/StageInfo_MissionScore");
-		instantParticle3.transform.localScale = Vector3.one;
-		instantParticle3.transform.localPosition = Vector3.zero;
-		BM_cAppController.SetLayerRecursive(instantParticle3, (int) BM_eLayer.UI);
-		instantParticle3.GetComponent<Renderer>().sortingOrder = 10000;
-		instantParticle3.transform.GetChild(0).GetComponent<Renderer>().sortingOrder = 10000;
-		Destroy(instantParticle3, 0.5f);
+		GameObject goScoreEffect = Instantiate(goScoreParticle);
+		goScoreEffect.transform.parent = goStageSuccess.transform.Find("Popup_BG/StageInfo_TeamInfo_Back/StageInfo_MissionScore");
+		goScoreEffect.transform.localScale = Vector3.one;
+		goScoreEffect.transform.localPosition = Vector3.zero;
+		BM_cAppController.SetLayerRecursive(goScoreEffect, (int) BM_eLayer.UI);
+		goScoreEffect.GetComponent<Renderer>().sortingOrder = 10000;
+		goScoreEffect.transform.GetChild(0).GetComponent<Renderer>().sortingOrder = 10000;
+		Destroy(goScoreEffect, 0.5f);
 
 		yield return StartCoroutine(TweenNumber(lbScoreText,
 		MonoSingleton<BM_cGameController>.Instance.m_iGameScore, 0.05f));
@@ -1740,7 +1738,6 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 				iStageBGNum.ToString("D2"), "_InGame_BG"));
 		goBGStage.transform.parent = camBG.transform;
 		float fScaleX = 1f;
-		fScaleX = 1f;
 		float fTextureToScreenRatio = (float)goBGStage.GetComponent<SpriteRenderer>().sprite.texture.width *
 		                              Screen.height /
 		                              goBGStage.GetComponent<SpriteRenderer>().sprite.texture.height;
@@ -1775,7 +1772,6 @@ public class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 	bool[] _ShowUIFlag = new bool[(int)UIType.COUNT];
 	public void InitResetResultCharInfo()
 	{
-		var _sUserInfo = MonoSingleton<BM_cAppController>.Instance.sUserInfo;
 		switch (MonoSingleton<BM_cGameController>.Instance.iGameEnd - 1)
 		{
 			case 0:

@@ -24,7 +24,7 @@ public class UI_SelectLanguage : MonoBehaviour
 
         for (int i = 0; i < 17; i++)
         {
-            GameObject rObject = (GameObject)Instantiate(_ButtonPrefab, _GridGroup.transform);
+            GameObject rObject = Instantiate(_ButtonPrefab, _GridGroup.transform);
             rObject.name = i.ToString();
             UISprite sprite = rObject.transform.GetChild(0).GetChild(0).GetComponent<UISprite>();
             sprite.atlas = m_LanguageAtlas;
@@ -32,7 +32,7 @@ public class UI_SelectLanguage : MonoBehaviour
             sprite.MakePixelPerfect();
 
             UIEventTrigger sTrigger = rObject.GetComponent<UIEventTrigger>();
-            EventDelegate sPressDelegate = new EventDelegate(MonoSingleton<BM_cUIController>.Instance.GetComponent<BM_cUIController>(), "UIButtonAni");
+            EventDelegate sPressDelegate = new EventDelegate(MonoSingleton<BM_cUIController>.Instance, "UIButtonAni");
             sPressDelegate.parameters[0].obj = rObject;
             sTrigger.onPress.Add(sPressDelegate);
 
