@@ -32,7 +32,7 @@ public class BM_cLeaderboard : BM_cButtonBase
 
     public override IEnumerator clickAction()
     {
-        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)eNGUI.BTN_CLICK1);
+        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
         if (FindObjectOfType<google>() != null)
         {
             FindObjectOfType<google>().ShowLeaderboard();

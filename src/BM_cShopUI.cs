@@ -78,7 +78,7 @@ public class BM_cShopUI : BM_cUIBase
 	//탭 변경
 	public void ChangeShopTab()
 	{
-		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)eNGUI.BTN_CLICK1);
+		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
 	}
 	
 	/// <summary>
@@ -129,7 +129,7 @@ public class BM_cShopUI : BM_cUIBase
 	/// <param name="iStoreType"></param>
 	public void BM_BTN_BUY(int iBuyIdx, int iStoreType)
 	{
-		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)eNGUI.BTN_CLICK1);
+		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
 		
 		Debug.Log("iBuyIdx:" + iBuyIdx + ", " + iStoreType);
 

@@ -105,7 +105,7 @@ public class UI_Lobby_PVPMatch : MonoBehaviour
     }
     public void ON_CLICK_EXIT()
     {
-        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)eNGUI.BTN_CLICK1);
+        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
         _ExitTween.gameObject.GetComponent<Animation>().Play("Button_Ani");
 
         ISingleton<BattleManager>.Instant.LeaveGame();
@@ -321,7 +321,7 @@ public class UI_Lobby_PVPMatch : MonoBehaviour
         {
             MonoSingleton<BM_cAppController>.Instance.OpenMsgBox("보석이 부족합니다.", "보석을 구입하시겠습니까?", BM_eMsgboxType.eMSG_YESNO, delegate ()
             {
-                MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)eNGUI.BTN_CLICK1);
+                MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
                 MonoSingleton<BM_cAppController>.Instance.OpenShop(this.gameObject);
             }
            , delegate ()
@@ -348,7 +348,7 @@ public class UI_Lobby_PVPMatch : MonoBehaviour
 
     public void OnClickRematchPlayer(GameObject _clickButton)
     {
-        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)eNGUI.BTN_CLICK1);
+        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
         _clickButton.GetComponent<Animation>().Play("Button_Ani");
 
         _WinEffect0.SetActive(false);

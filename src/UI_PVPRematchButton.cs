@@ -31,7 +31,7 @@ public class UI_PVPRematchButton : MonoBehaviour
 
     public void SetReady()
     {
-        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)eNGUI.BTN_CLICK1);
+        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSFXkind.eBUTTON);
         GetComponent<Animation>().Play("Button_Ani");
 
         _CheckWait = false;
