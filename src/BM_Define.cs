@@ -196,7 +196,7 @@ public enum EBubbleExData
 	eChocoBomb		= 10,	// i4B_123 drawn with sprite 9 (BLOCK_IMG_9)
 }
 
-// BM_cGameController.Score.cs: i4B_123 value of a special block, the letter's place in the alphabet.
+// BM_cGameController.RemoveBlock.cs: i4B_123 value of a special block, the letter's place in the alphabet.
 public enum ESpecialBlock
 {
 	SPECIAL_BLOCK_C	= 3,
@@ -347,7 +347,7 @@ public enum BM_eRESIG
 	eWNDSTART		= 111,	// the screen-center effect at (372, -620) the PVP start plays (Eff_111_Blind, loaded in PVP)
 }
 
-// BM_CoStartInGameEf(iKind) of BM_cGameController.Score.cs: m_agoIngameEffect index, from the effects
+// BM_CoStartInGameEf(iKind) of BM_cGameController.RemoveBlock.cs: m_agoIngameEffect index, from the effects
 // BM_LoadIngameEFMapData / BM_GameController_LoadData load for the same tiles.
 public static class InGameEf
 {
