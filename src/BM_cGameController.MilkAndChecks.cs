@@ -555,25 +555,25 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 	private void BM_StartMovingArrow(int iMvIdx2, int iMvIdx1, int iCheckArrowEf, bool bSetObj)
 	{
-		BM_cGameController._sArrowInfo item;
+		_sArrowInfo sArrowInfo;
 		for (int i = 0; i < this.m_lArrowInfo.Count; i++)
 		{
-			item = this.m_lArrowInfo[i];
-			if (item.iy == iMvIdx2 && item.ix == iMvIdx1 && item.iArrowDir == iCheckArrowEf)
+			sArrowInfo = this.m_lArrowInfo[i];
+			if (sArrowInfo.iy == iMvIdx2 && sArrowInfo.ix == iMvIdx1 && sArrowInfo.iArrowDir == iCheckArrowEf)
 			{
-				item.iArrowActiveCnt = 1;
+				sArrowInfo.iArrowActiveCnt = 1;
 
 				if (bSetObj)
 				{
-					item.goArrowObjShow = UnityEngine.Object.Instantiate<GameObject>(this.m_goBlocks);
-					item.goArrowObjShow.transform.parent = this.trCookieRoot;
-					item.goArrowObjShow.layer = 10;
-					item.goArrowObjShow.GetComponent<SpriteRenderer>().sortingOrder = 1;
-					item.goArrowObjShow.GetComponent<SpriteRenderer>().sprite = this.m_asprBlocks[184];
+					sArrowInfo.goArrowObjShow = UnityEngine.Object.Instantiate<GameObject>(this.m_goBlocks);
+					sArrowInfo.goArrowObjShow.transform.parent = this.trCookieRoot;
+					sArrowInfo.goArrowObjShow.layer = 10;
+					sArrowInfo.goArrowObjShow.GetComponent<SpriteRenderer>().sortingOrder = 1;
+					sArrowInfo.goArrowObjShow.GetComponent<SpriteRenderer>().sprite = this.m_asprBlocks[184];
 					this.m_v3SetValue.Set(iMvIdx1 * TILE_SIZE, -(iMvIdx2 * TILE_SIZE), 1f);
-					item.goArrowObjShow.transform.localPosition = this.m_v3SetValue;
+					sArrowInfo.goArrowObjShow.transform.localPosition = this.m_v3SetValue;
 				}
-				this.m_lArrowInfo[i] = item;
+				this.m_lArrowInfo[i] = sArrowInfo;
 			}
 		}
 	}
@@ -714,8 +714,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		if (!this.m_bVolcanoChoco)
 			return;
 
-		int i0 = 0;
-		int i1 = 0;
+		int iNearIdx2 = 0;
+		int iNearIdx1 = 0;
 		switch (iCheckType)
 		{
 			case 0: 
@@ -725,26 +725,26 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					switch (i)
 					{
 						case 1:
-							i1 = iMvIdx1;
-							i0 = iMvIdx2 + 1;
+							iNearIdx1 = iMvIdx1;
+							iNearIdx2 = iMvIdx2 + 1;
 							break;
 						case 2:
-							i1 = iMvIdx1;
-							i0 = iMvIdx2 - 1;
+							iNearIdx1 = iMvIdx1;
+							iNearIdx2 = iMvIdx2 - 1;
 							break;
 						case 3:
-							i1 = iMvIdx1 - 1;
-							i0 = iMvIdx2;
+							iNearIdx1 = iMvIdx1 - 1;
+							iNearIdx2 = iMvIdx2;
 							break;
 						case 4:
-							i1 = iMvIdx1 + 1;
-							i0 = iMvIdx2;
+							iNearIdx1 = iMvIdx1 + 1;
+							iNearIdx2 = iMvIdx2;
 							break;
 					}
 
-					if (this.m_asTile[i0, i1].i4B_123 == 24)
+					if (this.m_asTile[iNearIdx2, iNearIdx1].i4B_123 == 24)
 					{
-						this.BM_RemoveTileBlock(5, i0, i1, 0);
+						this.BM_RemoveTileBlock(5, iNearIdx2, iNearIdx1, 0);
 					}
 				}
 				break;
@@ -758,30 +758,30 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					switch (i)
 					{
 						case 0:
-							i1 = iMvIdx1;
-							i0 = iMvIdx2;
+							iNearIdx1 = iMvIdx1;
+							iNearIdx2 = iMvIdx2;
 							break;
 						case 1:
-							i1 = iMvIdx1;
-							i0 = iMvIdx2 + 1;
+							iNearIdx1 = iMvIdx1;
+							iNearIdx2 = iMvIdx2 + 1;
 							break;
 						case 2:
-							i1 = iMvIdx1;
-							i0 = iMvIdx2 - 1;
+							iNearIdx1 = iMvIdx1;
+							iNearIdx2 = iMvIdx2 - 1;
 							break;
 						case 3:
-							i1 = iMvIdx1 - 1;
-							i0 = iMvIdx2;
+							iNearIdx1 = iMvIdx1 - 1;
+							iNearIdx2 = iMvIdx2;
 							break;
 						case 4:
-							i1 = iMvIdx1 + 1;
-							i0 = iMvIdx2;
+							iNearIdx1 = iMvIdx1 + 1;
+							iNearIdx2 = iMvIdx2;
 							break;
 					}
 
 					for (int j = 0; j < this.m_lSpreadMilk.Count; j++)
 					{
-						if (this.m_lSpreadMilk[j].iy == i0 && this.m_lSpreadMilk[j].ix == i1)
+						if (this.m_lSpreadMilk[j].iy == iNearIdx2 && this.m_lSpreadMilk[j].ix == iNearIdx1)
 						{
 							this.BM_RemoveTileBlock(5, iMvIdx2, iMvIdx1, 0);
 							bTemp = true;

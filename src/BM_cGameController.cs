@@ -5,15 +5,14 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 {
 	private void BM_LoadIngameEFMapData()
 	{
-		for (int i = 0; i < this.m_iMapSizeH; i++)
+		for (int iY = 0; iY < this.m_iMapSizeH; iY++)
 		{
-			for (int i2 = 0; i2 < this.m_iMapSizeW; i2++)
+			for (int iX = 0; iX < this.m_iMapSizeW; iX++)
 			{
-				_sTileInfo sTileInfo = this.m_asTile[i, i2];
+				_sTileInfo sTileInfo = this.m_asTile[iY, iX];
 				if (sTileInfo.iD0_1 > 0)
 				{
-					int num2 = 42 + sTileInfo.iD0_1 - 1;
-					switch (num2)
+					switch (42 + sTileInfo.iD0_1 - 1)
 					{
 					case 42:
 						if (this.m_agoIngameEffect[42] == null)
@@ -49,8 +48,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				}
 				if (sTileInfo.iD0_2 > 0)
 				{
-					int num3 = 47 + sTileInfo.iD0_2 - 1;
-					switch (num3)
+					switch (47 + sTileInfo.iD0_2 - 1)
 					{
 					case 47:
 						if (this.m_agoIngameEffect[47] == null)
@@ -251,11 +249,11 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	}
 	private void BM_LoadCharEFMapData()
 	{
-		for (int i = 0; i < this.m_iMapSizeH; i++)
+		for (int iY = 0; iY < this.m_iMapSizeH; iY++)
 		{
-			for (int i2 = 0; i2 < this.m_iMapSizeW; i2++)
+			for (int iX = 0; iX < this.m_iMapSizeW; iX++)
 			{
-				_sTileInfo sTileInfo = this.m_asTile[i, i2];
+				_sTileInfo sTileInfo = this.m_asTile[iY, iX];
 				if (sTileInfo.i6B_123 > 0 && sTileInfo.i6B_123 == 6 && this.m_agoCharEffect[29] == null)
 				{
 					this.m_agoCharEffect[29] = Resources.Load<GameObject>("Eff_Prepebs/Char/Eff_029_C010_1_Ribbon_HitTie");
