@@ -6,7 +6,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
         Sprite spr;
         bool bRemove = false;
         bool bChange;
-        int f = 0;
+        int iSprIdx = 0;
         int g, h;
         int iElementIndex = 0, x=0, y=0;
         int iLayer = 0;
@@ -28,8 +28,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     bRemove = true;
 
                     m_asTile[nSelIdx2, nSelIdx1].i4B_123--;
-                    f = m_asTile[nSelIdx2, nSelIdx1].i4B_123;
-                    if (f == 0)
+                    iSprIdx = m_asTile[nSelIdx2, nSelIdx1].i4B_123;
+                    if (iSprIdx == 0)
                     {
                         if (m_asBlockObj[nSelIdx2, nSelIdx1].asprrdrLayer[iLayer].sprite == m_asprBlocks[103])
                         {
@@ -42,7 +42,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     }
                     else
                     {
-                        iElementIndex = f;
+                        iElementIndex = iSprIdx;
                     }
 
                     x = nSelIdx1 * TILE_SIZE;
@@ -52,13 +52,13 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     bbi.transform.localPosition = new Vector3(x, y);
 
                     Sprite spr2;
-                    if (f == 0)
+                    if (iSprIdx == 0)
                     {
                         spr2 = null;
                     }
                     else
                     {
-                        spr2 = m_asprBlocks[f];
+                        spr2 = m_asprBlocks[iSprIdx];
                     }
                     BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, spr2);
                     m_bCheckStartSpreadMilk = true;
@@ -117,9 +117,9 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
             case KIND_CHOCO_BLOCK: // Mid Choco Block(x)
                 if (m_asTile[nSelIdx2, nSelIdx1].i6B_123 >= 1 && m_asTile[nSelIdx2, nSelIdx1].i6B_123 <= 5)
                 {
-                    f = MID_CHOCO_BLOCK_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - 1;
+                    iSprIdx = MID_CHOCO_BLOCK_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - 1;
 
-                    BM_CheckMirrorData(nSelIdx2, nSelIdx1, m_asprBlocks[f]);
+                    BM_CheckMirrorData(nSelIdx2, nSelIdx1, m_asprBlocks[iSprIdx]);
 
                     iLayer = 3;
                     MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(34);
@@ -158,16 +158,16 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     }
                     else
                     {
-                        f = MID_CHOCO_BLOCK_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - 1;
-                        spr = m_asprBlocks[f];
+                        iSprIdx = MID_CHOCO_BLOCK_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - 1;
+                        spr = m_asprBlocks[iSprIdx];
                     }
                     BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, spr);
                 }
                 else if (m_asTile[nSelIdx2, nSelIdx1].i6B_123 >= JJ_STAGE2_OVEN_USE_IDX_START && m_asTile[nSelIdx2, nSelIdx1].i6B_123 <= JJ_STAGE2_OVEN_USE_IDX_END)
                 {
-                    f = JJ_STAGE2_OVEN_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - JJ_STAGE2_OVEN_USE_IDX_START;
+                    iSprIdx = JJ_STAGE2_OVEN_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - JJ_STAGE2_OVEN_USE_IDX_START;
 
-                    BM_CheckMirrorData(nSelIdx2, nSelIdx1, m_asprBlocks[f]);
+                    BM_CheckMirrorData(nSelIdx2, nSelIdx1, m_asprBlocks[iSprIdx]);
 
                     iLayer = 3;
                     MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(57);   // sfx_oven_result
@@ -207,8 +207,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     }
                     else
                     {
-                        f = JJ_STAGE2_OVEN_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - JJ_STAGE2_OVEN_USE_IDX_START;
-                        spr = m_asprBlocks[f];
+                        iSprIdx = JJ_STAGE2_OVEN_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - JJ_STAGE2_OVEN_USE_IDX_START;
+                        spr = m_asprBlocks[iSprIdx];
                     }
                     BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, spr);
                 }
@@ -317,13 +317,13 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                             switch (m_asTile[nSelIdx2, nSelIdx1].i4B_123)
                             {
                                 case SPECIAL_BLOCK_H:
-                                    f = COCOAPOWDER_HOLE_IDX_1;
+                                    iSprIdx = COCOAPOWDER_HOLE_IDX_1;
                                     break;
                                 case SPECIAL_BLOCK_I:
-                                    f = COCOAPOWDER_HOLE_IDX_2;
+                                    iSprIdx = COCOAPOWDER_HOLE_IDX_2;
                                     break;
                             }
-                            BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, m_asprBlocks[f]);
+                            BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, m_asprBlocks[iSprIdx]);
                             x = nSelIdx1 * TILE_SIZE;
                             y = -nSelIdx2 * TILE_SIZE;
                             StartCoroutine(BM_CoStartInGameEf(InGameEf.COCOA_POWDER_HOLE_CRUSHED, null, -1, -1, x, y));
@@ -374,25 +374,25 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                             switch (m_asTile[nSelIdx2, nSelIdx1].i4B_123)
                             {
                                 case SPECIAL_BLOCK_K:
-                                    f = BROKEN_MILK_IDX_1;
+                                    iSprIdx = BROKEN_MILK_IDX_1;
                                     break;
                                 case 12:
-                                    f = BROKEN_MILK_IDX_2;
+                                    iSprIdx = BROKEN_MILK_IDX_2;
                                     break;
                                 case 13:
-                                    f = BROKEN_MILK_IDX_3;
+                                    iSprIdx = BROKEN_MILK_IDX_3;
                                     break;
                                 case 14:
-                                    f = BROKEN_MILK_IDX_4;
+                                    iSprIdx = BROKEN_MILK_IDX_4;
                                     break;
                                 case SPECIAL_BLOCK_O:
-                                    f = BROKEN_MILK_IDX_5;
+                                    iSprIdx = BROKEN_MILK_IDX_5;
                                     break;
                                 case SPECIAL_BLOCK_P:
-                                    f = BROKEN_MILK_IDX_6;
+                                    iSprIdx = BROKEN_MILK_IDX_6;
                                     break;
                             }
-                            BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, m_asprBlocks[f]);
+                            BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, m_asprBlocks[iSprIdx]);
                         }
 
                     }
@@ -429,10 +429,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                         {
                             for (int mi = 0; mi < 2; mi++)
                             {
-                                _sSlotMachineInfo ssm = m_lSlotMachineInfo[ms];
-                                xx = ssm.ix;
-                                _sSlotMachineInfo ssm2 = m_lSlotMachineInfo[ms];
-                                yy = ssm2.iy + mi;
+                                xx = m_lSlotMachineInfo[ms].ix;
+                                yy = m_lSlotMachineInfo[ms].iy + mi;
                                 if (m_lSlotMachineInfo[ms].bComplete)
                                 {
                                     continue;
@@ -479,10 +477,10 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                 }
                 else if (m_asTile[nSelIdx2, nSelIdx1].i6B_123 >= JJ_STAGE2_OVEN_USE_IDX_START && m_asTile[nSelIdx2, nSelIdx1].i6B_123 <= JJ_STAGE2_OVEN_USE_IDX_END)
                 {
-                    f = JJ_STAGE2_OVEN_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - JJ_STAGE2_OVEN_USE_IDX_START;
+                    iSprIdx = JJ_STAGE2_OVEN_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - JJ_STAGE2_OVEN_USE_IDX_START;
 
 
-                    BM_CheckMirrorData(nSelIdx2, nSelIdx1, m_asprBlocks[f]);
+                    BM_CheckMirrorData(nSelIdx2, nSelIdx1, m_asprBlocks[iSprIdx]);
 
                     iLayer = 3;
                     MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(57);   // sfx_oven_result
@@ -520,8 +518,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     }
                     else
                     {
-                        f = JJ_STAGE2_OVEN_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - JJ_STAGE2_OVEN_USE_IDX_START;
-                        spr = m_asprBlocks[f];
+                        iSprIdx = JJ_STAGE2_OVEN_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - JJ_STAGE2_OVEN_USE_IDX_START;
+                        spr = m_asprBlocks[iSprIdx];
                     }
                     BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, spr);
 
