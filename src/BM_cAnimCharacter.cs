@@ -314,22 +314,22 @@ public BM_eCharacterType eCharType
 
     public void SetGaugeBar(int iValue, int iMaxValue)
     {
-        string animClipName = MonoSingleton<BM_cAppController>.Instance.strSceneName;
+        string strSceneName = MonoSingleton<BM_cAppController>.Instance.strSceneName;
 
-		switch(animClipName){
+		switch(strSceneName){
 
 		case "0_InGame":
 				{
-					string key = MonoSingleton<BM_cGameController>.Instance.m_MissionanimClip.name;
+					string strClipName = MonoSingleton<BM_cGameController>.Instance.m_MissionanimClip.name;
 
 					switch (eCharType)
 					{
 						case BM_eCharacterType.eMYCHARACTERINGAME:
-                            goGaugeBar.GetComponent<Animation>().Play(key);
+                            goGaugeBar.GetComponent<Animation>().Play(strClipName);
 							goGaugeBar.transform.Find("Foreground").GetComponent<UISprite>().fillAmount = (float)iValue / (float)iMaxValue;
 							break;
 						case BM_eCharacterType.eBOSSINGAME:
-                            goGaugeBar.GetComponent<Animation>().Play(key);
+                            goGaugeBar.GetComponent<Animation>().Play(strClipName);
 							goGaugeBar.GetComponent<UISlider>().value = 0.15f + 0.85f * iValue / iMaxValue;
 							break;
 						default:

@@ -105,12 +105,12 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				if (m_acCookie[i, j] && m_acCookie[i, j].gameObject == gameObject)
 				{
 					m_acCookie[i, j] = null;
-					for (int i1 = 0; i1 < lMovingCookie.size; i1++)
+					for (int k = 0; k < lMovingCookie.size; k++)
 					{
-						if (lMovingCookie[i1] != null && lMovingCookie[i1].gameObject == gameObject)
+						if (lMovingCookie[k] != null && lMovingCookie[k].gameObject == gameObject)
 						{
-							lMovingCookie.Remove(lMovingCookie[i1]);
-							i1 = 0;
+							lMovingCookie.Remove(lMovingCookie[k]);
+							k = 0;
 						}
 					}
 				}

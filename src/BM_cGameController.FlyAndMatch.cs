@@ -330,10 +330,10 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                 case 4:
                     {
-                        var v = iBezierMaxPoint * 0.4f;
+                        var fSlowPoint = iBezierMaxPoint * 0.4f;
                         if (bSpeedUp)
                         {
-                            if (iFlyCurSpeed > v)
+                            if (iFlyCurSpeed > fSlowPoint)
                             {
                                 bSpeedUp = false;
                                 ++iFlySpeed;
@@ -342,10 +342,10 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                         if (!bSpeedUp)
                         {
-                            var v3 = Mathf.Lerp(1.0f, 0.5f, (iFlyCurSpeed - v) / (iBezierMaxPoint - v));
-                            v3Scale.x = v3;
-                            v3Scale.y = v3;
-                            v3Scale.z = v3;
+                            var fScale = Mathf.Lerp(1.0f, 0.5f, (iFlyCurSpeed - fSlowPoint) / (iBezierMaxPoint - fSlowPoint));
+                            v3Scale.x = fScale;
+                            v3Scale.y = fScale;
+                            v3Scale.z = fScale;
 
                             goFly.transform.localScale = v3Scale;
                         }
@@ -487,13 +487,13 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
             case (int)BM_eIngameScoreEf.SKILLEFFECT:
                 {
-                    var ms_bStrip = iValue / 10000 % 1000;
+                    var iSlotImgNum = iValue / 10000 % 1000;
                     var iDirectionValue = 1;
                     iIdxX = iValue % 100;
                     iIdxY = iValue / 100 % 100;
                     if (m_acCookie[iIdxY, iIdxX] != null)
                     {
-                        switch (ms_bStrip)
+                        switch (iSlotImgNum)
                         {
                             case 302:
                                 iDirectionValue = 3;

@@ -7,7 +7,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         int i1I=0, i1C=0, k=0;
         int iPer=0, iPerSum=0, iMinus=0, iPos=0;
 
-        _sTileInfo obj;
+        _sTileInfo sTileInfo;
         int iColorCnt = m_iCookieColorCnt+1;
         int[] iColorPer = new int[iColorCnt];
         int[] iColorPos = new int[iColorCnt];
@@ -65,11 +65,11 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		{
 			for(i1I=0;i1I<m_iMapSizeW;i1I++)
 			{
-				obj = m_asTile[i1C,i1I];
+				sTileInfo = m_asTile[i1C,i1I];
 				
-				if( obj.i1W_34 > 0 )
+				if( sTileInfo.i1W_34 > 0 )
 				{
-					iPos = obj.i1W_34-1;
+					iPos = sTileInfo.i1W_34-1;
 					
 					for(k=0;k<iColorCnt;k++)
 					{

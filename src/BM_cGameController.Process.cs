@@ -292,18 +292,18 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 		{
 			return;
 		}
-		for (int i2 = m_iStartTile2 - 1; i2 < m_iStartTile2 + 9 + 1; i2++)
+		for (int i = m_iStartTile2 - 1; i < m_iStartTile2 + 9 + 1; i++)
 		{
-			for (int k = m_iStartTile1 - 1; k < m_iStartTile1 + 9 + 1; k++)
+			for (int j = m_iStartTile1 - 1; j < m_iStartTile1 + 9 + 1; j++)
 			{
-				if (m_asTile[i2, k].i3K_1 == 0)
+				if (m_asTile[i, j].i3K_1 == 0)
 				{
 					continue;
 				}
-				if (m_aiCheckSpreadMilk[key, i2, k] >= 3)
+				if (m_aiCheckSpreadMilk[key, i, j] >= 3)
 				{
-					m_aiCheckSpreadMilk[key, i2, k] = 1;
-					BM_CreateSpreadMilkObj(i2, k, i2, k, key, m_asTile[i2, k].i3K_1, 0, 0f);
+					m_aiCheckSpreadMilk[key, i, j] = 1;
+					BM_CreateSpreadMilkObj(i, j, i, j, key, m_asTile[i, j].i3K_1, 0, 0f);
 				}
 			}
 		}

@@ -166,25 +166,25 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             {
                 for (int i = 0; i < 3; i++)
                 {
-                    int ___stageIdx = 0;
+                    int iStageIdx = 0;
 
                     if (this._TestPVPStage[i] < 200)
                     {
                         // 일반
-                        ___stageIdx = this._TestPVPStage[i] - 100 - 1;
+                        iStageIdx = this._TestPVPStage[i] - 100 - 1;
                     }
                     else if (this._TestPVPStage[i] < 300)
                     {
                         // 미드
-                        ___stageIdx = this._TestPVPStage[i] - 200 + 29;
+                        iStageIdx = this._TestPVPStage[i] - 200 + 29;
                     }
                     else
                     {
                         // 하드
-                        ___stageIdx = this._TestPVPStage[i] - 300 + 59;
+                        iStageIdx = this._TestPVPStage[i] - 300 + 59;
                     }
 
-                    ISingleton<BattleManager>.Instant._PlayStage[i] = ___stageIdx;
+                    ISingleton<BattleManager>.Instant._PlayStage[i] = iStageIdx;
                 }
             }
             this.m_iIngameStageNum = ISingleton<BattleManager>.Instant._PlayStage[0];
@@ -212,7 +212,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         MonoSingleton<BM_cUI_Ingame>.Instance.lbStageNum.strText = (this.m_iIngameStageNum + 1).ToString();
         //-------------------------------------------
 
-        int ___backImgNum = 0;
+        int iBackImgNum = 0;
 
         #region 스테이지 정보 가져오기
         if (this._PVPMode)
@@ -227,35 +227,35 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             this.m_sGameManager = MonoSingleton<BM_cAppController>.Instance.m_asGameManager[this.m_iIngameStageNum];
         }
 
-        ___backImgNum = this.m_sGameManager.iBackImgNum;
-        _sGameManager __gameManager = this.m_sGameManager;
-        this.m_iMissionKind = __gameManager.iMissionKind;
+        iBackImgNum = this.m_sGameManager.iBackImgNum;
+        _sGameManager sGameManager = this.m_sGameManager;
+        this.m_iMissionKind = sGameManager.iMissionKind;
         Debug.Log("m_iMissionKind : " + this.m_iMissionKind);
 
         MonoSingleton<BM_cUI_Ingame>.Instance.SetPopup();
         #endregion
 
         // 맵오브젝트 생성하기
-        this.m_iMapSizeH = __gameManager.iMapSizeH + 1;
-        this.m_iMapSizeW = __gameManager.iMapSizeW + 1;
+        this.m_iMapSizeH = sGameManager.iMapSizeH + 1;
+        this.m_iMapSizeW = sGameManager.iMapSizeW + 1;
         this.BM_CreateMapObject(this.m_iMapSizeW, this.m_iMapSizeH);
 
         // 미션 정보 세팅
-        int __tempKind = 1;
+        int iDivisor = 1;
         for (int i = 0; i < 5; i++)
         {
-            this.m_aiIngameMoveType[i] = (__gameManager.iMissionSubKind / __tempKind) % 10;
-            __tempKind = __tempKind * 10;
+            this.m_aiIngameMoveType[i] = (sGameManager.iMissionSubKind / iDivisor) % 10;
+            iDivisor = iDivisor * 10;
         }
 
         #region UI 세팅
-        MonoSingleton<BM_cUI_Ingame>.Instance.BM_SetBGStage(___backImgNum);
+        MonoSingleton<BM_cUI_Ingame>.Instance.BM_SetBGStage(iBackImgNum);
         #endregion
 
         #region 맵정보 세팅
 
         // 총 이동 횟수
-        this.m_iMaxMoveCnt = __gameManager.iMoves;
+        this.m_iMaxMoveCnt = sGameManager.iMoves;
         this.m_iMoveCnt = this.m_iMaxMoveCnt;
 
         #region 밸런스 개선 기간
@@ -283,7 +283,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         this.m_iIngameMaxMapNum = 0;
         for (int i = 0; i < 5; i++)
         {
-            if (__gameManager.aiCamPos[i, 0] > 0)
+            if (sGameManager.aiCamPos[i, 0] > 0)
             {
                 this.m_iIngameMaxMapNum++;
             }
@@ -293,7 +293,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         {
             this.m_bMovingStartMapPos = false;
             this.m_iMovingMapPosIndex = 0;
-            this.BM_MapCameraSetPos(__gameManager.aiCamPos[this.m_iIngameMapNum, 0], __gameManager.aiCamPos[this.m_iIngameMapNum, 1]);
+            this.BM_MapCameraSetPos(sGameManager.aiCamPos[this.m_iIngameMapNum, 0], sGameManager.aiCamPos[this.m_iIngameMapNum, 1]);
 
             if (this.m_iMissionKind != (int)KindAIData.AIData_EnumConceptKind.BossFight && !MonoSingleton<BM_cUI_Ingame>.Instance.cIngameTalk.BM_StartTalk(this.m_iIngameStageNum))
             {
@@ -306,7 +306,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         {
             this.m_bMovingStartMapPos = true;
             this.m_iMovingMapPosIndex = this.m_iIngameMaxMapNum - 1;
-            this.BM_MapCameraSetPos(__gameManager.aiCamPos[this.m_iMovingMapPosIndex, 0], __gameManager.aiCamPos[this.m_iMovingMapPosIndex, 1]);
+            this.BM_MapCameraSetPos(sGameManager.aiCamPos[this.m_iMovingMapPosIndex, 0], sGameManager.aiCamPos[this.m_iMovingMapPosIndex, 1]);
             this.m_iMovingMapPosIndex--;
 
             this.m_bMovingMap = true;

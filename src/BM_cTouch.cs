@@ -6,9 +6,9 @@ public class BM_cTouch : MonoBehaviour
 	{
 		if (MonoSingleton<TutorialControl>.Instance._Use && MonoSingleton<TutorialControl>.Instance._Show)
 		{
-			Vector3 position = MonoSingleton<BM_cGameController>.Instance._3DCamera.WorldToScreenPoint(base.transform.position);
+			Vector3 v3Screen = MonoSingleton<BM_cGameController>.Instance._3DCamera.WorldToScreenPoint(base.transform.position);
 			RaycastHit raycastHit;
-			if (Physics.Raycast(MonoSingleton<BM_cUI_Ingame>.Instance._UICamera.ScreenPointToRay(position), out raycastHit, 1E+07f, 1 << LayerMask.NameToLayer("UI")) && raycastHit.collider.name == "Col")
+			if (Physics.Raycast(MonoSingleton<BM_cUI_Ingame>.Instance._UICamera.ScreenPointToRay(v3Screen), out raycastHit, 1E+07f, 1 << LayerMask.NameToLayer("UI")) && raycastHit.collider.name == "Col")
 			{
 				return;
 			}
@@ -32,8 +32,8 @@ public class BM_cTouch : MonoBehaviour
 		}
 		if (MonoSingleton<BM_cGameController>.Instance.m_bTouchPressCkTch)
 		{
-			BM_cCookie component = base.GetComponent<BM_cCookie>();
-			if (MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[0] != component.iRow || MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[1] != component.iCol)
+			BM_cCookie cCookie = base.GetComponent<BM_cCookie>();
+			if (MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[0] != cCookie.iRow || MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[1] != cCookie.iCol)
 			{
 				MonoSingleton<BM_cGameController>.Instance.m_bTouchPressCkTch = false;
 				MonoSingleton<BM_cGameController>.Instance.m_iTouchTypeCkTch = 0;
@@ -42,8 +42,8 @@ public class BM_cTouch : MonoBehaviour
 		}
 		if (MonoSingleton<BM_cGameController>.Instance.m_bIsDragCkTch)
 		{
-			BM_cCookie component2 = base.GetComponent<BM_cCookie>();
-			if (MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[0] != component2.iRow || MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[1] != component2.iCol)
+			BM_cCookie cCookie = base.GetComponent<BM_cCookie>();
+			if (MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[0] != cCookie.iRow || MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[1] != cCookie.iCol)
 			{
 				MonoSingleton<BM_cGameController>.Instance.BM_Process_MoveCookie(MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[0], MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[1], base.GetComponent<BM_cCookie>().iRow, base.GetComponent<BM_cCookie>().iCol);
 				MonoSingleton<BM_cGameController>.Instance.m_bIsDragCkTch = false;
@@ -55,9 +55,9 @@ public class BM_cTouch : MonoBehaviour
 	{
 		if (MonoSingleton<TutorialControl>.Instance._Use && MonoSingleton<TutorialControl>.Instance._Show)
 		{
-			Vector3 position = MonoSingleton<BM_cGameController>.Instance._3DCamera.WorldToScreenPoint(base.transform.position);
+			Vector3 v3Screen = MonoSingleton<BM_cGameController>.Instance._3DCamera.WorldToScreenPoint(base.transform.position);
 			RaycastHit raycastHit;
-			if (Physics.Raycast(MonoSingleton<BM_cUI_Ingame>.Instance._UICamera.ScreenPointToRay(position), out raycastHit, 1E+07f, 1 << LayerMask.NameToLayer("UI")) && raycastHit.collider.name == "Col")
+			if (Physics.Raycast(MonoSingleton<BM_cUI_Ingame>.Instance._UICamera.ScreenPointToRay(v3Screen), out raycastHit, 1E+07f, 1 << LayerMask.NameToLayer("UI")) && raycastHit.collider.name == "Col")
 			{
 				return;
 			}
@@ -94,9 +94,9 @@ public class BM_cTouch : MonoBehaviour
 	{
 		if (MonoSingleton<TutorialControl>.Instance._Use && MonoSingleton<TutorialControl>.Instance._Show)
 		{
-			Vector3 position = MonoSingleton<BM_cGameController>.Instance._3DCamera.WorldToScreenPoint(base.transform.position);
+			Vector3 v3Screen = MonoSingleton<BM_cGameController>.Instance._3DCamera.WorldToScreenPoint(base.transform.position);
 			RaycastHit raycastHit;
-			if (Physics.Raycast(MonoSingleton<BM_cUI_Ingame>.Instance._UICamera.ScreenPointToRay(position), out raycastHit, 1E+07f, 1 << LayerMask.NameToLayer("UI")) && raycastHit.collider.name == "Col")
+			if (Physics.Raycast(MonoSingleton<BM_cUI_Ingame>.Instance._UICamera.ScreenPointToRay(v3Screen), out raycastHit, 1E+07f, 1 << LayerMask.NameToLayer("UI")) && raycastHit.collider.name == "Col")
 			{
 				return;
 			}
@@ -113,8 +113,8 @@ public class BM_cTouch : MonoBehaviour
 		{
 			return;
 		}
-		BM_cCookie component = base.GetComponent<BM_cCookie>();
-		if (MonoSingleton<BM_cGameController>.Instance.m_iItemState == 1 && MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[0] == component.iRow && MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[1] == component.iCol)
+		BM_cCookie cCookie = base.GetComponent<BM_cCookie>();
+		if (MonoSingleton<BM_cGameController>.Instance.m_iItemState == 1 && MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[0] == cCookie.iRow && MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[1] == cCookie.iCol)
 		{
 			MonoSingleton<BM_cGameController>.Instance.BM_PressItemBlock(MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[0], MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[1]);
 			MonoSingleton<BM_cGameController>.Instance.m_bTouchPressCkTch = false;
@@ -123,7 +123,7 @@ public class BM_cTouch : MonoBehaviour
 		}
 		if (MonoSingleton<BM_cGameController>.Instance.m_bTouchPressCkTch && MonoSingleton<BM_cGameController>.Instance.BM_IsMovingCookieTile(MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[0], MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[1]))
 		{
-			bool flag = true;
+			bool bMoved = true;
 			if (MonoSingleton<BM_cGameController>.Instance.m_iTouchTypeCkTch == 1)
 			{
 				if (MonoSingleton<BM_cGameController>.Instance.m_iTouchYCkTch == base.GetComponent<BM_cCookie>().iRow && MonoSingleton<BM_cGameController>.Instance.m_iTouchXCkTch == base.GetComponent<BM_cCookie>().iCol)
@@ -134,13 +134,13 @@ public class BM_cTouch : MonoBehaviour
 				}
 				MonoSingleton<BM_cGameController>.Instance.m_iTouchTypeCkTch = 0;
 				MonoSingleton<BM_cGameController>.Instance.goTileGuide.SetActive(false);
-				flag = MonoSingleton<BM_cGameController>.Instance.BM_Process_MoveCookie(MonoSingleton<BM_cGameController>.Instance.m_iTouchYCkTch, MonoSingleton<BM_cGameController>.Instance.m_iTouchXCkTch, base.GetComponent<BM_cCookie>().iRow, base.GetComponent<BM_cCookie>().iCol);
+				bMoved = MonoSingleton<BM_cGameController>.Instance.BM_Process_MoveCookie(MonoSingleton<BM_cGameController>.Instance.m_iTouchYCkTch, MonoSingleton<BM_cGameController>.Instance.m_iTouchXCkTch, base.GetComponent<BM_cCookie>().iRow, base.GetComponent<BM_cCookie>().iCol);
 			}
 			else
 			{
-				flag = false;
+				bMoved = false;
 			}
-			if (!flag && MonoSingleton<BM_cGameController>.Instance.m_iItemState == 0)
+			if (!bMoved && MonoSingleton<BM_cGameController>.Instance.m_iItemState == 0)
 			{
 				MonoSingleton<BM_cGameController>.Instance.m_iTouchTypeCkTch = 1;
 				MonoSingleton<BM_cGameController>.Instance.m_iTouchYCkTch = MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[0];
