@@ -276,7 +276,7 @@ public enum BM_eMaxMissionNature
 
 public enum BM_eMax
 {
-	BOSS_STAGE		= 100,	// sBossStage entries (BM_cGameController_LoadData loops a < 100)
+	BOSS_STAGE		= 100,	// sBossStage entries (BM_GameController_LoadData loops over them)
 }
 
 // BM_cUI_Ingame.TransformMissionObject sprite (m_asprBlocks index).

@@ -260,7 +260,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					}
 					
 					BM_sBossStage bStage;
-					for(int a=0; a<100; a++)
+					for(int a=0; a<(int)BM_eMax.BOSS_STAGE; a++)
 					{
 						bStage = MonoSingleton<BM_cAppController>.Instance.sBossStage[a];
 						if(bStage.iStageNum == (m_iIngameStageNum + 1))
@@ -484,7 +484,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				}
 
 				BM_sBossStage bStage;
-				for(int f=0; f<100; f++)
+				for(int f=0; f<(int)BM_eMax.BOSS_STAGE; f++)
 				{
 				 	bStage = MonoSingleton<BM_cAppController>.Instance.sBossStage[f];
 						

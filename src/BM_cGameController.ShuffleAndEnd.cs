@@ -48,7 +48,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 						sIngameBossChar.goCharacter.transform.GetChild( 0 ).GetComponent<BM_cAnimCharacter>().eCharAnimState =
 							BM_eCharAnimState.eWALK;
 					}
-					sIngameBossChar.v3CharMvPos = new Vector3( UnityEngine.Random.Range( MIN_CHAR_MOVEX, 200 ), POSY_CHAR, 0 );
+					sIngameBossChar.v3CharMvPos = new Vector3( UnityEngine.Random.Range( MIN_CHAR_MOVEX, MAX_CHAR_MOVEX ), POSY_CHAR, 0 );
 					break;
 				default:
 					break;
