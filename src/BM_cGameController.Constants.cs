@@ -111,7 +111,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 	public enum eSpawnRatio
 	{
-		SPC_ASH = SPAWNRATIO_W,
+		SPC_ASH = 24,		// i4B_123 화산재
 	}
 
 	public enum eSoundEffect

@@ -307,7 +307,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					BM_RemoveMilk(nSelIdx2, nSelIdx1);
 					if (bSnd)
 					{
-						MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(SPAWNRATIO_H);
+						MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(99);
 					}
 					nLayer = 4;
 					tBlockPos = m_asBlockObj[nSelIdx2, nSelIdx1].atrLayer[nLayer];
@@ -354,7 +354,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					tBlockPos.localPosition = new Vector3(nSelIdx1 * TILE_SIZE, -nSelIdx2 * TILE_SIZE, 0f);
 					tBlockPos.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 					BM_RemoveMilk(nSelIdx2, nSelIdx1);
-					MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(SPAWNRATIO_H);
+					MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(99);
 					BM_Add2MirrorInfo(nSelIdx2, nSelIdx1);
 					if (m_lMirrorInfo.Count == 1)
 					{

@@ -484,7 +484,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                 base.StartCoroutine(this.BM_CoiSpawnStop(iY, iX, 0.83f));
                 break;
             case 6:
-                base.StartCoroutine(BM_CoStartInGameEf(MAX_EFF_CHAR_CNT, this.m_acCookie[iY, iX], -1, -1, 0, 0, 0f, 0f));
+                base.StartCoroutine(BM_CoStartInGameEf(101, this.m_acCookie[iY, iX], -1, -1, 0, 0, 0f, 0f));
                 base.StartCoroutine(BM_CoStartInGameEf(102, this.m_acCookie[iY, iX], -1, -1, 0, 0, 0f, 0f));
                 base.StartCoroutine(BM_CoStartInGameEf(103, this.m_acCookie[iY, iX], -1, -1, 0, 0, 0f, 0f));
                 base.StartCoroutine(BM_CoStartInGameEf(104, this.m_acCookie[iY, iX], -1, -1, 0, 0, 0f, 0f));

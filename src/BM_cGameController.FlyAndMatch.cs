@@ -442,7 +442,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
             case (int)BM_eIngameScoreEf.BOMB:
                 {
-                    BM_CreateTileBlock((int)BM_eBlockTileKind.LAVA_BURST, iValue / 100 % 100, iValue % 100, SPAWNRATIO_W, true);
+                    BM_CreateTileBlock((int)BM_eBlockTileKind.LAVA_BURST, iValue / 100 % 100, iValue % 100, (int)eSpawnRatio.SPC_ASH, true);
                     BM_CheckVolcanoChocoAshActive(iValue / 100 % 100, iValue % 100, 1);
                 }
                 break;

@@ -650,7 +650,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 			if (id == 27)
 			{
-				iCompKey = SPAWNRATIO_W;
+				iCompKey = 24;
 				nImg = 315;
 			}
 			else
@@ -675,7 +675,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 					if (pSData.i6B_123 == 26)
 					{
-						if (iCompKey == SPAWNRATIO_W)
+						if (iCompKey == 24)
 						{
 							if (pSData.i6B_45 % 10 == 0)
 							{

@@ -547,7 +547,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
 						iShowtimeCnt++;
 
-						MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(SPAWNRATIO_W, 0, false);
+						MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(24, 0, false);
 
 						StartCoroutine(BM_CoStartInGameEf(111, null, 0, 0, 372, -620, 0f, 1f, 0, 0.5f));
 					}

@@ -545,7 +545,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                 }
                 break;
             case 5:    // VolcanoBlock Motif
-                if (m_asTile[nSelIdx2, nSelIdx1].i4B_123 == SPAWNRATIO_W)
+                if (m_asTile[nSelIdx2, nSelIdx1].i4B_123 == (int)eSpawnRatio.SPC_ASH)
                 {
                     MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)ESFX.Volcano_square_bomb_attack); // sfx_volcano_square_bomb_attack
 
@@ -562,12 +562,12 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     m_asTile[nSelIdx2, nSelIdx1].i4B_123 = 0;
                     BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, null);
 
-                    BM_CreateTileBlock(8, nSelIdx2, nSelIdx1, 0x19, true);
+                    BM_CreateTileBlock(8, nSelIdx2, nSelIdx1, 25, true);
                     BM_CheckVolcanoChocoAshActive(nSelIdx2, nSelIdx1, 2);
                 }
                 break;
             case 6:
-                if (m_asTile[nSelIdx2, nSelIdx1].i6B_123 == SPAWNRATIO_W)
+                if (m_asTile[nSelIdx2, nSelIdx1].i6B_123 == 24)
                 {
                     iLayer = 3;
                     BM_SetPlayScore(SCORE_BLOCK);

@@ -54,7 +54,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         {
                             for(int x = m_iStartTile1; x < m_iStartTile1 + 9; x++)
                             {
-                                if(m_asTile[y, x].i4B_123 == SPAWNRATIO_W)
+                                if(m_asTile[y, x].i4B_123 == (int)eSpawnRatio.SPC_ASH)
                                 {
                                     bFlag = true;
                                     m_iVolcanoChocoCheckShowTime2 = 2;
@@ -76,7 +76,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         {
                             for(int x = m_iStartTile1; x < m_iStartTile1 + 9; x++)
                             {
-                                if(m_asTile[y, x].i4B_123 == SPAWNRATIO_W)
+                                if(m_asTile[y, x].i4B_123 == (int)eSpawnRatio.SPC_ASH)
                                 {
                                     bFlag = false;
                                     break;
@@ -473,7 +473,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                 {
                                     for(int x = m_iStartTile1; x < m_iStartTile1 + 9; x++)
                                     {
-                                        if(m_asTile[y, x].i4B_123 == SPAWNRATIO_W)
+                                        if(m_asTile[y, x].i4B_123 == (int)eSpawnRatio.SPC_ASH)
                                         {
                                             sVolcaCheck.ix = x;
                                             sVolcaCheck.iy = y;
@@ -577,7 +577,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                                 {
                                                     if(BM_IsMovingCookieTile(iMvIdx2, iMvIdx1) || m_asTile[iMvIdx2, iMvIdx1].i4B_123 == (int)eSpawnRatio.SPC_ASH)
                                                     {
-                                                        BM_CreateTileBlock(7, iMvIdx2, iMvIdx1, SPAWNRATIO_W);
+                                                        BM_CreateTileBlock(7, iMvIdx2, iMvIdx1, (int)eSpawnRatio.SPC_ASH);
                                                         BM_CheckVolcanoChocoAshActive(iMvIdx2, iMvIdx1);
                                                         break;
                                                     }
