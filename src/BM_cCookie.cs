@@ -155,7 +155,7 @@ public class BM_cCookie : MonoBehaviour {
 		fAccSpeed =ACCSPEED_VALUE;
 		fSumAccSpeed=0f;
 
-		iTileSize = 74;
+		iTileSize = BM_cGameController.TILE_SIZE;
 
 		fShowtimeMoveSpeedCookie = SHOWTIME_START_SPEED;
 		fShowtimeAccSpeed = SHOWTIME_ACCSPEED_VALUE;
@@ -237,8 +237,8 @@ public class BM_cCookie : MonoBehaviour {
 							cMoveCookie.trCookie.localPosition = v3MovePos;
 						}
 
-						v3MovePos.x = iTarIdx1 * 74;
-						v3MovePos.y = -iTarIdx2 * 74;
+						v3MovePos.x = iTarIdx1 * BM_cGameController.TILE_SIZE;
+						v3MovePos.y = -iTarIdx2 * BM_cGameController.TILE_SIZE;
 						v3MovePos.z = 0f;
 						v3Direction = (v3MovePos - cMoveCookie.trCookie.localPosition).normalized;
 						cMoveCookie.trCookie.localPosition = cMoveCookie.trCookie.localPosition + (v3Direction * fLeftDist);

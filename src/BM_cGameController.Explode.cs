@@ -274,8 +274,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                 this.bSpawnStop = true;
                 cCookie = this.m_acCookie[iIdxY, iIdxX];
                 cTarCookie = this.m_acCookie[iTarY, iTarX];
-                int iCenterX = (int)((cCookie.iCol + cTarCookie.iCol) / 2f * 74f);
-                int iCenterY = -(int)((cCookie.iRow + cTarCookie.iRow) / 2f * 74f);
+                int iCenterX = (int)((cCookie.iCol + cTarCookie.iCol) / 2f * TILE_SIZE);
+                int iCenterY = -(int)((cCookie.iRow + cTarCookie.iRow) / 2f * TILE_SIZE);
                 base.StartCoroutine(BM_CoStartInGameEf(6, cCookie, -1, -1, iCenterX, iCenterY, fExplodeTime, 0f));
                 int iPosX;
                 int iPosY;
@@ -463,12 +463,12 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                 int iPosX;
                 int iPosY;
                 if (iTarY == -1 && iTarX == -1) {
-                    iPosX = iX * 74;
-                    iPosY = -iY * 74;
+                    iPosX = iX * TILE_SIZE;
+                    iPosY = -iY * TILE_SIZE;
                 }
                 else {
-                    iPosX = (int)((iX + (iTarX - iX) / 2f) * 74f);
-                    iPosY = (int)(-(iY + (iTarY - iY) / 2f) * 74f);
+                    iPosX = (int)((iX + (iTarX - iX) / 2f) * TILE_SIZE);
+                    iPosY = (int)(-(iY + (iTarY - iY) / 2f) * TILE_SIZE);
                 }
                 base.StartCoroutine(BM_CoStartInGameEf(12, null, -1, -1, iPosX, iPosY, 0.3f, fExplodeDelay, this.m_aiRainbowCenterIndex));
                 this.ExplodeSpecialCookie(-1, iIdx, iY, iX, iTarX, iTarY, fExplodeDelay, 0f, 0);
@@ -512,12 +512,12 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                 iShowtimeExplodeCnt = this.lShowtimeExplode[iIdx].iShowtimeExplodeCnt;
                 fExplodeDelay = 0.5f + iShowtimeExplodeCnt * 0.1f + fRainBowStartWaitTime + 1f;
                 if (iTarY == -1 && iTarX == -1) {
-                    iPosX = iX * 74;
-                    iPosY = -iY * 74;
+                    iPosX = iX * TILE_SIZE;
+                    iPosY = -iY * TILE_SIZE;
                 }
                 else {
-                    iPosX = (int)((iX + (iTarX - iX) / 2f) * 74f);
-                    iPosY = (int)(-(iY + (iTarY - iY) / 2f) * 74f);
+                    iPosX = (int)((iX + (iTarX - iX) / 2f) * TILE_SIZE);
+                    iPosY = (int)(-(iY + (iTarY - iY) / 2f) * TILE_SIZE);
                 }
                 base.StartCoroutine(BM_CoStartInGameEf(12, null, -1, -1, iPosX, iPosY, 0.3f, fExplodeDelay, this.m_aiRainbowCenterIndex));
                 this.ExplodeSpecialCookie(-1, iIdx, iY, iX, iTarX, iTarY, fExplodeDelay, 0f, 0);

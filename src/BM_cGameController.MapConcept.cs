@@ -890,7 +890,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 							break;
 							
 						case 3:
-							m_v3SetValue.Set(v3DefPos.x + 74, v3DefPos.y - 74, v3DefPos.z);
+							m_v3SetValue.Set(v3DefPos.x + TILE_SIZE, v3DefPos.y - TILE_SIZE, v3DefPos.z);
 							break;
 					}	
 
@@ -940,7 +940,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 							break;
 							
 						case 3:
-							m_v3SetValue.Set(v3DefPos.x + 74, v3DefPos.y - 74, v3DefPos.z);
+							m_v3SetValue.Set(v3DefPos.x + TILE_SIZE, v3DefPos.y - TILE_SIZE, v3DefPos.z);
 							break;
 					}					
 					sVolcaChocoInfo.goVolcaChoco2StepObj.transform.localPosition = m_v3SetValue;
@@ -982,7 +982,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 							break;
 							
 						case 3:
-							m_v3SetValue.Set(v3DefPos.x + 74, v3DefPos.y - 74, v3DefPos.z);
+							m_v3SetValue.Set(v3DefPos.x + TILE_SIZE, v3DefPos.y - TILE_SIZE, v3DefPos.z);
 							break;
 					}
 					sVolcaChocoInfo.goVolcaChoco3StepObj.transform.localPosition = m_v3SetValue;

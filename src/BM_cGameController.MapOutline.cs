@@ -181,7 +181,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         _sTileInfo tileInfo, chk_tileInfo;
         bool[] bNeighbor = new bool[9];
 
-        float fDraw = 74f/2f;
+        float fDraw = TILE_SIZE/2f;
         fDraw *= 0.5f;
         
 
@@ -230,14 +230,14 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                     // 다른곳 타일이 없는경우..
                     if (bNeighbor[1])
                     {
-                        if (!bNeighbor[5]) BM_Setting_TileOutLineObject(147, draw_x, draw_y - 74);
+                        if (!bNeighbor[5]) BM_Setting_TileOutLineObject(147, draw_x, draw_y - TILE_SIZE);
                         else
                         {
                             if (bNeighbor[3]) BM_Setting_TileOutLineObject(171, draw_x, draw_y);
                             else BM_Setting_TileOutLineObject(172, draw_x - fDraw, draw_y);
                         }
 
-                        if (!bNeighbor[6]) BM_Setting_TileOutLineObject(149, draw_x, draw_y - 74);
+                        if (!bNeighbor[6]) BM_Setting_TileOutLineObject(149, draw_x, draw_y - TILE_SIZE);
                         else
                         {
                             if (bNeighbor[4]) BM_Setting_TileOutLineObject(173, draw_x, draw_y);
@@ -247,14 +247,14 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                     if (bNeighbor[2])
                     {
-                        if (!bNeighbor[7]) BM_Setting_TileOutLineObject(153, draw_x, draw_y + 74); 
+                        if (!bNeighbor[7]) BM_Setting_TileOutLineObject(153, draw_x, draw_y + TILE_SIZE); 
                         else
                         {
                             if (bNeighbor[3]) BM_Setting_TileOutLineObject(165, draw_x, draw_y);
                             else BM_Setting_TileOutLineObject(166, draw_x - fDraw, draw_y);
                         }
 
-                        if (!bNeighbor[8]) BM_Setting_TileOutLineObject(155, draw_x, draw_y + 74);
+                        if (!bNeighbor[8]) BM_Setting_TileOutLineObject(155, draw_x, draw_y + TILE_SIZE);
                         else
                         {
                             if (bNeighbor[4]) BM_Setting_TileOutLineObject(167, draw_x, draw_y);
@@ -280,14 +280,14 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                     if (bNeighbor[1])
                     {
-                        if (!bNeighbor[5]) BM_Setting_TileOutLineObjectSha(156, draw_x, draw_y - 74);
+                        if (!bNeighbor[5]) BM_Setting_TileOutLineObjectSha(156, draw_x, draw_y - TILE_SIZE);
                         else
                         {
                             if (bNeighbor[3]) BM_Setting_TileOutLineObjectSha(180, draw_x, draw_y);
                             else BM_Setting_TileOutLineObjectSha(181, draw_x - fDraw, draw_y);
                         }
 
-                        if (!bNeighbor[6]) BM_Setting_TileOutLineObjectSha(158, draw_x, draw_y - 74);
+                        if (!bNeighbor[6]) BM_Setting_TileOutLineObjectSha(158, draw_x, draw_y - TILE_SIZE);
                         else
                         {
                             if (bNeighbor[4]) BM_Setting_TileOutLineObjectSha(182, draw_x, draw_y);
@@ -297,14 +297,14 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                     if (bNeighbor[2])
                     {
-                        if (!bNeighbor[7]) BM_Setting_TileOutLineObjectSha(162, draw_x, draw_y + 74);
+                        if (!bNeighbor[7]) BM_Setting_TileOutLineObjectSha(162, draw_x, draw_y + TILE_SIZE);
                         else
                         {
                             if (bNeighbor[3]) BM_Setting_TileOutLineObjectSha(174, draw_x, draw_y);
                             else BM_Setting_TileOutLineObjectSha(175, draw_x - fDraw, draw_y);
                         }
 
-                        if (!bNeighbor[8]) BM_Setting_TileOutLineObjectSha(164, draw_x, draw_y + 74);
+                        if (!bNeighbor[8]) BM_Setting_TileOutLineObjectSha(164, draw_x, draw_y + TILE_SIZE);
                         else
                         {
                             if (bNeighbor[4]) BM_Setting_TileOutLineObjectSha(176, draw_x, draw_y);
@@ -375,7 +375,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 						m_v3SetValue.Set(v3Pos.x + 37, v3Pos.y - 37, v3Pos.z);
 						break;
 					case 3:
-						m_v3SetValue.Set(v3Pos.x + 74, v3Pos.y - 74, v3Pos.z);
+						m_v3SetValue.Set(v3Pos.x + TILE_SIZE, v3Pos.y - TILE_SIZE, v3Pos.z);
 						break;	
 					case 4:
 						m_v3SetValue.Set(v3Pos.x + 111, v3Pos.y - 111, v3Pos.z);
@@ -474,7 +474,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 						m_v3SetValue.Set(v3Pos.x + 37, v3Pos.y - 37, v3Pos.z);
 						break;
 					case 3:
-						m_v3SetValue.Set(v3Pos.x + 74, v3Pos.y - 74, v3Pos.z);
+						m_v3SetValue.Set(v3Pos.x + TILE_SIZE, v3Pos.y - TILE_SIZE, v3Pos.z);
 						break;
 				}
 				m_asBlockObj[iPosY,iPosX].atrLayer[iLayer].localPosition = m_v3SetValue;

@@ -28,14 +28,14 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		float fCenX = 0.5f - (float)iGapX;
 		float fCenY = 0.5f + (float)iGapY;
 
-		float fX = (float)x * 74f - 37f; // left
-		float fY = -(float)y * 74f - 37f; // bottom
+		float fX = (float)x * TILE_SIZE - 37f; // left
+		float fY = -(float)y * TILE_SIZE - 37f; // bottom
 
-		float fW = 74f; // width
-		float fH = 74f; // height
+		float fW = TILE_SIZE; // width
+		float fH = TILE_SIZE; // height
 
-		float fcX = (float)BaseX * 74f;
-		float fcY = -(float)BaseY * 74f;
+		float fcX = (float)BaseX * TILE_SIZE;
+		float fcY = -(float)BaseY * TILE_SIZE;
 
 		fCurRadius = fPreSpeed;
 		if (iGapX == 0 && iGapY == 0)
@@ -45,7 +45,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		else
 		{
 			fMaxRadius = BM_RadiusOverlapCircleRect(1, fX, fY, fcX, fcY); // radius to outside tile size
-			fMaxRadius /= 74;
+			fMaxRadius /= TILE_SIZE;
 		}
 
 		Material mtrCookie = goMilk.GetComponent<Renderer>().material;
@@ -58,7 +58,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		float fMaxDegree = 0f;
 
 		float fEfRadiusOffset = 0.05f;
-		float fEfRadius = 74f / 6f;
+		float fEfRadius = TILE_SIZE / 6f;
 
 		if (y == BaseY && x == BaseX)
 		{
@@ -122,7 +122,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			}
 		}
 
-		float fTemp1 = (fCurRadius - fEfRadiusOffset) * 74f;
+		float fTemp1 = (fCurRadius - fEfRadiusOffset) * TILE_SIZE;
 
 		for (i = 1; i < 9; i++)
 		{
@@ -167,7 +167,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		while (fCurRadius < fMaxRadius + fSpeed)
 		{
 			this.bSpreadMilk = true;
-			float fChkRad = fCurRadius * 74f;
+			float fChkRad = fCurRadius * TILE_SIZE;
 
 			bool[] abChkSpreadMilkLine = this.m_asMilkEf[iTempIdxY, iTempIdxX, iTempIdx].abChkSpreadMilkLine;
 			for (i = 0; i < 4; i++)
@@ -279,7 +279,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			fCurRadius += fSpeed * 30f * Time.deltaTime;
 			mtrCookie.SetFloat("_Radius", fCurRadius);
 
-			fTemp1 = (fCurRadius - fEfRadiusOffset) * 74f;
+			fTemp1 = (fCurRadius - fEfRadiusOffset) * TILE_SIZE;
 
 			for (i = 1; i < 9; i++)
 			{
@@ -467,15 +467,15 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 		float fX;
 		float fY;
-		fX = (float)iMvIdx1 * 74f - 37f; // left
-		fY = -(float)iMvIdx2 * 74f - 37f; // bottom
+		fX = (float)iMvIdx1 * TILE_SIZE - 37f; // left
+		fY = -(float)iMvIdx2 * TILE_SIZE - 37f; // bottom
 
 
 		float fCurRadiua;
-		float fcX = (float)BaseX * 74f;
-		float fcY = -(float)BaseY * 74f;
+		float fcX = (float)BaseX * TILE_SIZE;
+		float fcY = -(float)BaseY * TILE_SIZE;
 		fCurRadiua = BM_RadiusOverlapCircleRect(0, fX, fY, fcX, fcY); // from inside tile size
-		fCurRadiua /= 74f;
+		fCurRadiua /= TILE_SIZE;
 
 		if (fCurSpeed > fCurRadiua + 0.35f)
 		{
@@ -698,11 +698,11 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 						goBack.GetComponent<SpriteRenderer>().sprite = this.m_asprBlocks[nImg];
 						goBack.layer = 10;
 						goBack.transform.parent = this.trEtc;
-						goBack.transform.localPosition = new Vector3((float)(iMvIdx1 * 74), (float)(-iMvIdx2 * 74 - 37), 0f);
+						goBack.transform.localPosition = new Vector3(iMvIdx1 * TILE_SIZE, -iMvIdx2 * TILE_SIZE - 37, 0f);
 						goBack.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 						goBack.transform.localScale = new Vector3(1f, 1f, 1f);
 						MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(3, 0f, false);
-						base.StartCoroutine(this.BM_CoFlyUIObject(goBack, 9 + (id - 27), j * 100 + k, 3, 2, 1f, k * 74f, -j * 74f, 0f));
+						base.StartCoroutine(this.BM_CoFlyUIObject(goBack, 9 + (id - 27), j * 100 + k, 3, 2, 1f, k * TILE_SIZE, -j * TILE_SIZE, 0f));
 					}
 				}
 			}
@@ -881,7 +881,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 						goClone.transform.localPosition = new Vector3(v3CloneLocalPos.x + 37f, v3CloneLocalPos.y - 37f, v3CloneLocalPos.z);
 						break;
 					case 3:
-						goClone.transform.localPosition = new Vector3(v3CloneLocalPos.x + 74f, v3CloneLocalPos.y - 74f, v3CloneLocalPos.z);
+						goClone.transform.localPosition = new Vector3(v3CloneLocalPos.x + TILE_SIZE, v3CloneLocalPos.y - TILE_SIZE, v3CloneLocalPos.z);
 						break;
 				}
 				MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(3, 0f, false);

@@ -716,7 +716,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                                 goUIMission.transform.localPosition = new Vector3(v3Pos.x + 37f, v3Pos.y - 37f, v3Pos.z);
                                 break;
                             case 3:
-                                goUIMission.transform.localPosition = new Vector3(v3Pos.x + 74f, v3Pos.y - 74f, v3Pos.z);
+                                goUIMission.transform.localPosition = new Vector3(v3Pos.x + TILE_SIZE, v3Pos.y - TILE_SIZE, v3Pos.z);
                                 break;
                             case 4:
                                 goUIMission.transform.localPosition = new Vector3(v3Pos.x + 111f, v3Pos.y - 111f, v3Pos.z);

@@ -415,7 +415,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                         {
                                             case 1: m_v3SetValue.Set(v3DrawValue.x, v3DrawValue.y, v3DrawValue.z); break;                                        
                                             case 2: m_v3SetValue.Set(v3DrawValue.x + 37, v3DrawValue.y - 37, v3DrawValue.z); break;
-                                            case 3: m_v3SetValue.Set(v3DrawValue.x + 74, v3DrawValue.y - 74, v3DrawValue.z); break;
+                                            case 3: m_v3SetValue.Set(v3DrawValue.x + TILE_SIZE, v3DrawValue.y - TILE_SIZE, v3DrawValue.z); break;
                                         }
                                         iDrawX = (int)m_v3SetValue.x; iDrawY = (int)m_v3SetValue.y + 30 * m_lVolcaChocoInfo[i].iVolcaChocoSize;
 
@@ -444,7 +444,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                                 m_bCheckFlag[iMvIdx2 - m_iStartTile2, iMvIdx1 - m_iStartTile1] = true;
                                                 #region [ 이펙트 ]
                                                 StartCoroutine(BM_CoStartInGameEf(73, null, i, iCount, iDrawX, iDrawY));
-                                                StartCoroutine(BM_CoFlyUIObject(m_lVolcaChocoInfo[i].agoVolcaChocoFireObj[iCount], 5, iMvIdx2 * 100 + iMvIdx1, 3, 2, 1f, iMvIdx1 * 74f, -iMvIdx2 * 74f));
+                                                StartCoroutine(BM_CoFlyUIObject(m_lVolcaChocoInfo[i].agoVolcaChocoFireObj[iCount], 5, iMvIdx2 * 100 + iMvIdx1, 3, 2, 1f, iMvIdx1 * TILE_SIZE, -iMvIdx2 * TILE_SIZE));
                                                 #endregion
                                                 iCount++;
                                             }
@@ -688,7 +688,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                             if(!BM_IsBlockTile(iMvIdx2, iMvIdx1) && BM_IsMovingCookieTile(iMvIdx2, iMvIdx1) && BM_IsCookieTile(iMvIdx2, iMvIdx1) && m_acCookie[iMvIdx2, iMvIdx1] != null && !m_bCheckFlag[iMvIdx2 - m_iStartTile2, iMvIdx1 - m_iStartTile1])
                                             {
                                                 m_bCheckFlag[iMvIdx2 - m_iStartTile2, iMvIdx1 - m_iStartTile1] = true;
-                                                StartCoroutine(BM_CoFlyUIObject(goMachineBlock, 8, iOrder * 10000 + iMvIdx2 * 100 + iMvIdx1, 3, 2, 1f, iMvIdx1 * 74f, -iMvIdx2 * 74f));
+                                                StartCoroutine(BM_CoFlyUIObject(goMachineBlock, 8, iOrder * 10000 + iMvIdx2 * 100 + iMvIdx1, 3, 2, 1f, iMvIdx1 * TILE_SIZE, -iMvIdx2 * TILE_SIZE));
                                                 break;
                                             }
                                         }

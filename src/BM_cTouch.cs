@@ -145,7 +145,7 @@ public class BM_cTouch : MonoBehaviour
 				MonoSingleton<BM_cGameController>.Instance.m_iTouchTypeCkTch = 1;
 				MonoSingleton<BM_cGameController>.Instance.m_iTouchYCkTch = MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[0];
 				MonoSingleton<BM_cGameController>.Instance.m_iTouchXCkTch = MonoSingleton<BM_cGameController>.Instance.m_ArriDragOriginCkTch[1];
-				MonoSingleton<BM_cGameController>.Instance.goTileGuide.transform.localPosition = new Vector3((float)(MonoSingleton<BM_cGameController>.Instance.m_iTouchXCkTch * 74), (float)(-MonoSingleton<BM_cGameController>.Instance.m_iTouchYCkTch * 74), 0f);
+				MonoSingleton<BM_cGameController>.Instance.goTileGuide.transform.localPosition = new Vector3(MonoSingleton<BM_cGameController>.Instance.m_iTouchXCkTch * BM_cGameController.TILE_SIZE, -MonoSingleton<BM_cGameController>.Instance.m_iTouchYCkTch * BM_cGameController.TILE_SIZE, 0f);
 				MonoSingleton<BM_cGameController>.Instance.goTileGuide.SetActive(true);
 			}
 		}
