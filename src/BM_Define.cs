@@ -214,12 +214,7 @@ public enum BM_eLayer
 {
 	UI				= 5,	// Unity's "UI" layer (LayerMask.NameToLayer("UI"))
 	TILE			= 10,	// layer of the board's blocks and tiles
-}
-
-// GameObject.layer of the boss character: the in-game character layer (its gauge bar, cookies flown to it).
-public enum BM_eTileType
-{
-	UI				= 13,
+	CHAR			= 13,	// the in-game character layer: the boss character, its gauge bar, cookies flown to it
 }
 
 //-------------------------------------------

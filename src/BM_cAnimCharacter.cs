@@ -369,7 +369,7 @@ public BM_eCharacterType eCharType
                     goGaugeBar.AddComponent<Animation>().AddClip(MonoSingleton<BM_cGameController>.Instance.m_MissionanimClip, MonoSingleton<BM_cGameController>.Instance.m_MissionanimClip.name);
                     goGaugeBar.GetComponent<Animation>().playAutomatically = false;
 
-                    goGaugeBar.layer = 13;
+                    goGaugeBar.layer = (int)BM_eLayer.CHAR;
                     break;
                 default:
                     break;
@@ -402,7 +402,7 @@ public BM_eCharacterType eCharType
                 {
                     case "0_InGame":
                         CharTexture.mainTexture = MonoSingleton<BM_cAppController>.Instance.sprCharBoss.texture;
-                        goGaugeBar.layer = 13;
+                        goGaugeBar.layer = (int)BM_eLayer.CHAR;
                         Texture2D sprBossChar = (Texture2D)CharTexture.mainTexture;
                         int iBossCreateHeight = MonoSingleton<BM_cAppController>.Instance.sBossStatus[MonoSingleton<BM_cGameController>.Instance.m_aiSetBossArrIdx[MonoSingleton<BM_cGameController>.Instance.m_iIngameMapNum / 2]].iBossCharHeight;
                         Transform trBossGauge = goGaugeBar.gameObject.transform;

@@ -93,12 +93,12 @@ public class BM_cCookie : MonoBehaviour {
 	{
 		trCookie = gameObject.transform;
 		SetSpriteRendererValue();
-		gameObject.layer = 10;
+		gameObject.layer = (int)BM_eLayer.TILE;
 		trCookie.localPosition = Vector3.zero;
 		trCookie.localScale = Vector3.one;
 		trCookie.localRotation = Quaternion.Euler(Vector3.zero);
 		trCookieSprite = gameObject.transform.GetChild(0);
-		trCookieSprite.gameObject.layer = 10;
+		trCookieSprite.gameObject.layer = (int)BM_eLayer.TILE;
 		trCookieSprite.localPosition = Vector3.zero;
 		trCookieSprite.localScale = Vector3.one;
 		trCookieSprite.localRotation = Quaternion.Euler(Vector3.zero);

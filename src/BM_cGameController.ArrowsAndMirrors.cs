@@ -128,7 +128,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 						sArrowInfo.trsArrow = sArrowInfo.goArrowObj.transform;
 						sArrowInfo.trsArrow.parent = trCookieRoot;
 
-						sArrowInfo.goArrowObj.layer = 10;
+						sArrowInfo.goArrowObj.layer = (int)BM_eLayer.TILE;
 						sArrowInfo.goArrowObj.GetComponent<SpriteRenderer>().sortingOrder = 0;
 						sArrowInfo.goArrowObj.GetComponent<SpriteRenderer>().sprite = m_asprBlocks[183];
 
@@ -563,7 +563,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 		GameObject goTemp = m_opIngameObj.OPool_NewItem();
 		goTemp.transform.parent = trCookieRoot;
 
-		goTemp.layer = 10;
+		goTemp.layer = (int)BM_eLayer.TILE;
 		goTemp.GetComponent<SpriteRenderer>().sortingOrder = 0;
 		goTemp.GetComponent<SpriteRenderer>().sprite = sprImg;
 

@@ -127,7 +127,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				
 				Vector3 target;
 				GameObject goOrange = MonoSingleton<BM_cUI_Ingame>.Instance.TransformMissionObject(out target, 62, m_iIngameMapNum, true, false);
-				goOrange.layer = 5;
+				goOrange.layer = (int)BM_eLayer.UI;
 				goOrange.transform.localPosition = new Vector3(posX, posY, 0.0f);
 				goOrange.transform.localRotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, 0.0f));
 				goOrange.transform.localScale = new Vector3 (1, 1, 1);

@@ -15,8 +15,6 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	public const int BM_Max_Rainbow_Center	= 8;						// m_aiRainbowCenterIndex 0..7
 	public const int BOARD_SIZE				= MAXSCR_W;					// 9 x 9
 
-	public const int LAYER_UI				= 5;						// 미션 오브젝트 레이어 (Unity "UI")
-
 	//-------------------------------------------
 	// BM_RemoveTileBlock 종류
 	//-------------------------------------------
@@ -86,11 +84,6 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	public enum _eCookieDir
 	{
 		End = 5,
-	}
-
-	public enum eLayer
-	{
-		Ef = 10,
 	}
 
 	public enum eSortingOrder

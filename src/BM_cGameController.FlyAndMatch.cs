@@ -23,7 +23,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                 {
                     goObj = GameObject.Instantiate<GameObject>(m_goBlocks);
                     goObj.transform.parent = trEtc;
-                    goObj.layer = 10;
+                    goObj.layer = (int)BM_eLayer.TILE;
                     goObj.GetComponent<SpriteRenderer>().sortingOrder = 0;
                     goObj.GetComponent<SpriteRenderer>().sprite = m_asprBlocks[288];
 

@@ -740,7 +740,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		goCookie.transform.parent = trCharCam;
 		goCookie.transform.localScale = new Vector3(1f, 1f, 1f);
 		goCookie.transform.localPosition = new Vector3((cSelCookie.iCol * TILE_SIZE), -cSelCookie.iRow * TILE_SIZE, 0f);
-		goCookie.layer = 13;
+		goCookie.layer = (int)BM_eLayer.CHAR;
 		goCookie.tag = "Cookie";
 		cCookie.iRow = cSelCookie.iRow;
 		cCookie.iCol = cSelCookie.iCol;

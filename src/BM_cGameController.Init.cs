@@ -236,7 +236,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             {
                 m_agoHideBlock[iY, iX] = Instantiate(m_goBlocks);
                 m_agoHideBlock[iY, iX].name = "HideBlock";
-                m_agoHideBlock[iY, iX].layer = (int)eLayer.Ef;
+                m_agoHideBlock[iY, iX].layer = (int)BM_eLayer.TILE;
                 m_agoHideBlock[iY, iX].transform.parent = trEtc;
                 m_agoHideBlock[iY, iX].GetComponent<SpriteRenderer>().sortingOrder = (int)eSortingOrder.HideBlockBack;    //다운으로 셋팅해 놓고 호출할 때 변경
                 m_agoHideBlock[iY, iX].SetActive(false);

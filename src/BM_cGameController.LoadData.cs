@@ -694,7 +694,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 							m_asMilkEf[i,j,k].goMilkEf = (GameObject)Instantiate(m_agoIngameEffect[9]);
 							m_v3SetValue.Set(0.0f,0.0f,0.0f);
 							m_asMilkEf[i,j,k].goMilkEf.transform.localPosition = m_v3SetValue;
-							m_asMilkEf[i,j,k].goMilkEf.layer = 10;
+							m_asMilkEf[i,j,k].goMilkEf.layer = (int)BM_eLayer.TILE;
 							m_asMilkEf[i,j,k].goMilkEf.transform.parent = trEtc;
 							m_asMilkEf[i,j,k].goMilkEf.GetComponent<ParticleSystem>().GetComponent<Renderer>().sortingOrder = -15097;
 							m_asMilkEf[i,j,k].goMilkEf.gameObject.SetActive(false);

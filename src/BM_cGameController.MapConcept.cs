@@ -665,7 +665,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     sMugInfo.iMilkIndex = sTile.i4B_45 % 10;
                     sMugInfo.goMugObj = Instantiate(m_goBlocks);
 
-                    sMugInfo.goMugObj.layer = 10;
+                    sMugInfo.goMugObj.layer = (int)BM_eLayer.TILE;
 
                     sMugInfo.goMugObj.transform.parent = trEtc;
 
@@ -870,7 +870,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
 					sVolcaChocoInfo.goVolcaChocoSmokeObj.transform.parent = trEtc;
 
-                    sVolcaChocoInfo.goVolcaChocoSmokeObj.layer = 10;
+                    sVolcaChocoInfo.goVolcaChocoSmokeObj.layer = (int)BM_eLayer.TILE;
 
                     sVolcaChocoInfo.goVolcaChocoSmokeObj.GetComponent<SpriteRenderer>().sortingOrder = 0;
                     sVolcaChocoInfo.goVolcaChocoSmokeObj.GetComponent<SpriteRenderer>().sprite = m_asprBlocks[279 + sVolcaChocoInfo.iVolcaChocoSmokeCnt];
@@ -908,7 +908,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
 					sVolcaChocoInfo.goVolcaChoco2StepObj.transform.parent = trEtc;
 
-                    sVolcaChocoInfo.goVolcaChoco2StepObj.layer = 10;
+                    sVolcaChocoInfo.goVolcaChoco2StepObj.layer = (int)BM_eLayer.TILE;
 
                     sVolcaChocoInfo.goVolcaChoco2StepObj.GetComponent<SpriteRenderer>().sortingOrder = -1;
 
@@ -949,7 +949,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
 					sVolcaChocoInfo.goVolcaChoco3StepObj.transform.parent = trEtc;
 
-                    sVolcaChocoInfo.goVolcaChoco3StepObj.layer = 10;
+                    sVolcaChocoInfo.goVolcaChoco3StepObj.layer = (int)BM_eLayer.TILE;
 
                     sVolcaChocoInfo.goVolcaChoco3StepObj.GetComponent<SpriteRenderer>().sortingOrder = -1;
 

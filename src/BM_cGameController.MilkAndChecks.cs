@@ -512,7 +512,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					goTempObj.transform.localScale = this.m_v3SetValue;
 					this.m_v3SetValue.Set(iMvIdx1 * TILE_SIZE, -(iMvIdx2 * TILE_SIZE), 0f);
 					goTempObj.transform.localPosition = this.m_v3SetValue;
-					goTempObj.layer = 13;
+					goTempObj.layer = (int)BM_eLayer.CHAR;
 					goTempObj.tag = "Cookie";
 					pScript = pComScript;
 					pScript.iRow = iMvIdx2;
@@ -567,7 +567,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				{
 					sArrowInfo.goArrowObjShow = UnityEngine.Object.Instantiate<GameObject>(this.m_goBlocks);
 					sArrowInfo.goArrowObjShow.transform.parent = this.trCookieRoot;
-					sArrowInfo.goArrowObjShow.layer = 10;
+					sArrowInfo.goArrowObjShow.layer = (int)BM_eLayer.TILE;
 					sArrowInfo.goArrowObjShow.GetComponent<SpriteRenderer>().sortingOrder = 1;
 					sArrowInfo.goArrowObjShow.GetComponent<SpriteRenderer>().sprite = this.m_asprBlocks[184];
 					this.m_v3SetValue.Set(iMvIdx1 * TILE_SIZE, -(iMvIdx2 * TILE_SIZE), 1f);
@@ -696,7 +696,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 						GameObject goBack = UnityEngine.Object.Instantiate<GameObject>(this.m_goBlocks);
 						goBack.GetComponent<SpriteRenderer>().sortingOrder = 0;
 						goBack.GetComponent<SpriteRenderer>().sprite = this.m_asprBlocks[nImg];
-						goBack.layer = 10;
+						goBack.layer = (int)BM_eLayer.TILE;
 						goBack.transform.parent = this.trEtc;
 						goBack.transform.localPosition = new Vector3(iMvIdx1 * TILE_SIZE, -iMvIdx2 * TILE_SIZE - 37, 0f);
 						goBack.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
@@ -866,7 +866,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					iImg, 
 					this.m_iIngameMapNum, false, false);
 
-				goClone.layer = 5;
+				goClone.layer = (int)BM_eLayer.UI;
 				goClone.transform.localPosition = new Vector3(fTargetPosX, fTargetPosY, 0f);
 				int iSizeIdx = this.m_asTile[iTempY, iTempX].i4B_123 - 3;
 				goClone.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));

@@ -257,7 +257,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                                         BM_SetPlayScore(SCORE_ELF_MISSION);
                                         int iMissionIndex = (int)EMission1.C;
                                         GameObject goUIMission = MonoSingleton<BM_cUI_Ingame>.Instance.TransformMissionObject(out v3FlyToTarget, iMissionIndex, m_iIngameMapNum, false, false);
-                                        goUIMission.layer = LAYER_UI;
+                                        goUIMission.layer = (int)BM_eLayer.UI;
                                         goUIMission.transform.localPosition = new Vector3(sfx, sfy, 0f);
                                         goUIMission.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
                                         goUIMission.transform.localScale = new Vector3(0.33333333f, 0.33333333f, 1f);
@@ -298,7 +298,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                             GameObject goUIMission;
                             EMission4Index = (int)EMission1.D;
                             goUIMission = MonoSingleton<BM_cUI_Ingame>.Instance.TransformMissionObject(out v3FlyToTarget, EMission4Index, 0, false, false);
-                            goUIMission.layer = LAYER_UI;
+                            goUIMission.layer = (int)BM_eLayer.UI;
                             goUIMission.transform.localPosition = new Vector3(sfx, sfy, 0f);
                             goUIMission.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
                             goUIMission.transform.localScale = new Vector3(1f, 1f, 1f);

@@ -853,10 +853,10 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 								if ( m_bSetCharTestLvBlc )
 								{
-									BM_cScoreFont.BM_DrawScoreFont( trCharCam, 13, m_iGameScore, BM_eFontSort.eCENTER, -1,
+									BM_cScoreFont.BM_DrawScoreFont( trCharCam, (int)BM_eLayer.CHAR, m_iGameScore, BM_eFontSort.eCENTER, -1,
 										BM_eNumberStyle.eUSECOMMA, 100, new Vector2( -100f, -500f ), new Vector2( 0, 0 ), 0f,
 										new Vector2( 2f, 2f ), new Vector2( 1f, 1f ), 0f, new Vector2( 1f, 1f ), 0f );
-									BM_cScoreFont.BM_DrawScoreFont( trCharCam, 13, m_iSetCharTestLvBlcMoveCnt, BM_eFontSort.eCENTER, -1,
+									BM_cScoreFont.BM_DrawScoreFont( trCharCam, (int)BM_eLayer.CHAR, m_iSetCharTestLvBlcMoveCnt, BM_eFontSort.eCENTER, -1,
 										BM_eNumberStyle.eUSECOMMA, 100, new Vector2( -100f, -540f ), new Vector2( 0, 0 ), 0f,
 										new Vector2( 2f, 2f ), new Vector2( 1f, 1f ), 0f, new Vector2( 1f, 1f ), 0f );
 								}
@@ -939,7 +939,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 											0f ) );
 
 										ChangeCookie( cSelCookie, -1 );
-										BM_cScoreFont.BM_DrawScoreFont( trCookieRoot, 10, SCORE_GAME_MATCHING,
+										BM_cScoreFont.BM_DrawScoreFont( trCookieRoot, (int)BM_eLayer.TILE, SCORE_GAME_MATCHING,
 											BM_eFontSort.eCENTER, -1, BM_eNumberStyle.eNONE, 2f, new Vector2( (cSelCookie.iCol * TILE_SIZE), 
 											-(cSelCookie.iRow * TILE_SIZE) ), new Vector2( 0f, TILE_SIZE ), 2f,
 											new Vector2( .5f, .5f ), new Vector2( 2, 2 ), SKILL_EF_BG_BLACK_TIME, new Vector2( .5f, .5f ), 1.8f,

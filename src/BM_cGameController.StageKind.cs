@@ -728,7 +728,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         sIngameBossChar.goCharacter.transform.Find("AnimObject").GetComponent<BM_cAnimCharacter>().iCharIndex = sIngameBossChar.aiCharDeck;
                         sIngameBossChar.goCharacter.transform.Find("AnimObject").GetComponent<BM_cAnimCharacter>().iIngameCharArrIdx = 0;
                         sIngameBossChar.goCharacter.transform.parent = m_cIdlePanel.transform;
-                        sIngameBossChar.goCharacter.layer = (int)BM_eTileType.UI;
+                        sIngameBossChar.goCharacter.layer = (int)BM_eLayer.CHAR;
 
 
                         m_v3SetValue.Set(230.0f, 1000f, 0.0f);

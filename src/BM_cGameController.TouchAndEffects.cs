@@ -345,7 +345,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 		Vector3 v3FlyToTarget;
 		GameObject goUIMission = MonoSingleton<BM_cUI_Ingame>.Instance.TransformMissionObject(out v3FlyToTarget, (int)cCookie.eMyKind - 1, m_iIngameMapNum, true, false);
-		goUIMission.layer = LAYER_UI;
+		goUIMission.layer = (int)BM_eLayer.UI;
 		goUIMission.transform.localPosition = new Vector3(BM_PosCookie2Char(0, cCookie.iCol, 0f), BM_PosCookie2Char(1, cCookie.iRow, 0f), 0f);
 		StartCoroutine(BM_CoFlyUIObject(goUIMission, (int)BM_eIngameScoreEf.NEW_CURRENT_SCORE, m_iIngameMapNum, 1, 1, 1f / 3f, v3FlyToTarget.x, v3FlyToTarget.y));
 	}

@@ -669,7 +669,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                         goMachineBlock.GetComponent<SpriteRenderer>().sortingOrder = (int)eCookieSortingOrder.MACHINE;
                                         goMachineBlock.GetComponent<SpriteRenderer>().sprite = m_asprBlocks[iOrder];
 
-                                        goMachineBlock.layer = 10;
+                                        goMachineBlock.layer = (int)BM_eLayer.TILE;
                                         goMachineBlock.transform.parent = trEtc;
                                         goMachineBlock.transform.localPosition = new UnityEngine.Vector3(m_lSlotMachineInfo[iIndex].ix * TILE_SIZE, -m_lSlotMachineInfo[iIndex].iy * TILE_SIZE - 37, 0);
                                         goMachineBlock.transform.localRotation = UnityEngine.Quaternion.Euler(new UnityEngine.Vector3(0, 0, 0));
