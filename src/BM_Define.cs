@@ -263,12 +263,6 @@ public enum BM_eMISSION_KIND
 	CLEAR			= 11,
 }
 
-// m_aiCurMissionCnt has one count per map (MAX_MISSION_MAP_CNT).
-public enum BM_eMaxMissionNature
-{
-	MAX				= BM_cGameController.MAX_MISSION_MAP_CNT,
-}
-
 public enum BM_eMax
 {
 	BOSS_STAGE		= 100,	// sBossStage entries (BM_GameController_LoadData loops over them)
@@ -362,12 +356,6 @@ public static class InGameEf
 	public const int COCOA_POWDER_HOLE_SCORE_2500		= 70;	// Eff_070_FindDuck_ScoreHit
 }
 
-public static class GlobalData
-{
-	public const float _1f = 1f;
-	public const float _3f = 3f;
-}
-
 //-------------------------------------------
 // 캐릭터
 //-------------------------------------------
@@ -439,11 +427,9 @@ public enum BM_eFontSort
 	eRIGHT			= 2,
 }
 
-// eNONE draws the plain number, as eUSENONE (BM_cScoreFont has no case for another style).
 public enum BM_eNumberStyle
 {
 	eUSENONE		= 0,
-	eNONE			= eUSENONE,
 	eUSECOMMA		= 1,
 	eUSESPACE		= 2,
 }

@@ -10,7 +10,6 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	// 스테이지 / 배열 크기
 	//-------------------------------------------
 	public const int eC_MaxStage			= 1000;						// 스테이지 수 (마지막 스테이지 1000), 퍼즐 인덱스(50)보다 큼
-	public const int eC_MaxMissionCnt		= MAX_MISSION_MAP_CNT;		// 맵별 미션 개수 (5)
 	public const int BM_Max_PuzzleItemKind	= MAX_PUZZLE_ROOT_PASS;		// 퍼즐 루트 (16)
 	public const int BM_Max_Rainbow_Center	= 8;						// m_aiRainbowCenterIndex 0..7
 	public const int BOARD_SIZE				= MAXSCR_W;					// 9 x 9
@@ -32,11 +31,6 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 	// m_acCookie[,].iMatching : 막고 있던 블럭이 깨지면 다시 매칭 검사 (DieCookie 와 같음)
 	public const int MATCHING_EXCEPT		= 2;
-
-	// 오리 구하기 스테이지 (m_iMissionKind, KindAIData.AIData_EnumConceptKind.SaveDuck)
-	public const int MISSION_TYPE_3			= (int)KindAIData.AIData_EnumConceptKind.SaveDuck;
-
-	public const int SCORE_ELF_MISSION		= SCORE_MISSION;
 
 	//-------------------------------------------
 	// i4B_123 특수 블럭 (알파벳 순서)

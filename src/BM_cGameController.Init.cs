@@ -155,7 +155,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         m_abChkShuffling = new bool[9, 9]; // 특수 쿠키 보호 배열
         m_aiChkShufflingCnt = new int[SPAWNRATIO_W];
 
-        m_aiCurMissionCnt = new int[eC_MaxMissionCnt];
+        m_aiCurMissionCnt = new int[MAX_MISSION_MAP_CNT];
         m_bCheckGameEnd = false;
         m_bMissionSettingMoveMap = false;
         m_bMovingMap = false;
@@ -164,7 +164,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         m_bMovingStartMapPos = false;
         m_bChkMovingCookieCnt = 0;
         m_iMovingMapPosIndex = 0;
-        m_aiSetBossArrIdx = new int[eC_MaxMissionCnt];
+        m_aiSetBossArrIdx = new int[MAX_MISSION_MAP_CNT];
         m_lMapOutLine = new List<GameObject>();
         m_asDuckInfo = new _sDuckInfo[10];
         m_lVolcaChocoInfo = new List<_sVolcaChocoInfo>();

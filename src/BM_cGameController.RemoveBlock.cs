@@ -63,7 +63,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, spr2);
                     m_bCheckStartSpreadMilk = true;
 
-                    if (m_iMissionKind == MISSION_TYPE_3 && m_asTile[nSelIdx2, nSelIdx1].i4B_123 == 1)
+                    if (m_iMissionKind == (int)KindAIData.AIData_EnumConceptKind.SaveDuck && m_asTile[nSelIdx2, nSelIdx1].i4B_123 == 1)
                     {
                         BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, m_asprBlocks[103]);
                     }
@@ -254,7 +254,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                                     if (m_asTile[nSelIdx2, nSelIdx1].i4B_123 == SPECIAL_BLOCK_G)
                                     {
                                         BM_SetEtcImg(1, m_lMugInfo[j].goMugObj, m_lMugInfo[j].iMilkIndex, m_asTile[nSelIdx2, nSelIdx1].i4B_123);
-                                        BM_SetPlayScore(SCORE_ELF_MISSION);
+                                        BM_SetPlayScore(SCORE_MISSION);
                                         int iMissionIndex = (int)EMission1.C;
                                         GameObject goUIMission = MonoSingleton<BM_cUI_Ingame>.Instance.TransformMissionObject(out v3FlyToTarget, iMissionIndex, m_iIngameMapNum, false, false);
                                         goUIMission.layer = (int)BM_eLayer.UI;
@@ -290,7 +290,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                             iLayer = 1;
                             BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, null);
 
-                            BM_SetPlayScore(SCORE_ELF_MISSION);
+                            BM_SetPlayScore(SCORE_MISSION);
                             sfx = BM_PosCookie2Char(0, nSelIdx1, AdjustCookieCharUIPosGap((int)EMatchingPos.Elf_w));
                             sfy = BM_PosCookie2Char(1, nSelIdx2, AdjustCookieCharUIPosGap((int)EMatchingPos.Elf_h));
 
@@ -636,7 +636,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
         if (bRemove)
         {
-            if ((m_iMissionKind == MISSION_TYPE_3) && (iKind != KIND_CHECK_NEAR) && (m_asTile[nSelIdx2, nSelIdx1].i4B_123 == 0) && (m_asTile[nSelIdx2, nSelIdx1].i6B_123 == 0))
+            if ((m_iMissionKind == (int)KindAIData.AIData_EnumConceptKind.SaveDuck) && (iKind != KIND_CHECK_NEAR) && (m_asTile[nSelIdx2, nSelIdx1].i4B_123 == 0) && (m_asTile[nSelIdx2, nSelIdx1].i6B_123 == 0))
             {
                 int chkx, chky;
                 int chkduck = -1;
@@ -693,7 +693,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     {
                         iLayer = 1;
                         m_asDuckInfo[chkduck].bSave = true;
-                        BM_SetPlayScore(SCORE_ELF_MISSION);
+                        BM_SetPlayScore(SCORE_MISSION);
 
                         chkx = m_asDuckInfo[chkduck].iDuckTileX;
                         chky = m_asDuckInfo[chkduck].iDuckTileY;
@@ -706,7 +706,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
                         int iDuckSize = m_asDuckInfo[chkduck].iDuckSize;
 
-                        goUIMission.transform.localScale = new Vector3(iDuckSize/GlobalData._3f, iDuckSize/GlobalData._3f, GlobalData._1f);
+                        goUIMission.transform.localScale = new Vector3(iDuckSize/3f, iDuckSize/3f, 1f);
                         goUIMission.transform.localPosition = new Vector3(sfx, sfy, 0f);
                         Vector3 v3Pos = goUIMission.transform.localPosition;
 

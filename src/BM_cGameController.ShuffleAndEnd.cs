@@ -940,7 +940,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 										ChangeCookie( cSelCookie, -1 );
 										BM_cScoreFont.BM_DrawScoreFont( trCookieRoot, (int)BM_eLayer.TILE, SCORE_GAME_MATCHING,
-											BM_eFontSort.eCENTER, -1, BM_eNumberStyle.eNONE, 2f, new Vector2( (cSelCookie.iCol * TILE_SIZE), 
+											BM_eFontSort.eCENTER, -1, BM_eNumberStyle.eUSENONE, 2f, new Vector2( (cSelCookie.iCol * TILE_SIZE), 
 											-(cSelCookie.iRow * TILE_SIZE) ), new Vector2( 0f, TILE_SIZE ), 2f,
 											new Vector2( .5f, .5f ), new Vector2( 2, 2 ), SKILL_EF_BG_BLACK_TIME, new Vector2( .5f, .5f ), 1.8f,
 											1f, 0f, 1.5f );

@@ -26,7 +26,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         _sGameManager sMan = m_sGameManager;
                         m_iMaxMissionCnt = 0;
 
-                        for (int i = 0; i < (int)BM_eMaxMissionNature.MAX; i++)
+                        for (int i = 0; i < MAX_MISSION_MAP_CNT; i++)
                         {
                             m_aiCurMissionCnt[i] = 0;
                             int iImgN = 0;
@@ -244,7 +244,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         _sGameManager sMan = m_sGameManager;
                         m_iMaxMissionCnt = 0;
 
-                        for (int i = 0; i < (int)BM_eMaxMissionNature.MAX; i++)
+                        for (int i = 0; i < MAX_MISSION_MAP_CNT; i++)
                         {
                             m_aiCurMissionCnt[i] = 0;
                             int iImgN = 0;
