@@ -452,11 +452,11 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                 MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(21, 0.01f);
                 break;
             case 4:
-                this.m_aiRainbowCenterIndex++;
-                if (this.m_aiRainbowCenterIndex >= 8) {
-                    this.m_aiRainbowCenterIndex = 0;
+                this.m_iRainbowCenterIndex++;
+                if (this.m_iRainbowCenterIndex >= BM_Max_Rainbow_Center) {
+                    this.m_iRainbowCenterIndex = 0;
                 }
-                this.ExplodeSpecialCookie(4, iIdx, iY, iX, iTarX, iTarY, 0.5f, 0.1f, this.m_aiRainbowCenterIndex);
+                this.ExplodeSpecialCookie(4, iIdx, iY, iX, iTarX, iTarY, 0.5f, 0.1f, this.m_iRainbowCenterIndex);
                 _sShowtimeExplode sUpdated = this.lShowtimeExplode[iIdx];
                 int iShowtimeExplodeCnt = sUpdated.iShowtimeExplodeCnt;
                 float fExplodeDelay = 0.5f + iShowtimeExplodeCnt * 0.1f + fRainBowStartWaitTime + 1f;
@@ -470,7 +470,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     iPosX = (int)((iX + (iTarX - iX) / 2f) * TILE_SIZE);
                     iPosY = (int)(-(iY + (iTarY - iY) / 2f) * TILE_SIZE);
                 }
-                base.StartCoroutine(BM_CoStartInGameEf(12, null, -1, -1, iPosX, iPosY, 0.3f, fExplodeDelay, this.m_aiRainbowCenterIndex));
+                base.StartCoroutine(BM_CoStartInGameEf(12, null, -1, -1, iPosX, iPosY, 0.3f, fExplodeDelay, this.m_iRainbowCenterIndex));
                 this.ExplodeSpecialCookie(-1, iIdx, iY, iX, iTarX, iTarY, fExplodeDelay, 0f, 0);
                 break;
             case 5:
@@ -504,11 +504,11 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                 break;
             case 7:
             case 9:
-                this.m_aiRainbowCenterIndex++;
-                if (this.m_aiRainbowCenterIndex >= 8) {
-                    this.m_aiRainbowCenterIndex = 0;
+                this.m_iRainbowCenterIndex++;
+                if (this.m_iRainbowCenterIndex >= BM_Max_Rainbow_Center) {
+                    this.m_iRainbowCenterIndex = 0;
                 }
-                this.ExplodeSpecialCookie(5, iIdx, iY, iX, iTarX, iTarY, 0.5f, 0.1f, this.m_aiRainbowCenterIndex);
+                this.ExplodeSpecialCookie(5, iIdx, iY, iX, iTarX, iTarY, 0.5f, 0.1f, this.m_iRainbowCenterIndex);
                 iShowtimeExplodeCnt = this.lShowtimeExplode[iIdx].iShowtimeExplodeCnt;
                 fExplodeDelay = 0.5f + iShowtimeExplodeCnt * 0.1f + fRainBowStartWaitTime + 1f;
                 if (iTarY == -1 && iTarX == -1) {
@@ -519,7 +519,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     iPosX = (int)((iX + (iTarX - iX) / 2f) * TILE_SIZE);
                     iPosY = (int)(-(iY + (iTarY - iY) / 2f) * TILE_SIZE);
                 }
-                base.StartCoroutine(BM_CoStartInGameEf(12, null, -1, -1, iPosX, iPosY, 0.3f, fExplodeDelay, this.m_aiRainbowCenterIndex));
+                base.StartCoroutine(BM_CoStartInGameEf(12, null, -1, -1, iPosX, iPosY, 0.3f, fExplodeDelay, this.m_iRainbowCenterIndex));
                 this.ExplodeSpecialCookie(-1, iIdx, iY, iX, iTarX, iTarY, fExplodeDelay, 0f, 0);
                 base.StartCoroutine(this.BM_CoRainbowChangeCookie(iIdx, fExplodeDelay));
                 break;

@@ -404,7 +404,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	private const float fRainBowMidWaitTime  = 1f;
 	
 	GameObject[]	m_agoRainbowCenter;
-	int				m_aiRainbowCenterIndex;
+	int				m_iRainbowCenterIndex;
 
 	//덱 전략으로 인한 수정
 	List<BM_eCookieKind> RandomSpecialCookieList = new List<BM_eCookieKind>();

@@ -175,7 +175,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         m_lCheckIdx = new List<int>();
 
         m_agoRainbowCenter = new GameObject[BM_Max_Rainbow_Center];
-        m_aiRainbowCenterIndex = 0;
+        m_iRainbowCenterIndex = 0;
 
         m_bPuzzleMap = false;
         m_alPuzInfo = new List<_sPuzzleInfo>[eC_MaxStage, BM_Max_PuzzleItemKind];
