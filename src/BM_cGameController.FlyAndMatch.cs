@@ -12,7 +12,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         if (fWaitTime > 0)
             yield return new WaitForSeconds(fWaitTime);
 
-        var goObj = (GameObject)null;
+        GameObject goObj = null;
         var iAniCnt = 0;
 
         var iFrmCnt = 0;
@@ -629,7 +629,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
     public void Process_Matching(int iIdxY, int iIdxX, int iMatchingType, bool[,] abCkMatchingBase)
     {
-        var cTemp = (BM_cCookie)null;
+        BM_cCookie cTemp = null;
         var eCookiekind = (BM_eCookieKind)0;
         var eCookieColor = (BM_eCookieColor)0;
 

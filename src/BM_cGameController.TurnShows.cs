@@ -664,7 +664,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                                         StartCoroutine(BM_coSlotMachineReset(m_lSlotMachineInfo[iIndex].iSlotMachineIndex));
 
-                                        int iOrder = 0; iOrder = m_lSlotMachineInfo[iIndex].iSlotMachineCurImgNum;
+                                        int iOrder = m_lSlotMachineInfo[iIndex].iSlotMachineCurImgNum;
                                         var goMachineBlock = Instantiate(m_goBlocks);
                                         goMachineBlock.GetComponent<SpriteRenderer>().sortingOrder = (int)eCookieSortingOrder.MACHINE;
                                         goMachineBlock.GetComponent<SpriteRenderer>().sprite = m_asprBlocks[iOrder];

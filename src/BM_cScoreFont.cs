@@ -134,7 +134,6 @@ public static class BM_cScoreFont {
 
     //원하는 형태로 숫자 출력하기
     public static string BM_FormatString(string strInput, string strInsert, int iInsertCount) {
-        string returnValue = string.Empty;
         System.Text.StringBuilder sb = new System.Text.StringBuilder(strInput);
         int i = sb.Length;
         int iCount = 0;
@@ -145,8 +144,7 @@ public static class BM_cScoreFont {
             i--;
             iCount++;
         }
-        returnValue = sb.ToString();
-        return returnValue;
+        return sb.ToString();
     }
 
 }
