@@ -56,7 +56,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 		if (cSelCookie.iScoreBouns>0)
 		{
-			BM_SetPlayScore(30 * m_iAutoMatchingCnt * cSelCookie.iScoreBouns);
+			BM_SetPlayScore(SCORE_COOKIE_MATCHING * m_iAutoMatchingCnt * cSelCookie.iScoreBouns);
 		}
 		CharGageUp(cSelCookie);
 		BM_BossCharGetDamage(cSelCookie);

@@ -430,7 +430,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                     StartCoroutine(BM_CoStartInGameEf(70, null, -1, -1, (int)MonoSingleton<BM_cUI_Ingame>.Instance.arrv3MissionSlot[m_iUIMissionChkCnt].x, (int)MonoSingleton<BM_cUI_Ingame>.Instance.arrv3MissionSlot[m_iUIMissionChkCnt].y, 0f, 0f, 0, 0f));
                     m_iUIMissionChkCnt++;
 
-                    BM_SetPlayScore(1500);
+                    BM_SetPlayScore(SCORE_MISSION);
                 }
                 break;
 

@@ -78,7 +78,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             
         m_opCookie = new ObjectPooling();
         m_opCookie.OPool_Create(Resources.Load<GameObject>("Prefab/CookieObject"),
-                                trCookiePool, ("CookieObject_"), 512);
+                                trCookiePool, ("CookieObject_"), MAX_COOKIE_OP_CNT);
 
         m_opIngame18Ef = new ObjectPooling();
         m_opIngame18Ef.OPool_Create(Resources.Load<GameObject>("Eff_Prepebs/Ingame/Eff_018_CookieGet"),
@@ -86,7 +86,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
         m_opIngameObj = new ObjectPooling();
         m_opIngameObj.OPool_Create(Resources.Load<GameObject>("texture/Block/IngameObj"),
-                                trIngameObjPool, ("IngameObj_"), 100);
+                                trIngameObjPool, ("IngameObj_"), MAX_INGAMEOBJ_OP_CNT);
 
         m_opMapOutline = new ObjectPooling();
         m_opMapOutline.OPool_Create(Resources.Load<GameObject>("texture/Block/A_0000"),

@@ -833,7 +833,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			if (iTarY != -1)
 			{
 				this.m_asDuckInfo[iTarY].bSave = true;
-				BM_SetPlayScore(1500);
+				BM_SetPlayScore(SCORE_MISSION);
 
 				int iTempX = this.m_asDuckInfo[iTarY].iDuckTileX;
 				int iTempY = this.m_asDuckInfo[iTarY].iDuckTileY;
