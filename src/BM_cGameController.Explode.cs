@@ -30,7 +30,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
         sShowtime = this.lShowtimeExplode[iIdx];
         iTarX = sShowtime.iTarIdxX;
         iTarY = sShowtime.iTarIdxY;
-        iScoreBonus = BM_GetScoreBonusSCookieTpye(sShowtime.iSCookieType);
+        iScoreBonus = BM_GetScoreBonusSCookieType(sShowtime.iSCookieType);
         switch (iExplodeKind) {
             case -1:
                 if ((UnityEngine.Object)this.m_acCookie[iIdxY, iIdxX] != (UnityEngine.Object)null) {

@@ -798,7 +798,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             StartCoroutine(BM_CoStartInGameEf(10, m_acCookie[iIdxY, iIdxX], -1, -1, 0, 0, 0f, 0f, 0, 0f));
     }
 
-    private int BM_GetScoreBonusSCookieTpye(int iType)
+    private int BM_GetScoreBonusSCookieType(int iType)
     {
         var iRetValue = 0;
 
