@@ -700,7 +700,7 @@ public class BM_cCookie : MonoBehaviour {
 		BM_cGameController.Instance.bShowCookieHint = false;
 		BM_cGameController.Instance.fShowCookieHintTime = 0f;
 		if(bUserTouch)
-			cSelCookie.sprrdrCookie.sortingOrder = -7499;
+			cSelCookie.sprrdrCookie.sortingOrder = BM_cGameController.COOKIE_SORTINGORDER_S;
 		
 		bMoving = false;
 		bIsBack = false;

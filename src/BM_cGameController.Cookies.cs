@@ -62,7 +62,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		cCookie.eMyShuffleKind = eKind;
 		cCookie.SetSpriteRendererValue();
 		cCookie.sprrdrCookie.sprite = m_asprCookies[(int)eKind - 1];
-		cCookie.sprrdrCookie.sortingOrder = -7499;
+		cCookie.sprrdrCookie.sortingOrder = COOKIE_SORTINGORDER_S;
 		return cCookie;
 	}
 

@@ -657,7 +657,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 											}
 											goCookieHint[iHintCnt].transform.localPosition = new Vector3(fPosX, fPosY, 0f);
 											goCookieHint[iHintCnt].transform.Rotate(0f, 0f, fRotCookie);
-											goCookieHint[iHintCnt].GetComponent<ParticleSystem>().GetComponent<Renderer>().sortingOrder = -1;
+											goCookieHint[iHintCnt].GetComponent<ParticleSystem>().GetComponent<Renderer>().sortingOrder = PARTICLE_SORTINGORDER_S;
 											goCookieHint[iHintCnt].GetComponent<ParticleSystem>().startDelay = iHintCnt * 2 / 10f;
 
 											++iHintCnt;
