@@ -12,7 +12,6 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	public const int eC_MaxStage			= 1000;						// 스테이지 수 (마지막 스테이지 1000), 퍼즐 인덱스(50)보다 큼
 	public const int BM_Max_PuzzleItemKind	= MAX_PUZZLE_ROOT_PASS;		// 퍼즐 루트 (16)
 	public const int BM_Max_Rainbow_Center	= 8;						// m_iRainbowCenterIndex 0..7
-	public const int BOARD_SIZE				= MAXSCR_W;					// 9 x 9
 
 	//-------------------------------------------
 	// BM_RemoveTileBlock 종류
@@ -89,11 +88,6 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	public enum eCookieSortingOrder
 	{
 		MACHINE = 0,
-	}
-
-	public enum eRootInfo
-	{
-		Max = MAX_TILEDIRARROW,
 	}
 
 	public enum eSpawnRatio

@@ -252,9 +252,9 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         goTileGuide.GetComponent<SpriteRenderer>().sortingOrder = (int)eSortingOrder.TopPipeHeadBack - 2;
         goTileGuide.SetActive(false);
 
-        m_asTileDirArrow = new _sPos[(int)eRootInfo.Max];
-        m_agoTileDirArrow = new GameObject[(int)eRootInfo.Max];
-        for (int iIdx = 0; iIdx < (int)eRootInfo.Max; iIdx++)
+        m_asTileDirArrow = new _sPos[MAX_TILEDIRARROW];
+        m_agoTileDirArrow = new GameObject[MAX_TILEDIRARROW];
+        for (int iIdx = 0; iIdx < MAX_TILEDIRARROW; iIdx++)
         {
             m_asTileDirArrow[iIdx] = new _sPos();
             m_agoTileDirArrow[iIdx] = new GameObject("TileDirArrow_" + iIdx);

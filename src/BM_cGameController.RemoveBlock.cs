@@ -100,11 +100,11 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                             break;
                     }
 
-                    if (g < m_iStartTile1 || g >= m_iStartTile1 + BOARD_SIZE)
+                    if (g < m_iStartTile1 || g >= m_iStartTile1 + MAXSCR_W)
                     {
                         continue;
                     }
-                    if (h < m_iStartTile2 || h >= m_iStartTile2 + BOARD_SIZE)
+                    if (h < m_iStartTile2 || h >= m_iStartTile2 + MAXSCR_H)
                     {
                         continue;
                     }
