@@ -122,20 +122,20 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             case 8: fDrawX += sp.bounds.size.x * 0.5f; fDrawY -= sp.bounds.size.y * 0.5f; break;
         }
 
-        GameObject obj;
+        GameObject goOutLine;
 
-        obj = m_opMapOutline.OPool_NewItem();
+        goOutLine = m_opMapOutline.OPool_NewItem();
 
-        if (obj == null) return;
+        if (goOutLine == null) return;
 
         m_v3SetValue.Set(fDrawX,fDrawY , 0);
-        obj.transform.localPosition = m_v3SetValue;
+        goOutLine.transform.localPosition = m_v3SetValue;
         m_v3SetValue.Set(1, 1, 1);
-        obj.transform.localScale = m_v3SetValue;
-        obj.GetComponent<SpriteRenderer>().sprite = sp;
-        obj.GetComponent<SpriteRenderer>().sortingOrder = -2500;
+        goOutLine.transform.localScale = m_v3SetValue;
+        goOutLine.GetComponent<SpriteRenderer>().sprite = sp;
+        goOutLine.GetComponent<SpriteRenderer>().sortingOrder = -2500;
 
-        m_lMapOutLine.Add(obj);
+        m_lMapOutLine.Add(goOutLine);
     }
     private void BM_Setting_TileOutLineObjectSha(int iIndex, float fDrawX, float fDrawY)
     {
@@ -156,20 +156,20 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             case 8: fDrawX += (int)(sp.bounds.size.x * 0.5f); fDrawY -= (int)(sp.bounds.size.y * 0.5f); break;
         }
 
-        GameObject obj;
+        GameObject goOutLine;
 
-        obj = m_opMapOutline.OPool_NewItem();
+        goOutLine = m_opMapOutline.OPool_NewItem();
 
-        if (obj == null) return;
+        if (goOutLine == null) return;
 
         m_v3SetValue.Set(fDrawX, fDrawY, 0);
-        obj.transform.localPosition = m_v3SetValue;
+        goOutLine.transform.localPosition = m_v3SetValue;
         m_v3SetValue.Set(1, 1, 1);
-        obj.transform.localScale = m_v3SetValue;
-        obj.GetComponent<SpriteRenderer>().sprite = sp;
-        obj.GetComponent<SpriteRenderer>().sortingOrder = -15090;
+        goOutLine.transform.localScale = m_v3SetValue;
+        goOutLine.GetComponent<SpriteRenderer>().sprite = sp;
+        goOutLine.GetComponent<SpriteRenderer>().sortingOrder = -15090;
 
-        m_lMapOutLine.Add(obj);
+        m_lMapOutLine.Add(goOutLine);
     }
 
     // 타일 전체 조사.. 외곽선 그리기.. 
