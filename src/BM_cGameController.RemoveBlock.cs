@@ -10,7 +10,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
         int g, h;
         int iElementIndex = 0, x=0, y=0;
         int iLayer = 0;
-        float sfx, sfy;
+        float fPosX, fPosY;
         Vector3 v3FlyToTarget;
         switch (iKind)
         {
@@ -249,8 +249,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
                                     m_asTile[nSelIdx2, nSelIdx1].i4B_123++;
 
-                                    sfx = BM_PosCookie2Char(0, nSelIdx1, AdjustCookieCharUIPosGap((int)EMatchingPos.Elf_w));
-                                    sfy = BM_PosCookie2Char(1, nSelIdx2, AdjustCookieCharUIPosGap((int)EMatchingPos.Elf_h));
+                                    fPosX = BM_PosCookie2Char(0, nSelIdx1, AdjustCookieCharUIPosGap((int)EMatchingPos.Elf_w));
+                                    fPosY = BM_PosCookie2Char(1, nSelIdx2, AdjustCookieCharUIPosGap((int)EMatchingPos.Elf_h));
                                     if (m_asTile[nSelIdx2, nSelIdx1].i4B_123 == SPECIAL_BLOCK_G)
                                     {
                                         BM_SetEtcImg(1, m_lMugInfo[j].goMugObj, m_lMugInfo[j].iMilkIndex, m_asTile[nSelIdx2, nSelIdx1].i4B_123);
@@ -258,7 +258,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                                         int iMissionIndex = (int)EMission1.C;
                                         GameObject goUIMission = MonoSingleton<BM_cUI_Ingame>.Instance.TransformMissionObject(out v3FlyToTarget, iMissionIndex, m_iIngameMapNum, false, false);
                                         goUIMission.layer = (int)BM_eLayer.UI;
-                                        goUIMission.transform.localPosition = new Vector3(sfx, sfy, 0f);
+                                        goUIMission.transform.localPosition = new Vector3(fPosX, fPosY, 0f);
                                         goUIMission.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
                                         goUIMission.transform.localScale = new Vector3(0.33333333f, 0.33333333f, 1f);
                                         Vector3 v3Pos = goUIMission.transform.localPosition;
@@ -273,7 +273,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                                     {
                                         BM_SetEtcImg(iLayer, m_lMugInfo[j].goMugObj, m_lMugInfo[j].iMilkIndex, m_asTile[nSelIdx2, nSelIdx1].i4B_123);
 
-                                        StartCoroutine(BM_CoStartInGameEf(113, null, -1, -1, (int)sfx, (int)sfy, 0f, SKILL_EF_BG_BLACK_TIME, 0, 0f));
+                                        StartCoroutine(BM_CoStartInGameEf(113, null, -1, -1, (int)fPosX, (int)fPosY, 0f, SKILL_EF_BG_BLACK_TIME, 0, 0f));
                                     }
                                     break;
                                 }
@@ -291,15 +291,15 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                             BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, null);
 
                             BM_SetPlayScore(SCORE_MISSION);
-                            sfx = BM_PosCookie2Char(0, nSelIdx1, AdjustCookieCharUIPosGap((int)EMatchingPos.Elf_w));
-                            sfy = BM_PosCookie2Char(1, nSelIdx2, AdjustCookieCharUIPosGap((int)EMatchingPos.Elf_h));
+                            fPosX = BM_PosCookie2Char(0, nSelIdx1, AdjustCookieCharUIPosGap((int)EMatchingPos.Elf_w));
+                            fPosY = BM_PosCookie2Char(1, nSelIdx2, AdjustCookieCharUIPosGap((int)EMatchingPos.Elf_h));
 
                             int EMission4Index;
                             GameObject goUIMission;
                             EMission4Index = (int)EMission1.D;
                             goUIMission = MonoSingleton<BM_cUI_Ingame>.Instance.TransformMissionObject(out v3FlyToTarget, EMission4Index, 0, false, false);
                             goUIMission.layer = (int)BM_eLayer.UI;
-                            goUIMission.transform.localPosition = new Vector3(sfx, sfy, 0f);
+                            goUIMission.transform.localPosition = new Vector3(fPosX, fPosY, 0f);
                             goUIMission.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
                             goUIMission.transform.localScale = new Vector3(1f, 1f, 1f);
 
@@ -699,15 +699,15 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                         chky = m_asDuckInfo[chkduck].iDuckTileY;
                         BM_SetBlockImg(chky, chkx, iLayer, null);
 
-                        sfx = BM_PosCookie2Char(0, chkx, AdjustCookieCharUIPosGap((int)EMatchingPos.Duck_w));
-                        sfy = BM_PosCookie2Char(1, chky, AdjustCookieCharUIPosGap((int)EMatchingPos.Duck_h));
+                        fPosX = BM_PosCookie2Char(0, chkx, AdjustCookieCharUIPosGap((int)EMatchingPos.Duck_w));
+                        fPosY = BM_PosCookie2Char(1, chky, AdjustCookieCharUIPosGap((int)EMatchingPos.Duck_h));
                         int iMissionIndex = (int)EMission3.A;
                         GameObject goUIMission = MonoSingleton<BM_cUI_Ingame>.Instance.TransformMissionObject(out v3FlyToTarget, iMissionIndex, m_iIngameMapNum, false, true);
 
                         int iDuckSize = m_asDuckInfo[chkduck].iDuckSize;
 
                         goUIMission.transform.localScale = new Vector3(iDuckSize/3f, iDuckSize/3f, 1f);
-                        goUIMission.transform.localPosition = new Vector3(sfx, sfy, 0f);
+                        goUIMission.transform.localPosition = new Vector3(fPosX, fPosY, 0f);
                         Vector3 v3Pos = goUIMission.transform.localPosition;
 
                         switch (iDuckSize)
@@ -736,9 +736,9 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                         {
                             for (y_size = 0; y_size < iDuckSize; y_size++)
                             {
-                                sfx = BM_PosCookie2Char(0, chkx + y_size, AdjustCookieCharUIPosGap((int)EMatchingPos.Duck_w));
-                                sfy = BM_PosCookie2Char(1, chky + x_size, AdjustCookieCharUIPosGap((int)EMatchingPos.Duck_h));
-                                StartCoroutine(BM_CoStartInGameEf(InGameEf.CARAMEL_BUBBLE_AROUND_CRUSH, null, -1, -1, (int)sfx, (int)sfy, 0f, 0.6f, 0, 0f));
+                                fPosX = BM_PosCookie2Char(0, chkx + y_size, AdjustCookieCharUIPosGap((int)EMatchingPos.Duck_w));
+                                fPosY = BM_PosCookie2Char(1, chky + x_size, AdjustCookieCharUIPosGap((int)EMatchingPos.Duck_h));
+                                StartCoroutine(BM_CoStartInGameEf(InGameEf.CARAMEL_BUBBLE_AROUND_CRUSH, null, -1, -1, (int)fPosX, (int)fPosY, 0f, 0.6f, 0, 0f));
                             }
                         }
 
