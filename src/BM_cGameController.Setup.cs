@@ -42,10 +42,10 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                 GameObject goLayer0 = (GameObject)Instantiate(this.m_goBlocks);// баз объекты
                 goLayer0.name = "Layer0";
                 goLayer0.transform.parent = this.m_asBlockObj[i, j].goBlock.transform;
-                this.m_v3SetValue.Set((float)(j * BM_cGameController.TILE_SIZE), (float)(-i * BM_cGameController.TILE_SIZE), 1f);
+                this.m_v3SetValue.Set(j * TILE_SIZE, -i * TILE_SIZE, 1f);
                 goLayer0.transform.localPosition = this.m_v3SetValue;
                 BM_cBlockTouch goLayerTch = goLayer0.AddComponent<BM_cBlockTouch>();// сенсорный объект
-                this.m_v3SetValue.Set((float)BM_cGameController.TILE_SIZE, (float)BM_cGameController.TILE_SIZE, 1f);
+                this.m_v3SetValue.Set(TILE_SIZE, TILE_SIZE, 1f);
                 goLayer0.AddComponent<BoxCollider>().size = this.m_v3SetValue;
                 goLayerTch.iBlockBaseX = j;
                 goLayerTch.iBlockBaseY = i;
