@@ -20,11 +20,11 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
         int iScoreBonus = 0;
         float fTime;
         if (this.lShowtimeExplode.Count < 0) {
-            Debug.Log((object)"버그!!!!! - ExplodeSpecialCookie() lShowtimeExplode.Count < 0 ");
+            Debug.Log("버그!!!!! - ExplodeSpecialCookie() lShowtimeExplode.Count < 0 ");
             return;
         }
         if (iIdx < 0 || iIdx >= this.lShowtimeExplode.Count) {
-            Debug.Log((object)"버그!!!!! - ExplodeSpecialCookie() iIdx < 0 || iIdx >= lShowtimeExplode.Count ");
+            Debug.Log("버그!!!!! - ExplodeSpecialCookie() iIdx < 0 || iIdx >= lShowtimeExplode.Count ");
             return;
         }
         sShowtime = this.lShowtimeExplode[iIdx];
@@ -33,11 +33,11 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
         iScoreBonus = BM_GetScoreBonusSCookieType(sShowtime.iSCookieType);
         switch (iExplodeKind) {
             case -1:
-                if ((UnityEngine.Object)this.m_acCookie[iIdxY, iIdxX] != (UnityEngine.Object)null) {
+                if (this.m_acCookie[iIdxY, iIdxX] != null) {
                     BM_SetGameScoreValue(this.m_acCookie[iIdxY, iIdxX], this.m_iAutoMatchingCnt, iScoreBonus);
                     base.StartCoroutine(this.m_acCookie[iIdxY, iIdxX].ShowtimeCookie(5, fExplodeTime));
                 }
-                if (iScopeY > -1 && iScopeX > -1 && (UnityEngine.Object)this.m_acCookie[iScopeY, iScopeX] != (UnityEngine.Object)null) {
+                if (iScopeY > -1 && iScopeX > -1 && this.m_acCookie[iScopeY, iScopeX] != null) {
                     BM_SetGameScoreValue(this.m_acCookie[iScopeY, iScopeX], this.m_iAutoMatchingCnt, iScoreBonus);
                     base.StartCoroutine(this.m_acCookie[iScopeY, iScopeX].ShowtimeCookie(5, fExplodeTime));
                     break;
@@ -175,7 +175,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                             continue;
                         }
                         cCookie = this.m_acCookie[iRow, iCol];
-                        if (!((UnityEngine.Object)cCookie != (UnityEngine.Object)null) || ((int)cCookie.eMyKind >= 64) || !this.AbleCookieExplode(cCookie)) {
+                        if (cCookie == null || ((int)cCookie.eMyKind >= 64) || !this.AbleCookieExplode(cCookie)) {
                             continue;
                         }
                         eCookieColor = this.GetCookieColor(cCookie.eMyKind);
@@ -194,7 +194,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                             continue;
                         }
                         cCookie = this.m_acCookie[iRow, iCol];
-                        if (!((UnityEngine.Object)cCookie != (UnityEngine.Object)null) || ((int)cCookie.eMyKind >= 64) || !this.AbleCookieExplode(cCookie)) {
+                        if (cCookie == null || ((int)cCookie.eMyKind >= 64) || !this.AbleCookieExplode(cCookie)) {
                             continue;
                         }
                         eCookieColor = this.GetCookieColor(cCookie.eMyKind);
@@ -210,7 +210,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
             case 5:
                 fExplodeTime += fRainBowStartWaitTime;
                 if (iTarY == -1 && iTarX == -1) {
-                    Debug.Log((object)"사이키 조합인데 타겟 인덱스가 세팅되어 있지 않음");
+                    Debug.Log("사이키 조합인데 타겟 인덱스가 세팅되어 있지 않음");
                     break;
                 }
                 eColor = this.GetCookieColor(this.m_acCookie[iTarY, iTarX].eMyKind);
@@ -229,7 +229,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                         break;
                 }
                 if (iSpecialLevel == -1) {
-                    Debug.Log((object)"사이키 조합인데 타겟 쿠키의 스페셜인덱스가 세팅되어 있지 않음");
+                    Debug.Log("사이키 조합인데 타겟 쿠키의 스페셜인덱스가 세팅되어 있지 않음");
                     break;
                 }
                 eSpecialKind = (BM_eCookieKind)((int)eColor + 1 + iSpecialLevel * this.m_iCookieColorCnt);
@@ -239,7 +239,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                             continue;
                         }
                         cCookie = this.m_acCookie[iRow, iCol];
-                        if (!((UnityEngine.Object)cCookie != (UnityEngine.Object)null) || !this.AbleCookieExplode(cCookie) || this.GetCookieSpecialType(cCookie.eMyKind) != 0 || ((int)cCookie.eMyKind >= 64)) {
+                        if (cCookie == null || !this.AbleCookieExplode(cCookie) || this.GetCookieSpecialType(cCookie.eMyKind) != 0 || ((int)cCookie.eMyKind >= 64)) {
                             continue;
                         }
                         eCookieColor = this.GetCookieColor(cCookie.eMyKind);
@@ -394,7 +394,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
     }
 
     private bool AbleCookieExplode(BM_cCookie cSelCookie) {
-        if ((UnityEngine.Object)cSelCookie != (UnityEngine.Object)null) {
+        if (cSelCookie != null) {
             if (cSelCookie.eMyKind == BM_eCookieKind.WATERDROP) {
                 return false;
             }
@@ -417,14 +417,14 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
         int iTarY;
         int iTarX;
         BM_cCookie cCookie = this.m_acCookie[iY, iX];
-        if ((UnityEngine.Object)cCookie == (UnityEngine.Object)null) {
+        if (cCookie == null) {
             return;
         }
         iTarX = sShowtime.iTarIdxX;
         iTarY = sShowtime.iTarIdxY;
         switch (sShowtime.iSCookieType) {
             case 1:
-                if ((UnityEngine.Object)this.m_acCookie[iY, iX] != (UnityEngine.Object)null) {
+                if (this.m_acCookie[iY, iX] != null) {
                     DieCookie(3, m_acCookie[iY, iX]);
                 }
                 ExplodeSpecialCookie(0, iIdx, iY, iX, 0, 0, 0f, 0.03f);
@@ -434,7 +434,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                 base.StartCoroutine(this.BM_CoiSpawnStop(iY, iX, 0.83f));
                 break;
             case 2:
-                if ((UnityEngine.Object)this.m_acCookie[iY, iX] != (UnityEngine.Object)null) {
+                if (this.m_acCookie[iY, iX] != null) {
                     DieCookie(3, m_acCookie[iY, iX]);
                 }
                 ExplodeSpecialCookie(1, iIdx, iY, iX, 0, 0, 0f, 0.03f);
@@ -444,7 +444,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                 base.StartCoroutine(this.BM_CoiSpawnStop(iY, iX, 0.83f));
                 break;
             case 3:
-                if ((UnityEngine.Object)this.m_acCookie[iY, iX] != (UnityEngine.Object)null) {
+                if (this.m_acCookie[iY, iX] != null) {
                     DieCookie(3, m_acCookie[iY, iX]);
                 }
                 base.StartCoroutine(BM_CoStartInGameEf(4, this.m_acCookie[iY, iX], -1, -1, 0, 0, 0f, 0f));
@@ -525,10 +525,10 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                 break;
             case 8:
                 base.StartCoroutine(BM_CoStartInGameEf(17, this.m_acCookie[iY, iX], -1, -1, 0, 0, 0.01f, 0f));
-                if ((UnityEngine.Object)this.m_acCookie[iY, iX] != (UnityEngine.Object)null) {
+                if (this.m_acCookie[iY, iX] != null) {
                     DieCookie(3, m_acCookie[iY, iX]);
                 }
-                if (iTarY > -1 && iTarX > -1 && (UnityEngine.Object)this.m_acCookie[iTarY, iTarX] != (UnityEngine.Object)null) {
+                if (iTarY > -1 && iTarX > -1 && this.m_acCookie[iTarY, iTarX] != null) {
                     DieCookie(3, m_acCookie[iTarY, iTarX]);
                 }
                 ExplodeSpecialCookie(2, iIdx, iY, iX, 7, 7, 0.01f, 0f);
