@@ -319,7 +319,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				{
 					nLayer = 2;
 					bCreate = true;
-					iColorTile = (int)(11 + (iValue - 1) * 2);
+					iColorTile = 11 + (iValue - 1) * 2;
 					if (UnityEngine.Random.Range(0, 100) > 50)
 					{
 						iColorTile++;

@@ -295,7 +295,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
                         if (m_alPuzInfo[p, n].Count > 0) {
                             bFoundPuzzle = true;
-                            for (l = 0; l < (int)m_alPuzInfo[p, n].Count; l++) {
+                            for (l = 0; l < m_alPuzInfo[p, n].Count; l++) {
                                 sPuzzleInfo = m_alPuzInfo[p, n][l];
 
                                 if(m_alPuzInfo[p,n][l].iPuzzleTileX >= iStartPosX && m_alPuzInfo[p, n][l].iPuzzleTileX < iStartPosX + 9 &&
@@ -308,7 +308,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 							}
 
 							if (bFoundPuzzle) {
-                                for (l = 0; l < (int)m_alPuzInfo[p, n].Count; l++) {
+                                for (l = 0; l < m_alPuzInfo[p, n].Count; l++) {
 
                                     sPuzzleInfo = m_alPuzInfo[p, n][l];
 

@@ -29,7 +29,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		if ( sIngameBossChar.iCharProcessCnt == 0 )
 		{
 			int iRandVal = UnityEngine.Random.Range( 0, 100 );
-			switch ( (int)(iRandVal / 50) )
+			switch ( iRandVal / 50 )
 			{
 				case 0:	// 가만히 있음.
 					sIngameBossChar.bWalk = false;
