@@ -196,7 +196,7 @@ public enum EBubbleExData
 	eChocoBomb		= 10,	// i4B_123 drawn with sprite 9 (BLOCK_IMG_9)
 }
 
-// BM_cGameController.Score.cs: i4B_123 value of a special block, the letter's place in the alphabet.
+// BM_cGameController.RemoveBlock.cs: i4B_123 value of a special block, the letter's place in the alphabet.
 public enum ESpecialBlock
 {
 	SPECIAL_BLOCK_C	= 3,
@@ -214,12 +214,7 @@ public enum BM_eLayer
 {
 	UI				= 5,	// Unity's "UI" layer (LayerMask.NameToLayer("UI"))
 	TILE			= 10,	// layer of the board's blocks and tiles
-}
-
-// GameObject.layer of the boss character: the in-game character layer (its gauge bar, cookies flown to it).
-public enum BM_eTileType
-{
-	UI				= 13,
+	CHAR			= 13,	// the in-game character layer: the boss character, its gauge bar, cookies flown to it
 }
 
 //-------------------------------------------
@@ -268,15 +263,9 @@ public enum BM_eMISSION_KIND
 	CLEAR			= 11,
 }
 
-// m_aiCurMissionCnt has one count per map (MAX_MISSION_MAP_CNT).
-public enum BM_eMaxMissionNature
-{
-	MAX				= BM_cGameController.MAX_MISSION_MAP_CNT,
-}
-
 public enum BM_eMax
 {
-	BOSS_STAGE		= 100,	// sBossStage entries (BM_cGameController_LoadData loops a < 100)
+	BOSS_STAGE		= 100,	// sBossStage entries (BM_GameController_LoadData loops over them)
 }
 
 // BM_cUI_Ingame.TransformMissionObject sprite (m_asprBlocks index).
@@ -347,7 +336,7 @@ public enum BM_eRESIG
 	eWNDSTART		= 111,	// the screen-center effect at (372, -620) the PVP start plays (Eff_111_Blind, loaded in PVP)
 }
 
-// BM_CoStartInGameEf(iKind) of BM_cGameController.Score.cs: m_agoIngameEffect index, from the effects
+// BM_CoStartInGameEf(iKind) of BM_cGameController.RemoveBlock.cs: m_agoIngameEffect index, from the effects
 // BM_LoadIngameEFMapData / BM_GameController_LoadData load for the same tiles.
 public static class InGameEf
 {
@@ -365,12 +354,6 @@ public static class InGameEf
 	public const int CARAMEL_BUBBLE_CRUSHED				= 114;	// Eff_114_BlockBreak (always loaded; nothing is loaded for i4B_123 == 22)
 	public const int COCOA_POWDER_HOLE_CRUSHED			= 114;	// Eff_114_BlockBreak (always loaded; nothing is loaded for i4B_123 8..10)
 	public const int COCOA_POWDER_HOLE_SCORE_2500		= 70;	// Eff_070_FindDuck_ScoreHit
-}
-
-public static class GlobalData
-{
-	public const float _1f = 1f;
-	public const float _3f = 3f;
 }
 
 //-------------------------------------------
@@ -444,11 +427,9 @@ public enum BM_eFontSort
 	eRIGHT			= 2,
 }
 
-// eNONE draws the plain number, as eUSENONE (BM_cScoreFont has no case for another style).
 public enum BM_eNumberStyle
 {
 	eUSENONE		= 0,
-	eNONE			= eUSENONE,
 	eUSECOMMA		= 1,
 	eUSESPACE		= 2,
 }

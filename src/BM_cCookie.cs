@@ -93,12 +93,12 @@ public class BM_cCookie : MonoBehaviour {
 	{
 		trCookie = gameObject.transform;
 		SetSpriteRendererValue();
-		gameObject.layer = 10;
+		gameObject.layer = (int)BM_eLayer.TILE;
 		trCookie.localPosition = Vector3.zero;
 		trCookie.localScale = Vector3.one;
 		trCookie.localRotation = Quaternion.Euler(Vector3.zero);
 		trCookieSprite = gameObject.transform.GetChild(0);
-		trCookieSprite.gameObject.layer = 10;
+		trCookieSprite.gameObject.layer = (int)BM_eLayer.TILE;
 		trCookieSprite.localPosition = Vector3.zero;
 		trCookieSprite.localScale = Vector3.one;
 		trCookieSprite.localRotation = Quaternion.Euler(Vector3.zero);
@@ -155,7 +155,7 @@ public class BM_cCookie : MonoBehaviour {
 		fAccSpeed =ACCSPEED_VALUE;
 		fSumAccSpeed=0f;
 
-		iTileSize = 74;
+		iTileSize = BM_cGameController.TILE_SIZE;
 
 		fShowtimeMoveSpeedCookie = SHOWTIME_START_SPEED;
 		fShowtimeAccSpeed = SHOWTIME_ACCSPEED_VALUE;
@@ -237,8 +237,8 @@ public class BM_cCookie : MonoBehaviour {
 							cMoveCookie.trCookie.localPosition = v3MovePos;
 						}
 
-						v3MovePos.x = iTarIdx1 * 74;
-						v3MovePos.y = -iTarIdx2 * 74;
+						v3MovePos.x = iTarIdx1 * BM_cGameController.TILE_SIZE;
+						v3MovePos.y = -iTarIdx2 * BM_cGameController.TILE_SIZE;
 						v3MovePos.z = 0f;
 						v3Direction = (v3MovePos - cMoveCookie.trCookie.localPosition).normalized;
 						cMoveCookie.trCookie.localPosition = cMoveCookie.trCookie.localPosition + (v3Direction * fLeftDist);
@@ -700,7 +700,7 @@ public class BM_cCookie : MonoBehaviour {
 		BM_cGameController.Instance.bShowCookieHint = false;
 		BM_cGameController.Instance.fShowCookieHintTime = 0f;
 		if(bUserTouch)
-			cSelCookie.sprrdrCookie.sortingOrder = -7499;
+			cSelCookie.sprrdrCookie.sortingOrder = BM_cGameController.COOKIE_SORTINGORDER_S;
 		
 		bMoving = false;
 		bIsBack = false;

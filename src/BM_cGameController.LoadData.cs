@@ -260,7 +260,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					}
 					
 					BM_sBossStage bStage;
-					for(int a=0; a<100; a++)
+					for(int a=0; a<(int)BM_eMax.BOSS_STAGE; a++)
 					{
 						bStage = MonoSingleton<BM_cAppController>.Instance.sBossStage[a];
 						if(bStage.iStageNum == (m_iIngameStageNum + 1))
@@ -484,7 +484,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				}
 
 				BM_sBossStage bStage;
-				for(int f=0; f<100; f++)
+				for(int f=0; f<(int)BM_eMax.BOSS_STAGE; f++)
 				{
 				 	bStage = MonoSingleton<BM_cAppController>.Instance.sBossStage[f];
 						
@@ -694,7 +694,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 							m_asMilkEf[i,j,k].goMilkEf = (GameObject)Instantiate(m_agoIngameEffect[9]);
 							m_v3SetValue.Set(0.0f,0.0f,0.0f);
 							m_asMilkEf[i,j,k].goMilkEf.transform.localPosition = m_v3SetValue;
-							m_asMilkEf[i,j,k].goMilkEf.layer = 10;
+							m_asMilkEf[i,j,k].goMilkEf.layer = (int)BM_eLayer.TILE;
 							m_asMilkEf[i,j,k].goMilkEf.transform.parent = trEtc;
 							m_asMilkEf[i,j,k].goMilkEf.GetComponent<ParticleSystem>().GetComponent<Renderer>().sortingOrder = -15097;
 							m_asMilkEf[i,j,k].goMilkEf.gameObject.SetActive(false);

@@ -28,14 +28,14 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		float fCenX = 0.5f - (float)iGapX;
 		float fCenY = 0.5f + (float)iGapY;
 
-		float fX = (float)x * 74f - 37f; // left
-		float fY = -(float)y * 74f - 37f; // bottom
+		float fX = (float)x * TILE_SIZE - 37f; // left
+		float fY = -(float)y * TILE_SIZE - 37f; // bottom
 
-		float fW = 74f; // width
-		float fH = 74f; // height
+		float fW = TILE_SIZE; // width
+		float fH = TILE_SIZE; // height
 
-		float fcX = (float)BaseX * 74f;
-		float fcY = -(float)BaseY * 74f;
+		float fcX = (float)BaseX * TILE_SIZE;
+		float fcY = -(float)BaseY * TILE_SIZE;
 
 		fCurRadius = fPreSpeed;
 		if (iGapX == 0 && iGapY == 0)
@@ -45,7 +45,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		else
 		{
 			fMaxRadius = BM_RadiusOverlapCircleRect(1, fX, fY, fcX, fcY); // radius to outside tile size
-			fMaxRadius /= 74;
+			fMaxRadius /= TILE_SIZE;
 		}
 
 		Material mtrCookie = goMilk.GetComponent<Renderer>().material;
@@ -58,7 +58,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		float fMaxDegree = 0f;
 
 		float fEfRadiusOffset = 0.05f;
-		float fEfRadius = 74f / 6f;
+		float fEfRadius = TILE_SIZE / 6f;
 
 		if (y == BaseY && x == BaseX)
 		{
@@ -122,7 +122,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			}
 		}
 
-		float fTemp1 = (fCurRadius - fEfRadiusOffset) * 74f;
+		float fTemp1 = (fCurRadius - fEfRadiusOffset) * TILE_SIZE;
 
 		for (i = 1; i < 9; i++)
 		{
@@ -167,7 +167,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		while (fCurRadius < fMaxRadius + fSpeed)
 		{
 			this.bSpreadMilk = true;
-			float fChkRad = fCurRadius * 74f;
+			float fChkRad = fCurRadius * TILE_SIZE;
 
 			bool[] abChkSpreadMilkLine = this.m_asMilkEf[iTempIdxY, iTempIdxX, iTempIdx].abChkSpreadMilkLine;
 			for (i = 0; i < 4; i++)
@@ -279,7 +279,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			fCurRadius += fSpeed * 30f * Time.deltaTime;
 			mtrCookie.SetFloat("_Radius", fCurRadius);
 
-			fTemp1 = (fCurRadius - fEfRadiusOffset) * 74f;
+			fTemp1 = (fCurRadius - fEfRadiusOffset) * TILE_SIZE;
 
 			for (i = 1; i < 9; i++)
 			{
@@ -467,15 +467,15 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 		float fX;
 		float fY;
-		fX = (float)iMvIdx1 * 74f - 37f; // left
-		fY = -(float)iMvIdx2 * 74f - 37f; // bottom
+		fX = (float)iMvIdx1 * TILE_SIZE - 37f; // left
+		fY = -(float)iMvIdx2 * TILE_SIZE - 37f; // bottom
 
 
 		float fCurRadiua;
-		float fcX = (float)BaseX * 74f;
-		float fcY = -(float)BaseY * 74f;
+		float fcX = (float)BaseX * TILE_SIZE;
+		float fcY = -(float)BaseY * TILE_SIZE;
 		fCurRadiua = BM_RadiusOverlapCircleRect(0, fX, fY, fcX, fcY); // from inside tile size
-		fCurRadiua /= 74f;
+		fCurRadiua /= TILE_SIZE;
 
 		if (fCurSpeed > fCurRadiua + 0.35f)
 		{
@@ -512,7 +512,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					goTempObj.transform.localScale = this.m_v3SetValue;
 					this.m_v3SetValue.Set(iMvIdx1 * TILE_SIZE, -(iMvIdx2 * TILE_SIZE), 0f);
 					goTempObj.transform.localPosition = this.m_v3SetValue;
-					goTempObj.layer = 13;
+					goTempObj.layer = (int)BM_eLayer.CHAR;
 					goTempObj.tag = "Cookie";
 					pScript = pComScript;
 					pScript.iRow = iMvIdx2;
@@ -555,25 +555,25 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 	private void BM_StartMovingArrow(int iMvIdx2, int iMvIdx1, int iCheckArrowEf, bool bSetObj)
 	{
-		BM_cGameController._sArrowInfo item;
+		_sArrowInfo sArrowInfo;
 		for (int i = 0; i < this.m_lArrowInfo.Count; i++)
 		{
-			item = this.m_lArrowInfo[i];
-			if (item.iy == iMvIdx2 && item.ix == iMvIdx1 && item.iArrowDir == iCheckArrowEf)
+			sArrowInfo = this.m_lArrowInfo[i];
+			if (sArrowInfo.iy == iMvIdx2 && sArrowInfo.ix == iMvIdx1 && sArrowInfo.iArrowDir == iCheckArrowEf)
 			{
-				item.iArrowActiveCnt = 1;
+				sArrowInfo.iArrowActiveCnt = 1;
 
 				if (bSetObj)
 				{
-					item.goArrowObjShow = UnityEngine.Object.Instantiate<GameObject>(this.m_goBlocks);
-					item.goArrowObjShow.transform.parent = this.trCookieRoot;
-					item.goArrowObjShow.layer = 10;
-					item.goArrowObjShow.GetComponent<SpriteRenderer>().sortingOrder = 1;
-					item.goArrowObjShow.GetComponent<SpriteRenderer>().sprite = this.m_asprBlocks[184];
+					sArrowInfo.goArrowObjShow = UnityEngine.Object.Instantiate<GameObject>(this.m_goBlocks);
+					sArrowInfo.goArrowObjShow.transform.parent = this.trCookieRoot;
+					sArrowInfo.goArrowObjShow.layer = (int)BM_eLayer.TILE;
+					sArrowInfo.goArrowObjShow.GetComponent<SpriteRenderer>().sortingOrder = 1;
+					sArrowInfo.goArrowObjShow.GetComponent<SpriteRenderer>().sprite = this.m_asprBlocks[184];
 					this.m_v3SetValue.Set(iMvIdx1 * TILE_SIZE, -(iMvIdx2 * TILE_SIZE), 1f);
-					item.goArrowObjShow.transform.localPosition = this.m_v3SetValue;
+					sArrowInfo.goArrowObjShow.transform.localPosition = this.m_v3SetValue;
 				}
-				this.m_lArrowInfo[i] = item;
+				this.m_lArrowInfo[i] = sArrowInfo;
 			}
 		}
 	}
@@ -650,7 +650,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 			if (id == 27)
 			{
-				iCompKey = SPAWNRATIO_W;
+				iCompKey = 24;
 				nImg = 315;
 			}
 			else
@@ -675,7 +675,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 					if (pSData.i6B_123 == 26)
 					{
-						if (iCompKey == SPAWNRATIO_W)
+						if (iCompKey == 24)
 						{
 							if (pSData.i6B_45 % 10 == 0)
 							{
@@ -696,13 +696,13 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 						GameObject goBack = UnityEngine.Object.Instantiate<GameObject>(this.m_goBlocks);
 						goBack.GetComponent<SpriteRenderer>().sortingOrder = 0;
 						goBack.GetComponent<SpriteRenderer>().sprite = this.m_asprBlocks[nImg];
-						goBack.layer = 10;
+						goBack.layer = (int)BM_eLayer.TILE;
 						goBack.transform.parent = this.trEtc;
-						goBack.transform.localPosition = new Vector3((float)(iMvIdx1 * 74), (float)(-iMvIdx2 * 74 - 37), 0f);
+						goBack.transform.localPosition = new Vector3(iMvIdx1 * TILE_SIZE, -iMvIdx2 * TILE_SIZE - 37, 0f);
 						goBack.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 						goBack.transform.localScale = new Vector3(1f, 1f, 1f);
 						MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(3, 0f, false);
-						base.StartCoroutine(this.BM_CoFlyUIObject(goBack, 9 + (id - 27), j * 100 + k, 3, 2, 1f, k * 74f, -j * 74f, 0f));
+						base.StartCoroutine(this.BM_CoFlyUIObject(goBack, 9 + (id - 27), j * 100 + k, 3, 2, 1f, k * TILE_SIZE, -j * TILE_SIZE, 0f));
 					}
 				}
 			}
@@ -714,8 +714,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		if (!this.m_bVolcanoChoco)
 			return;
 
-		int i0 = 0;
-		int i1 = 0;
+		int iNearIdx2 = 0;
+		int iNearIdx1 = 0;
 		switch (iCheckType)
 		{
 			case 0: 
@@ -725,26 +725,26 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					switch (i)
 					{
 						case 1:
-							i1 = iMvIdx1;
-							i0 = iMvIdx2 + 1;
+							iNearIdx1 = iMvIdx1;
+							iNearIdx2 = iMvIdx2 + 1;
 							break;
 						case 2:
-							i1 = iMvIdx1;
-							i0 = iMvIdx2 - 1;
+							iNearIdx1 = iMvIdx1;
+							iNearIdx2 = iMvIdx2 - 1;
 							break;
 						case 3:
-							i1 = iMvIdx1 - 1;
-							i0 = iMvIdx2;
+							iNearIdx1 = iMvIdx1 - 1;
+							iNearIdx2 = iMvIdx2;
 							break;
 						case 4:
-							i1 = iMvIdx1 + 1;
-							i0 = iMvIdx2;
+							iNearIdx1 = iMvIdx1 + 1;
+							iNearIdx2 = iMvIdx2;
 							break;
 					}
 
-					if (this.m_asTile[i0, i1].i4B_123 == 24)
+					if (this.m_asTile[iNearIdx2, iNearIdx1].i4B_123 == 24)
 					{
-						this.BM_RemoveTileBlock(5, i0, i1, 0);
+						this.BM_RemoveTileBlock(5, iNearIdx2, iNearIdx1, 0);
 					}
 				}
 				break;
@@ -758,30 +758,30 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					switch (i)
 					{
 						case 0:
-							i1 = iMvIdx1;
-							i0 = iMvIdx2;
+							iNearIdx1 = iMvIdx1;
+							iNearIdx2 = iMvIdx2;
 							break;
 						case 1:
-							i1 = iMvIdx1;
-							i0 = iMvIdx2 + 1;
+							iNearIdx1 = iMvIdx1;
+							iNearIdx2 = iMvIdx2 + 1;
 							break;
 						case 2:
-							i1 = iMvIdx1;
-							i0 = iMvIdx2 - 1;
+							iNearIdx1 = iMvIdx1;
+							iNearIdx2 = iMvIdx2 - 1;
 							break;
 						case 3:
-							i1 = iMvIdx1 - 1;
-							i0 = iMvIdx2;
+							iNearIdx1 = iMvIdx1 - 1;
+							iNearIdx2 = iMvIdx2;
 							break;
 						case 4:
-							i1 = iMvIdx1 + 1;
-							i0 = iMvIdx2;
+							iNearIdx1 = iMvIdx1 + 1;
+							iNearIdx2 = iMvIdx2;
 							break;
 					}
 
 					for (int j = 0; j < this.m_lSpreadMilk.Count; j++)
 					{
-						if (this.m_lSpreadMilk[j].iy == i0 && this.m_lSpreadMilk[j].ix == i1)
+						if (this.m_lSpreadMilk[j].iy == iNearIdx2 && this.m_lSpreadMilk[j].ix == iNearIdx1)
 						{
 							this.BM_RemoveTileBlock(5, iMvIdx2, iMvIdx1, 0);
 							bTemp = true;
@@ -833,7 +833,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			if (iTarY != -1)
 			{
 				this.m_asDuckInfo[iTarY].bSave = true;
-				BM_SetPlayScore(1500);
+				BM_SetPlayScore(SCORE_MISSION);
 
 				int iTempX = this.m_asDuckInfo[iTarY].iDuckTileX;
 				int iTempY = this.m_asDuckInfo[iTarY].iDuckTileY;
@@ -866,7 +866,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					iImg, 
 					this.m_iIngameMapNum, false, false);
 
-				goClone.layer = 5;
+				goClone.layer = (int)BM_eLayer.UI;
 				goClone.transform.localPosition = new Vector3(fTargetPosX, fTargetPosY, 0f);
 				int iSizeIdx = this.m_asTile[iTempY, iTempX].i4B_123 - 3;
 				goClone.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
@@ -881,7 +881,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 						goClone.transform.localPosition = new Vector3(v3CloneLocalPos.x + 37f, v3CloneLocalPos.y - 37f, v3CloneLocalPos.z);
 						break;
 					case 3:
-						goClone.transform.localPosition = new Vector3(v3CloneLocalPos.x + 74f, v3CloneLocalPos.y - 74f, v3CloneLocalPos.z);
+						goClone.transform.localPosition = new Vector3(v3CloneLocalPos.x + TILE_SIZE, v3CloneLocalPos.y - TILE_SIZE, v3CloneLocalPos.z);
 						break;
 				}
 				MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(3, 0f, false);

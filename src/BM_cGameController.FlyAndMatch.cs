@@ -12,7 +12,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         if (fWaitTime > 0)
             yield return new WaitForSeconds(fWaitTime);
 
-        var goObj = (GameObject)null;
+        GameObject goObj = null;
         var iAniCnt = 0;
 
         var iFrmCnt = 0;
@@ -23,7 +23,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                 {
                     goObj = GameObject.Instantiate<GameObject>(m_goBlocks);
                     goObj.transform.parent = trEtc;
-                    goObj.layer = 10;
+                    goObj.layer = (int)BM_eLayer.TILE;
                     goObj.GetComponent<SpriteRenderer>().sortingOrder = 0;
                     goObj.GetComponent<SpriteRenderer>().sprite = m_asprBlocks[288];
 
@@ -330,10 +330,10 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                 case 4:
                     {
-                        var v = iBezierMaxPoint * 0.4f;
+                        var fSlowPoint = iBezierMaxPoint * 0.4f;
                         if (bSpeedUp)
                         {
-                            if (iFlyCurSpeed > v)
+                            if (iFlyCurSpeed > fSlowPoint)
                             {
                                 bSpeedUp = false;
                                 ++iFlySpeed;
@@ -342,10 +342,10 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                         if (!bSpeedUp)
                         {
-                            var v3 = Mathf.Lerp(1.0f, 0.5f, (iFlyCurSpeed - v) / (iBezierMaxPoint - v));
-                            v3Scale.x = v3;
-                            v3Scale.y = v3;
-                            v3Scale.z = v3;
+                            var fScale = Mathf.Lerp(1.0f, 0.5f, (iFlyCurSpeed - fSlowPoint) / (iBezierMaxPoint - fSlowPoint));
+                            v3Scale.x = fScale;
+                            v3Scale.y = fScale;
+                            v3Scale.z = fScale;
 
                             goFly.transform.localScale = v3Scale;
                         }
@@ -430,7 +430,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                     StartCoroutine(BM_CoStartInGameEf(70, null, -1, -1, (int)MonoSingleton<BM_cUI_Ingame>.Instance.arrv3MissionSlot[m_iUIMissionChkCnt].x, (int)MonoSingleton<BM_cUI_Ingame>.Instance.arrv3MissionSlot[m_iUIMissionChkCnt].y, 0f, 0f, 0, 0f));
                     m_iUIMissionChkCnt++;
 
-                    BM_SetPlayScore(1500);
+                    BM_SetPlayScore(SCORE_MISSION);
                 }
                 break;
 
@@ -442,7 +442,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
             case (int)BM_eIngameScoreEf.BOMB:
                 {
-                    BM_CreateTileBlock((int)BM_eBlockTileKind.LAVA_BURST, iValue / 100 % 100, iValue % 100, SPAWNRATIO_W, true);
+                    BM_CreateTileBlock((int)BM_eBlockTileKind.LAVA_BURST, iValue / 100 % 100, iValue % 100, (int)eSpawnRatio.SPC_ASH, true);
                     BM_CheckVolcanoChocoAshActive(iValue / 100 % 100, iValue % 100, 1);
                 }
                 break;
@@ -487,13 +487,13 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
             case (int)BM_eIngameScoreEf.SKILLEFFECT:
                 {
-                    var ms_bStrip = iValue / 10000 % 1000;
+                    var iSlotImgNum = iValue / 10000 % 1000;
                     var iDirectionValue = 1;
                     iIdxX = iValue % 100;
                     iIdxY = iValue / 100 % 100;
                     if (m_acCookie[iIdxY, iIdxX] != null)
                     {
-                        switch (ms_bStrip)
+                        switch (iSlotImgNum)
                         {
                             case 302:
                                 iDirectionValue = 3;
@@ -629,7 +629,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
     public void Process_Matching(int iIdxY, int iIdxX, int iMatchingType, bool[,] abCkMatchingBase)
     {
-        var cTemp = (BM_cCookie)null;
+        BM_cCookie cTemp = null;
         var eCookiekind = (BM_eCookieKind)0;
         var eCookieColor = (BM_eCookieColor)0;
 
@@ -798,7 +798,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             StartCoroutine(BM_CoStartInGameEf(10, m_acCookie[iIdxY, iIdxX], -1, -1, 0, 0, 0f, 0f, 0, 0f));
     }
 
-    private int BM_GetScoreBonusSCookieTpye(int iType)
+    private int BM_GetScoreBonusSCookieType(int iType)
     {
         var iRetValue = 0;
 

@@ -56,7 +56,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 		if (cSelCookie.iScoreBouns>0)
 		{
-			BM_SetPlayScore(30 * m_iAutoMatchingCnt * cSelCookie.iScoreBouns);
+			BM_SetPlayScore(SCORE_COOKIE_MATCHING * m_iAutoMatchingCnt * cSelCookie.iScoreBouns);
 		}
 		CharGageUp(cSelCookie);
 		BM_BossCharGetDamage(cSelCookie);
@@ -105,12 +105,12 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				if (m_acCookie[i, j] && m_acCookie[i, j].gameObject == gameObject)
 				{
 					m_acCookie[i, j] = null;
-					for (int i1 = 0; i1 < lMovingCookie.size; i1++)
+					for (int k = 0; k < lMovingCookie.size; k++)
 					{
-						if (lMovingCookie[i1] != null && lMovingCookie[i1].gameObject == gameObject)
+						if (lMovingCookie[k] != null && lMovingCookie[k].gameObject == gameObject)
 						{
-							lMovingCookie.Remove(lMovingCookie[i1]);
-							i1 = 0;
+							lMovingCookie.Remove(lMovingCookie[k]);
+							k = 0;
 						}
 					}
 				}
@@ -307,7 +307,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					BM_RemoveMilk(nSelIdx2, nSelIdx1);
 					if (bSnd)
 					{
-						MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(SPAWNRATIO_H);
+						MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(99);
 					}
 					nLayer = 4;
 					tBlockPos = m_asBlockObj[nSelIdx2, nSelIdx1].atrLayer[nLayer];
@@ -319,7 +319,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				{
 					nLayer = 2;
 					bCreate = true;
-					iColorTile = (int)(11 + (iValue - 1) * 2);
+					iColorTile = 11 + (iValue - 1) * 2;
 					if (UnityEngine.Random.Range(0, 100) > 50)
 					{
 						iColorTile++;
@@ -354,7 +354,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					tBlockPos.localPosition = new Vector3(nSelIdx1 * TILE_SIZE, -nSelIdx2 * TILE_SIZE, 0f);
 					tBlockPos.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 					BM_RemoveMilk(nSelIdx2, nSelIdx1);
-					MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(SPAWNRATIO_H);
+					MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(99);
 					BM_Add2MirrorInfo(nSelIdx2, nSelIdx1);
 					if (m_lMirrorInfo.Count == 1)
 					{

@@ -6,11 +6,11 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
         Sprite spr;
         bool bRemove = false;
         bool bChange;
-        int f = 0;
+        int iSprIdx = 0;
         int g, h;
         int iElementIndex = 0, x=0, y=0;
         int iLayer = 0;
-        float sfx, sfy;
+        float fPosX, fPosY;
         Vector3 v3FlyToTarget;
         switch (iKind)
         {
@@ -28,8 +28,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     bRemove = true;
 
                     m_asTile[nSelIdx2, nSelIdx1].i4B_123--;
-                    f = m_asTile[nSelIdx2, nSelIdx1].i4B_123;
-                    if (f == 0)
+                    iSprIdx = m_asTile[nSelIdx2, nSelIdx1].i4B_123;
+                    if (iSprIdx == 0)
                     {
                         if (m_asBlockObj[nSelIdx2, nSelIdx1].asprrdrLayer[iLayer].sprite == m_asprBlocks[103])
                         {
@@ -42,7 +42,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     }
                     else
                     {
-                        iElementIndex = f;
+                        iElementIndex = iSprIdx;
                     }
 
                     x = nSelIdx1 * TILE_SIZE;
@@ -52,18 +52,18 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     bbi.transform.localPosition = new Vector3(x, y);
 
                     Sprite spr2;
-                    if (f == 0)
+                    if (iSprIdx == 0)
                     {
                         spr2 = null;
                     }
                     else
                     {
-                        spr2 = m_asprBlocks[f];
+                        spr2 = m_asprBlocks[iSprIdx];
                     }
                     BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, spr2);
                     m_bCheckStartSpreadMilk = true;
 
-                    if (m_iMissionKind == MISSION_TYPE_3 && m_asTile[nSelIdx2, nSelIdx1].i4B_123 == 1)
+                    if (m_iMissionKind == (int)KindAIData.AIData_EnumConceptKind.SaveDuck && m_asTile[nSelIdx2, nSelIdx1].i4B_123 == 1)
                     {
                         BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, m_asprBlocks[103]);
                     }
@@ -100,11 +100,11 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                             break;
                     }
 
-                    if (g < m_iStartTile1 || g >= m_iStartTile1 + BOARD_SIZE)
+                    if (g < m_iStartTile1 || g >= m_iStartTile1 + MAXSCR_W)
                     {
                         continue;
                     }
-                    if (h < m_iStartTile2 || h >= m_iStartTile2 + BOARD_SIZE)
+                    if (h < m_iStartTile2 || h >= m_iStartTile2 + MAXSCR_H)
                     {
                         continue;
                     }
@@ -117,9 +117,9 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
             case KIND_CHOCO_BLOCK: // Mid Choco Block(x)
                 if (m_asTile[nSelIdx2, nSelIdx1].i6B_123 >= 1 && m_asTile[nSelIdx2, nSelIdx1].i6B_123 <= 5)
                 {
-                    f = MID_CHOCO_BLOCK_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - 1;
+                    iSprIdx = MID_CHOCO_BLOCK_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - 1;
 
-                    BM_CheckMirrorData(nSelIdx2, nSelIdx1, m_asprBlocks[f]);
+                    BM_CheckMirrorData(nSelIdx2, nSelIdx1, m_asprBlocks[iSprIdx]);
 
                     iLayer = 3;
                     MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(34);
@@ -158,16 +158,16 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     }
                     else
                     {
-                        f = MID_CHOCO_BLOCK_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - 1;
-                        spr = m_asprBlocks[f];
+                        iSprIdx = MID_CHOCO_BLOCK_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - 1;
+                        spr = m_asprBlocks[iSprIdx];
                     }
                     BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, spr);
                 }
                 else if (m_asTile[nSelIdx2, nSelIdx1].i6B_123 >= JJ_STAGE2_OVEN_USE_IDX_START && m_asTile[nSelIdx2, nSelIdx1].i6B_123 <= JJ_STAGE2_OVEN_USE_IDX_END)
                 {
-                    f = JJ_STAGE2_OVEN_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - JJ_STAGE2_OVEN_USE_IDX_START;
+                    iSprIdx = JJ_STAGE2_OVEN_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - JJ_STAGE2_OVEN_USE_IDX_START;
 
-                    BM_CheckMirrorData(nSelIdx2, nSelIdx1, m_asprBlocks[f]);
+                    BM_CheckMirrorData(nSelIdx2, nSelIdx1, m_asprBlocks[iSprIdx]);
 
                     iLayer = 3;
                     MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(57);   // sfx_oven_result
@@ -207,8 +207,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     }
                     else
                     {
-                        f = JJ_STAGE2_OVEN_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - JJ_STAGE2_OVEN_USE_IDX_START;
-                        spr = m_asprBlocks[f];
+                        iSprIdx = JJ_STAGE2_OVEN_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - JJ_STAGE2_OVEN_USE_IDX_START;
+                        spr = m_asprBlocks[iSprIdx];
                     }
                     BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, spr);
                 }
@@ -249,16 +249,16 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
                                     m_asTile[nSelIdx2, nSelIdx1].i4B_123++;
 
-                                    sfx = BM_PosCookie2Char(0, nSelIdx1, AdjustCookieCharUIPosGap((int)EMatchingPos.Elf_w));
-                                    sfy = BM_PosCookie2Char(1, nSelIdx2, AdjustCookieCharUIPosGap((int)EMatchingPos.Elf_h));
+                                    fPosX = BM_PosCookie2Char(0, nSelIdx1, AdjustCookieCharUIPosGap((int)EMatchingPos.Elf_w));
+                                    fPosY = BM_PosCookie2Char(1, nSelIdx2, AdjustCookieCharUIPosGap((int)EMatchingPos.Elf_h));
                                     if (m_asTile[nSelIdx2, nSelIdx1].i4B_123 == SPECIAL_BLOCK_G)
                                     {
                                         BM_SetEtcImg(1, m_lMugInfo[j].goMugObj, m_lMugInfo[j].iMilkIndex, m_asTile[nSelIdx2, nSelIdx1].i4B_123);
-                                        BM_SetPlayScore(SCORE_ELF_MISSION);
+                                        BM_SetPlayScore(SCORE_MISSION);
                                         int iMissionIndex = (int)EMission1.C;
                                         GameObject goUIMission = MonoSingleton<BM_cUI_Ingame>.Instance.TransformMissionObject(out v3FlyToTarget, iMissionIndex, m_iIngameMapNum, false, false);
-                                        goUIMission.layer = LAYER_UI;
-                                        goUIMission.transform.localPosition = new Vector3(sfx, sfy, 0f);
+                                        goUIMission.layer = (int)BM_eLayer.UI;
+                                        goUIMission.transform.localPosition = new Vector3(fPosX, fPosY, 0f);
                                         goUIMission.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
                                         goUIMission.transform.localScale = new Vector3(0.33333333f, 0.33333333f, 1f);
                                         Vector3 v3Pos = goUIMission.transform.localPosition;
@@ -273,7 +273,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                                     {
                                         BM_SetEtcImg(iLayer, m_lMugInfo[j].goMugObj, m_lMugInfo[j].iMilkIndex, m_asTile[nSelIdx2, nSelIdx1].i4B_123);
 
-                                        StartCoroutine(BM_CoStartInGameEf(113, null, -1, -1, (int)sfx, (int)sfy, 0f, SKILL_EF_BG_BLACK_TIME, 0, 0f));
+                                        StartCoroutine(BM_CoStartInGameEf(113, null, -1, -1, (int)fPosX, (int)fPosY, 0f, SKILL_EF_BG_BLACK_TIME, 0, 0f));
                                     }
                                     break;
                                 }
@@ -290,16 +290,16 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                             iLayer = 1;
                             BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, null);
 
-                            BM_SetPlayScore(SCORE_ELF_MISSION);
-                            sfx = BM_PosCookie2Char(0, nSelIdx1, AdjustCookieCharUIPosGap((int)EMatchingPos.Elf_w));
-                            sfy = BM_PosCookie2Char(1, nSelIdx2, AdjustCookieCharUIPosGap((int)EMatchingPos.Elf_h));
+                            BM_SetPlayScore(SCORE_MISSION);
+                            fPosX = BM_PosCookie2Char(0, nSelIdx1, AdjustCookieCharUIPosGap((int)EMatchingPos.Elf_w));
+                            fPosY = BM_PosCookie2Char(1, nSelIdx2, AdjustCookieCharUIPosGap((int)EMatchingPos.Elf_h));
 
                             int EMission4Index;
                             GameObject goUIMission;
                             EMission4Index = (int)EMission1.D;
                             goUIMission = MonoSingleton<BM_cUI_Ingame>.Instance.TransformMissionObject(out v3FlyToTarget, EMission4Index, 0, false, false);
-                            goUIMission.layer = LAYER_UI;
-                            goUIMission.transform.localPosition = new Vector3(sfx, sfy, 0f);
+                            goUIMission.layer = (int)BM_eLayer.UI;
+                            goUIMission.transform.localPosition = new Vector3(fPosX, fPosY, 0f);
                             goUIMission.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
                             goUIMission.transform.localScale = new Vector3(1f, 1f, 1f);
 
@@ -317,13 +317,13 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                             switch (m_asTile[nSelIdx2, nSelIdx1].i4B_123)
                             {
                                 case SPECIAL_BLOCK_H:
-                                    f = COCOAPOWDER_HOLE_IDX_1;
+                                    iSprIdx = COCOAPOWDER_HOLE_IDX_1;
                                     break;
                                 case SPECIAL_BLOCK_I:
-                                    f = COCOAPOWDER_HOLE_IDX_2;
+                                    iSprIdx = COCOAPOWDER_HOLE_IDX_2;
                                     break;
                             }
-                            BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, m_asprBlocks[f]);
+                            BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, m_asprBlocks[iSprIdx]);
                             x = nSelIdx1 * TILE_SIZE;
                             y = -nSelIdx2 * TILE_SIZE;
                             StartCoroutine(BM_CoStartInGameEf(InGameEf.COCOA_POWDER_HOLE_CRUSHED, null, -1, -1, x, y));
@@ -374,25 +374,25 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                             switch (m_asTile[nSelIdx2, nSelIdx1].i4B_123)
                             {
                                 case SPECIAL_BLOCK_K:
-                                    f = BROKEN_MILK_IDX_1;
+                                    iSprIdx = BROKEN_MILK_IDX_1;
                                     break;
                                 case 12:
-                                    f = BROKEN_MILK_IDX_2;
+                                    iSprIdx = BROKEN_MILK_IDX_2;
                                     break;
                                 case 13:
-                                    f = BROKEN_MILK_IDX_3;
+                                    iSprIdx = BROKEN_MILK_IDX_3;
                                     break;
                                 case 14:
-                                    f = BROKEN_MILK_IDX_4;
+                                    iSprIdx = BROKEN_MILK_IDX_4;
                                     break;
                                 case SPECIAL_BLOCK_O:
-                                    f = BROKEN_MILK_IDX_5;
+                                    iSprIdx = BROKEN_MILK_IDX_5;
                                     break;
                                 case SPECIAL_BLOCK_P:
-                                    f = BROKEN_MILK_IDX_6;
+                                    iSprIdx = BROKEN_MILK_IDX_6;
                                     break;
                             }
-                            BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, m_asprBlocks[f]);
+                            BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, m_asprBlocks[iSprIdx]);
                         }
 
                     }
@@ -429,10 +429,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                         {
                             for (int mi = 0; mi < 2; mi++)
                             {
-                                _sSlotMachineInfo ssm = m_lSlotMachineInfo[ms];
-                                xx = ssm.ix;
-                                _sSlotMachineInfo ssm2 = m_lSlotMachineInfo[ms];
-                                yy = ssm2.iy + mi;
+                                xx = m_lSlotMachineInfo[ms].ix;
+                                yy = m_lSlotMachineInfo[ms].iy + mi;
                                 if (m_lSlotMachineInfo[ms].bComplete)
                                 {
                                     continue;
@@ -479,10 +477,10 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                 }
                 else if (m_asTile[nSelIdx2, nSelIdx1].i6B_123 >= JJ_STAGE2_OVEN_USE_IDX_START && m_asTile[nSelIdx2, nSelIdx1].i6B_123 <= JJ_STAGE2_OVEN_USE_IDX_END)
                 {
-                    f = JJ_STAGE2_OVEN_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - JJ_STAGE2_OVEN_USE_IDX_START;
+                    iSprIdx = JJ_STAGE2_OVEN_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - JJ_STAGE2_OVEN_USE_IDX_START;
 
 
-                    BM_CheckMirrorData(nSelIdx2, nSelIdx1, m_asprBlocks[f]);
+                    BM_CheckMirrorData(nSelIdx2, nSelIdx1, m_asprBlocks[iSprIdx]);
 
                     iLayer = 3;
                     MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(57);   // sfx_oven_result
@@ -520,8 +518,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     }
                     else
                     {
-                        f = JJ_STAGE2_OVEN_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - JJ_STAGE2_OVEN_USE_IDX_START;
-                        spr = m_asprBlocks[f];
+                        iSprIdx = JJ_STAGE2_OVEN_IDX + m_asTile[nSelIdx2, nSelIdx1].i6B_123 - JJ_STAGE2_OVEN_USE_IDX_START;
+                        spr = m_asprBlocks[iSprIdx];
                     }
                     BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, spr);
 
@@ -547,7 +545,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                 }
                 break;
             case 5:    // VolcanoBlock Motif
-                if (m_asTile[nSelIdx2, nSelIdx1].i4B_123 == SPAWNRATIO_W)
+                if (m_asTile[nSelIdx2, nSelIdx1].i4B_123 == (int)eSpawnRatio.SPC_ASH)
                 {
                     MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)ESFX.Volcano_square_bomb_attack); // sfx_volcano_square_bomb_attack
 
@@ -564,12 +562,12 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     m_asTile[nSelIdx2, nSelIdx1].i4B_123 = 0;
                     BM_SetBlockImg(nSelIdx2, nSelIdx1, iLayer, null);
 
-                    BM_CreateTileBlock(8, nSelIdx2, nSelIdx1, 0x19, true);
+                    BM_CreateTileBlock(8, nSelIdx2, nSelIdx1, 25, true);
                     BM_CheckVolcanoChocoAshActive(nSelIdx2, nSelIdx1, 2);
                 }
                 break;
             case 6:
-                if (m_asTile[nSelIdx2, nSelIdx1].i6B_123 == SPAWNRATIO_W)
+                if (m_asTile[nSelIdx2, nSelIdx1].i6B_123 == 24)
                 {
                     iLayer = 3;
                     BM_SetPlayScore(SCORE_BLOCK);
@@ -638,7 +636,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
         if (bRemove)
         {
-            if ((m_iMissionKind == MISSION_TYPE_3) && (iKind != KIND_CHECK_NEAR) && (m_asTile[nSelIdx2, nSelIdx1].i4B_123 == 0) && (m_asTile[nSelIdx2, nSelIdx1].i6B_123 == 0))
+            if ((m_iMissionKind == (int)KindAIData.AIData_EnumConceptKind.SaveDuck) && (iKind != KIND_CHECK_NEAR) && (m_asTile[nSelIdx2, nSelIdx1].i4B_123 == 0) && (m_asTile[nSelIdx2, nSelIdx1].i6B_123 == 0))
             {
                 int chkx, chky;
                 int chkduck = -1;
@@ -695,21 +693,21 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     {
                         iLayer = 1;
                         m_asDuckInfo[chkduck].bSave = true;
-                        BM_SetPlayScore(SCORE_ELF_MISSION);
+                        BM_SetPlayScore(SCORE_MISSION);
 
                         chkx = m_asDuckInfo[chkduck].iDuckTileX;
                         chky = m_asDuckInfo[chkduck].iDuckTileY;
                         BM_SetBlockImg(chky, chkx, iLayer, null);
 
-                        sfx = BM_PosCookie2Char(0, chkx, AdjustCookieCharUIPosGap((int)EMatchingPos.Duck_w));
-                        sfy = BM_PosCookie2Char(1, chky, AdjustCookieCharUIPosGap((int)EMatchingPos.Duck_h));
+                        fPosX = BM_PosCookie2Char(0, chkx, AdjustCookieCharUIPosGap((int)EMatchingPos.Duck_w));
+                        fPosY = BM_PosCookie2Char(1, chky, AdjustCookieCharUIPosGap((int)EMatchingPos.Duck_h));
                         int iMissionIndex = (int)EMission3.A;
                         GameObject goUIMission = MonoSingleton<BM_cUI_Ingame>.Instance.TransformMissionObject(out v3FlyToTarget, iMissionIndex, m_iIngameMapNum, false, true);
 
                         int iDuckSize = m_asDuckInfo[chkduck].iDuckSize;
 
-                        goUIMission.transform.localScale = new Vector3(iDuckSize/GlobalData._3f, iDuckSize/GlobalData._3f, GlobalData._1f);
-                        goUIMission.transform.localPosition = new Vector3(sfx, sfy, 0f);
+                        goUIMission.transform.localScale = new Vector3(iDuckSize/3f, iDuckSize/3f, 1f);
+                        goUIMission.transform.localPosition = new Vector3(fPosX, fPosY, 0f);
                         Vector3 v3Pos = goUIMission.transform.localPosition;
 
                         switch (iDuckSize)
@@ -718,7 +716,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                                 goUIMission.transform.localPosition = new Vector3(v3Pos.x + 37f, v3Pos.y - 37f, v3Pos.z);
                                 break;
                             case 3:
-                                goUIMission.transform.localPosition = new Vector3(v3Pos.x + 74f, v3Pos.y - 74f, v3Pos.z);
+                                goUIMission.transform.localPosition = new Vector3(v3Pos.x + TILE_SIZE, v3Pos.y - TILE_SIZE, v3Pos.z);
                                 break;
                             case 4:
                                 goUIMission.transform.localPosition = new Vector3(v3Pos.x + 111f, v3Pos.y - 111f, v3Pos.z);
@@ -738,9 +736,9 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                         {
                             for (y_size = 0; y_size < iDuckSize; y_size++)
                             {
-                                sfx = BM_PosCookie2Char(0, chkx + y_size, AdjustCookieCharUIPosGap((int)EMatchingPos.Duck_w));
-                                sfy = BM_PosCookie2Char(1, chky + x_size, AdjustCookieCharUIPosGap((int)EMatchingPos.Duck_h));
-                                StartCoroutine(BM_CoStartInGameEf(InGameEf.CARAMEL_BUBBLE_AROUND_CRUSH, null, -1, -1, (int)sfx, (int)sfy, 0f, 0.6f, 0, 0f));
+                                fPosX = BM_PosCookie2Char(0, chkx + y_size, AdjustCookieCharUIPosGap((int)EMatchingPos.Duck_w));
+                                fPosY = BM_PosCookie2Char(1, chky + x_size, AdjustCookieCharUIPosGap((int)EMatchingPos.Duck_h));
+                                StartCoroutine(BM_CoStartInGameEf(InGameEf.CARAMEL_BUBBLE_AROUND_CRUSH, null, -1, -1, (int)fPosX, (int)fPosY, 0f, 0.6f, 0, 0f));
                             }
                         }
 

@@ -295,7 +295,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
                         if (m_alPuzInfo[p, n].Count > 0) {
                             bFoundPuzzle = true;
-                            for (l = 0; l < (int)m_alPuzInfo[p, n].Count; l++) {
+                            for (l = 0; l < m_alPuzInfo[p, n].Count; l++) {
                                 sPuzzleInfo = m_alPuzInfo[p, n][l];
 
                                 if(m_alPuzInfo[p,n][l].iPuzzleTileX >= iStartPosX && m_alPuzInfo[p, n][l].iPuzzleTileX < iStartPosX + 9 &&
@@ -308,7 +308,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 							}
 
 							if (bFoundPuzzle) {
-                                for (l = 0; l < (int)m_alPuzInfo[p, n].Count; l++) {
+                                for (l = 0; l < m_alPuzInfo[p, n].Count; l++) {
 
                                     sPuzzleInfo = m_alPuzInfo[p, n][l];
 
@@ -665,7 +665,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     sMugInfo.iMilkIndex = sTile.i4B_45 % 10;
                     sMugInfo.goMugObj = Instantiate(m_goBlocks);
 
-                    sMugInfo.goMugObj.layer = 10;
+                    sMugInfo.goMugObj.layer = (int)BM_eLayer.TILE;
 
                     sMugInfo.goMugObj.transform.parent = trEtc;
 
@@ -870,7 +870,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
 					sVolcaChocoInfo.goVolcaChocoSmokeObj.transform.parent = trEtc;
 
-                    sVolcaChocoInfo.goVolcaChocoSmokeObj.layer = 10;
+                    sVolcaChocoInfo.goVolcaChocoSmokeObj.layer = (int)BM_eLayer.TILE;
 
                     sVolcaChocoInfo.goVolcaChocoSmokeObj.GetComponent<SpriteRenderer>().sortingOrder = 0;
                     sVolcaChocoInfo.goVolcaChocoSmokeObj.GetComponent<SpriteRenderer>().sprite = m_asprBlocks[279 + sVolcaChocoInfo.iVolcaChocoSmokeCnt];
@@ -890,7 +890,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 							break;
 							
 						case 3:
-							m_v3SetValue.Set(v3DefPos.x + 74, v3DefPos.y - 74, v3DefPos.z);
+							m_v3SetValue.Set(v3DefPos.x + TILE_SIZE, v3DefPos.y - TILE_SIZE, v3DefPos.z);
 							break;
 					}	
 
@@ -908,7 +908,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
 					sVolcaChocoInfo.goVolcaChoco2StepObj.transform.parent = trEtc;
 
-                    sVolcaChocoInfo.goVolcaChoco2StepObj.layer = 10;
+                    sVolcaChocoInfo.goVolcaChoco2StepObj.layer = (int)BM_eLayer.TILE;
 
                     sVolcaChocoInfo.goVolcaChoco2StepObj.GetComponent<SpriteRenderer>().sortingOrder = -1;
 
@@ -940,7 +940,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 							break;
 							
 						case 3:
-							m_v3SetValue.Set(v3DefPos.x + 74, v3DefPos.y - 74, v3DefPos.z);
+							m_v3SetValue.Set(v3DefPos.x + TILE_SIZE, v3DefPos.y - TILE_SIZE, v3DefPos.z);
 							break;
 					}					
 					sVolcaChocoInfo.goVolcaChoco2StepObj.transform.localPosition = m_v3SetValue;
@@ -949,7 +949,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
 					sVolcaChocoInfo.goVolcaChoco3StepObj.transform.parent = trEtc;
 
-                    sVolcaChocoInfo.goVolcaChoco3StepObj.layer = 10;
+                    sVolcaChocoInfo.goVolcaChoco3StepObj.layer = (int)BM_eLayer.TILE;
 
                     sVolcaChocoInfo.goVolcaChoco3StepObj.GetComponent<SpriteRenderer>().sortingOrder = -1;
 
@@ -982,7 +982,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 							break;
 							
 						case 3:
-							m_v3SetValue.Set(v3DefPos.x + 74, v3DefPos.y - 74, v3DefPos.z);
+							m_v3SetValue.Set(v3DefPos.x + TILE_SIZE, v3DefPos.y - TILE_SIZE, v3DefPos.z);
 							break;
 					}
 					sVolcaChocoInfo.goVolcaChoco3StepObj.transform.localPosition = m_v3SetValue;

@@ -78,7 +78,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             
         m_opCookie = new ObjectPooling();
         m_opCookie.OPool_Create(Resources.Load<GameObject>("Prefab/CookieObject"),
-                                trCookiePool, ("CookieObject_"), 512);
+                                trCookiePool, ("CookieObject_"), MAX_COOKIE_OP_CNT);
 
         m_opIngame18Ef = new ObjectPooling();
         m_opIngame18Ef.OPool_Create(Resources.Load<GameObject>("Eff_Prepebs/Ingame/Eff_018_CookieGet"),
@@ -86,7 +86,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
         m_opIngameObj = new ObjectPooling();
         m_opIngameObj.OPool_Create(Resources.Load<GameObject>("texture/Block/IngameObj"),
-                                trIngameObjPool, ("IngameObj_"), 100);
+                                trIngameObjPool, ("IngameObj_"), MAX_INGAMEOBJ_OP_CNT);
 
         m_opMapOutline = new ObjectPooling();
         m_opMapOutline.OPool_Create(Resources.Load<GameObject>("texture/Block/A_0000"),
@@ -155,7 +155,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         m_abChkShuffling = new bool[9, 9]; // 특수 쿠키 보호 배열
         m_aiChkShufflingCnt = new int[SPAWNRATIO_W];
 
-        m_aiCurMissionCnt = new int[eC_MaxMissionCnt];
+        m_aiCurMissionCnt = new int[MAX_MISSION_MAP_CNT];
         m_bCheckGameEnd = false;
         m_bMissionSettingMoveMap = false;
         m_bMovingMap = false;
@@ -164,7 +164,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         m_bMovingStartMapPos = false;
         m_bChkMovingCookieCnt = 0;
         m_iMovingMapPosIndex = 0;
-        m_aiSetBossArrIdx = new int[eC_MaxMissionCnt];
+        m_aiSetBossArrIdx = new int[MAX_MISSION_MAP_CNT];
         m_lMapOutLine = new List<GameObject>();
         m_asDuckInfo = new _sDuckInfo[10];
         m_lVolcaChocoInfo = new List<_sVolcaChocoInfo>();
@@ -175,7 +175,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         m_lCheckIdx = new List<int>();
 
         m_agoRainbowCenter = new GameObject[BM_Max_Rainbow_Center];
-        m_aiRainbowCenterIndex = 0;
+        m_iRainbowCenterIndex = 0;
 
         m_bPuzzleMap = false;
         m_alPuzInfo = new List<_sPuzzleInfo>[eC_MaxStage, BM_Max_PuzzleItemKind];
@@ -236,7 +236,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             {
                 m_agoHideBlock[iY, iX] = Instantiate(m_goBlocks);
                 m_agoHideBlock[iY, iX].name = "HideBlock";
-                m_agoHideBlock[iY, iX].layer = (int)eLayer.Ef;
+                m_agoHideBlock[iY, iX].layer = (int)BM_eLayer.TILE;
                 m_agoHideBlock[iY, iX].transform.parent = trEtc;
                 m_agoHideBlock[iY, iX].GetComponent<SpriteRenderer>().sortingOrder = (int)eSortingOrder.HideBlockBack;    //다운으로 셋팅해 놓고 호출할 때 변경
                 m_agoHideBlock[iY, iX].SetActive(false);
@@ -252,9 +252,9 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         goTileGuide.GetComponent<SpriteRenderer>().sortingOrder = (int)eSortingOrder.TopPipeHeadBack - 2;
         goTileGuide.SetActive(false);
 
-        m_asTileDirArrow = new _sPos[(int)eRootInfo.Max];
-        m_agoTileDirArrow = new GameObject[(int)eRootInfo.Max];
-        for (int iIdx = 0; iIdx < (int)eRootInfo.Max; iIdx++)
+        m_asTileDirArrow = new _sPos[MAX_TILEDIRARROW];
+        m_agoTileDirArrow = new GameObject[MAX_TILEDIRARROW];
+        for (int iIdx = 0; iIdx < MAX_TILEDIRARROW; iIdx++)
         {
             m_asTileDirArrow[iIdx] = new _sPos();
             m_agoTileDirArrow[iIdx] = new GameObject("TileDirArrow_" + iIdx);

@@ -29,7 +29,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		if ( sIngameBossChar.iCharProcessCnt == 0 )
 		{
 			int iRandVal = UnityEngine.Random.Range( 0, 100 );
-			switch ( (int)(iRandVal / 50) )
+			switch ( iRandVal / 50 )
 			{
 				case 0:	// 가만히 있음.
 					sIngameBossChar.bWalk = false;
@@ -48,7 +48,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 						sIngameBossChar.goCharacter.transform.GetChild( 0 ).GetComponent<BM_cAnimCharacter>().eCharAnimState =
 							BM_eCharAnimState.eWALK;
 					}
-					sIngameBossChar.v3CharMvPos = new Vector3( UnityEngine.Random.Range( MIN_CHAR_MOVEX, 200 ), POSY_CHAR, 0 );
+					sIngameBossChar.v3CharMvPos = new Vector3( UnityEngine.Random.Range( MIN_CHAR_MOVEX, MAX_CHAR_MOVEX ), POSY_CHAR, 0 );
 					break;
 				default:
 					break;
@@ -853,10 +853,10 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 								if ( m_bSetCharTestLvBlc )
 								{
-									BM_cScoreFont.BM_DrawScoreFont( trCharCam, 13, m_iGameScore, BM_eFontSort.eCENTER, -1,
+									BM_cScoreFont.BM_DrawScoreFont( trCharCam, (int)BM_eLayer.CHAR, m_iGameScore, BM_eFontSort.eCENTER, -1,
 										BM_eNumberStyle.eUSECOMMA, 100, new Vector2( -100f, -500f ), new Vector2( 0, 0 ), 0f,
 										new Vector2( 2f, 2f ), new Vector2( 1f, 1f ), 0f, new Vector2( 1f, 1f ), 0f );
-									BM_cScoreFont.BM_DrawScoreFont( trCharCam, 13, m_iSetCharTestLvBlcMoveCnt, BM_eFontSort.eCENTER, -1,
+									BM_cScoreFont.BM_DrawScoreFont( trCharCam, (int)BM_eLayer.CHAR, m_iSetCharTestLvBlcMoveCnt, BM_eFontSort.eCENTER, -1,
 										BM_eNumberStyle.eUSECOMMA, 100, new Vector2( -100f, -540f ), new Vector2( 0, 0 ), 0f,
 										new Vector2( 2f, 2f ), new Vector2( 1f, 1f ), 0f, new Vector2( 1f, 1f ), 0f );
 								}
@@ -939,8 +939,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 											0f ) );
 
 										ChangeCookie( cSelCookie, -1 );
-										BM_cScoreFont.BM_DrawScoreFont( trCookieRoot, 10, SCORE_GAME_MATCHING,
-											BM_eFontSort.eCENTER, -1, BM_eNumberStyle.eNONE, 2f, new Vector2( (cSelCookie.iCol * TILE_SIZE), 
+										BM_cScoreFont.BM_DrawScoreFont( trCookieRoot, (int)BM_eLayer.TILE, SCORE_GAME_MATCHING,
+											BM_eFontSort.eCENTER, -1, BM_eNumberStyle.eUSENONE, 2f, new Vector2( (cSelCookie.iCol * TILE_SIZE), 
 											-(cSelCookie.iRow * TILE_SIZE) ), new Vector2( 0f, TILE_SIZE ), 2f,
 											new Vector2( .5f, .5f ), new Vector2( 2, 2 ), SKILL_EF_BG_BLACK_TIME, new Vector2( .5f, .5f ), 1.8f,
 											1f, 0f, 1.5f );

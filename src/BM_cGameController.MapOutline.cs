@@ -7,7 +7,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         int i1I=0, i1C=0, k=0;
         int iPer=0, iPerSum=0, iMinus=0, iPos=0;
 
-        _sTileInfo obj;
+        _sTileInfo sTileInfo;
         int iColorCnt = m_iCookieColorCnt+1;
         int[] iColorPer = new int[iColorCnt];
         int[] iColorPos = new int[iColorCnt];
@@ -65,11 +65,11 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		{
 			for(i1I=0;i1I<m_iMapSizeW;i1I++)
 			{
-				obj = m_asTile[i1C,i1I];
+				sTileInfo = m_asTile[i1C,i1I];
 				
-				if( obj.i1W_34 > 0 )
+				if( sTileInfo.i1W_34 > 0 )
 				{
-					iPos = obj.i1W_34-1;
+					iPos = sTileInfo.i1W_34-1;
 					
 					for(k=0;k<iColorCnt;k++)
 					{
@@ -122,20 +122,20 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             case 8: fDrawX += sp.bounds.size.x * 0.5f; fDrawY -= sp.bounds.size.y * 0.5f; break;
         }
 
-        GameObject obj;
+        GameObject goOutLine;
 
-        obj = m_opMapOutline.OPool_NewItem();
+        goOutLine = m_opMapOutline.OPool_NewItem();
 
-        if (obj == null) return;
+        if (goOutLine == null) return;
 
         m_v3SetValue.Set(fDrawX,fDrawY , 0);
-        obj.transform.localPosition = m_v3SetValue;
+        goOutLine.transform.localPosition = m_v3SetValue;
         m_v3SetValue.Set(1, 1, 1);
-        obj.transform.localScale = m_v3SetValue;
-        obj.GetComponent<SpriteRenderer>().sprite = sp;
-        obj.GetComponent<SpriteRenderer>().sortingOrder = -2500;
+        goOutLine.transform.localScale = m_v3SetValue;
+        goOutLine.GetComponent<SpriteRenderer>().sprite = sp;
+        goOutLine.GetComponent<SpriteRenderer>().sortingOrder = -2500;
 
-        m_lMapOutLine.Add(obj);
+        m_lMapOutLine.Add(goOutLine);
     }
     private void BM_Setting_TileOutLineObjectSha(int iIndex, float fDrawX, float fDrawY)
     {
@@ -156,20 +156,20 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             case 8: fDrawX += (int)(sp.bounds.size.x * 0.5f); fDrawY -= (int)(sp.bounds.size.y * 0.5f); break;
         }
 
-        GameObject obj;
+        GameObject goOutLine;
 
-        obj = m_opMapOutline.OPool_NewItem();
+        goOutLine = m_opMapOutline.OPool_NewItem();
 
-        if (obj == null) return;
+        if (goOutLine == null) return;
 
         m_v3SetValue.Set(fDrawX, fDrawY, 0);
-        obj.transform.localPosition = m_v3SetValue;
+        goOutLine.transform.localPosition = m_v3SetValue;
         m_v3SetValue.Set(1, 1, 1);
-        obj.transform.localScale = m_v3SetValue;
-        obj.GetComponent<SpriteRenderer>().sprite = sp;
-        obj.GetComponent<SpriteRenderer>().sortingOrder = -15090;
+        goOutLine.transform.localScale = m_v3SetValue;
+        goOutLine.GetComponent<SpriteRenderer>().sprite = sp;
+        goOutLine.GetComponent<SpriteRenderer>().sortingOrder = -15090;
 
-        m_lMapOutLine.Add(obj);
+        m_lMapOutLine.Add(goOutLine);
     }
 
     // 타일 전체 조사.. 외곽선 그리기.. 
@@ -181,7 +181,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
         _sTileInfo tileInfo, chk_tileInfo;
         bool[] bNeighbor = new bool[9];
 
-        float fDraw = 74f/2f;
+        float fDraw = TILE_SIZE/2f;
         fDraw *= 0.5f;
         
 
@@ -230,14 +230,14 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                     // 다른곳 타일이 없는경우..
                     if (bNeighbor[1])
                     {
-                        if (!bNeighbor[5]) BM_Setting_TileOutLineObject(147, draw_x, draw_y - 74);
+                        if (!bNeighbor[5]) BM_Setting_TileOutLineObject(147, draw_x, draw_y - TILE_SIZE);
                         else
                         {
                             if (bNeighbor[3]) BM_Setting_TileOutLineObject(171, draw_x, draw_y);
                             else BM_Setting_TileOutLineObject(172, draw_x - fDraw, draw_y);
                         }
 
-                        if (!bNeighbor[6]) BM_Setting_TileOutLineObject(149, draw_x, draw_y - 74);
+                        if (!bNeighbor[6]) BM_Setting_TileOutLineObject(149, draw_x, draw_y - TILE_SIZE);
                         else
                         {
                             if (bNeighbor[4]) BM_Setting_TileOutLineObject(173, draw_x, draw_y);
@@ -247,14 +247,14 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                     if (bNeighbor[2])
                     {
-                        if (!bNeighbor[7]) BM_Setting_TileOutLineObject(153, draw_x, draw_y + 74); 
+                        if (!bNeighbor[7]) BM_Setting_TileOutLineObject(153, draw_x, draw_y + TILE_SIZE); 
                         else
                         {
                             if (bNeighbor[3]) BM_Setting_TileOutLineObject(165, draw_x, draw_y);
                             else BM_Setting_TileOutLineObject(166, draw_x - fDraw, draw_y);
                         }
 
-                        if (!bNeighbor[8]) BM_Setting_TileOutLineObject(155, draw_x, draw_y + 74);
+                        if (!bNeighbor[8]) BM_Setting_TileOutLineObject(155, draw_x, draw_y + TILE_SIZE);
                         else
                         {
                             if (bNeighbor[4]) BM_Setting_TileOutLineObject(167, draw_x, draw_y);
@@ -280,14 +280,14 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                     if (bNeighbor[1])
                     {
-                        if (!bNeighbor[5]) BM_Setting_TileOutLineObjectSha(156, draw_x, draw_y - 74);
+                        if (!bNeighbor[5]) BM_Setting_TileOutLineObjectSha(156, draw_x, draw_y - TILE_SIZE);
                         else
                         {
                             if (bNeighbor[3]) BM_Setting_TileOutLineObjectSha(180, draw_x, draw_y);
                             else BM_Setting_TileOutLineObjectSha(181, draw_x - fDraw, draw_y);
                         }
 
-                        if (!bNeighbor[6]) BM_Setting_TileOutLineObjectSha(158, draw_x, draw_y - 74);
+                        if (!bNeighbor[6]) BM_Setting_TileOutLineObjectSha(158, draw_x, draw_y - TILE_SIZE);
                         else
                         {
                             if (bNeighbor[4]) BM_Setting_TileOutLineObjectSha(182, draw_x, draw_y);
@@ -297,14 +297,14 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                     if (bNeighbor[2])
                     {
-                        if (!bNeighbor[7]) BM_Setting_TileOutLineObjectSha(162, draw_x, draw_y + 74);
+                        if (!bNeighbor[7]) BM_Setting_TileOutLineObjectSha(162, draw_x, draw_y + TILE_SIZE);
                         else
                         {
                             if (bNeighbor[3]) BM_Setting_TileOutLineObjectSha(174, draw_x, draw_y);
                             else BM_Setting_TileOutLineObjectSha(175, draw_x - fDraw, draw_y);
                         }
 
-                        if (!bNeighbor[8]) BM_Setting_TileOutLineObjectSha(164, draw_x, draw_y + 74);
+                        if (!bNeighbor[8]) BM_Setting_TileOutLineObjectSha(164, draw_x, draw_y + TILE_SIZE);
                         else
                         {
                             if (bNeighbor[4]) BM_Setting_TileOutLineObjectSha(176, draw_x, draw_y);
@@ -375,7 +375,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 						m_v3SetValue.Set(v3Pos.x + 37, v3Pos.y - 37, v3Pos.z);
 						break;
 					case 3:
-						m_v3SetValue.Set(v3Pos.x + 74, v3Pos.y - 74, v3Pos.z);
+						m_v3SetValue.Set(v3Pos.x + TILE_SIZE, v3Pos.y - TILE_SIZE, v3Pos.z);
 						break;	
 					case 4:
 						m_v3SetValue.Set(v3Pos.x + 111, v3Pos.y - 111, v3Pos.z);
@@ -474,7 +474,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 						m_v3SetValue.Set(v3Pos.x + 37, v3Pos.y - 37, v3Pos.z);
 						break;
 					case 3:
-						m_v3SetValue.Set(v3Pos.x + 74, v3Pos.y - 74, v3Pos.z);
+						m_v3SetValue.Set(v3Pos.x + TILE_SIZE, v3Pos.y - TILE_SIZE, v3Pos.z);
 						break;
 				}
 				m_asBlockObj[iPosY,iPosX].atrLayer[iLayer].localPosition = m_v3SetValue;
