@@ -206,7 +206,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
         // 팝업 모드 세팅
         //+++++++++++++++++++++++++++++++++++++++++++
-        StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.BM_SetUIMode((this._PVPMode ? 2 : 0), true));
+        StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.BM_SetUIMode((this._PVPMode ? BM_cUI_Ingame._UI_ModeState.PVP_VS : BM_cUI_Ingame._UI_ModeState.Ingame_Idle), true));
         MonoSingleton<BM_cUI_Ingame>.Instance.SetItemCount(0, MonoSingleton<BM_cAppController>.Instance.sUserInfo.iSingleItem);
         MonoSingleton<BM_cUI_Ingame>.Instance.SetItemCount(1, MonoSingleton<BM_cAppController>.Instance.sUserInfo.iCrossItem);
         MonoSingleton<BM_cUI_Ingame>.Instance.lbStageNum.strText = (this.m_iIngameStageNum + 1).ToString();
